@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The nickname chosen at registration.
+/// </summary>
+public class APIPlayerRegistReq : APIRequest
+{
+	public string nickname;
+}

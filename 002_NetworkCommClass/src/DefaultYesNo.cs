@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Yes/no dialog; the button name goes to the callback.
+/// </summary>
+public class DefaultYesNo : DialogBase {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty level-design list item component with no behaviour.
+/// </summary>
+public class EnemySpawnItem : MonoBehaviour {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty level-design scroll view component with no behaviour.
+/// </summary>
+public class EnemySpawnScrollView : MonoBehaviour {
+}

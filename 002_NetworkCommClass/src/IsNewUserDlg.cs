@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// No behaviour beyond DialogBase.
+/// </summary>
+public class IsNewUserDlg : DialogBase
+{
+}

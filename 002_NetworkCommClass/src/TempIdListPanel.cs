@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty level-design panel component with no behaviour.
+/// </summary>
+public class TempIdListPanel : MonoBehaviour {
+}

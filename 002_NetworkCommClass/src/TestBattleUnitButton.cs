@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty level-design button component with no behaviour.
+/// </summary>
+public class TestBattleUnitButton : MonoBehaviour {
+}
