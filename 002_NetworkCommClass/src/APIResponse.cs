@@ -4,4 +4,9 @@
 /// </summary>
 abstract public class APIResponse : TelneTix
 {
+	// The GCM responses compare result with these as ints.
+	public static class RESULT_CODE
+	{
+		public const int SUCCESS = (int)ResponseCode.SUCCESS;
+	}
 }

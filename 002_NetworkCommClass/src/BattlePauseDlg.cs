@@ -64,7 +64,7 @@ public class BattlePauseDlg : MonoBehaviour
 		{
 			return;
 		}
-		Dialog dialog = Singleton<DialogManager>.Instance.AddDialog("DefaultYesNo", "あきらめてもクレヨンが１つ消費されます。\nよろしいですか？", new DialogBase.DialogCallback(this.OnRetireConfirm), Dialog.Option.NONE);
+		GameObject dialog = Singleton<DialogManager>.Instance.AddDialog("DefaultYesNo", "あきらめてもクレヨンが１つ消費されます。\nよろしいですか？", new DialogBase.DialogCallback(this.OnRetireConfirm), Dialog.Option.NONE);
 		dialog.transform.FindChild("CommentLabel").GetComponent<UILabel>().fontSize = 24;
 	}
 

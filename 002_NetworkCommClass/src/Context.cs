@@ -809,6 +809,7 @@ public class APIPlayerTeamEditReq : APIRequest {
 // Res : レスポンスパラメータ
 public class APIPlayerTeamEditRes : APIResponse {
     public List<Field> field;
+    public List<Field> user_status;
 
     public class Field {
         public int coin;

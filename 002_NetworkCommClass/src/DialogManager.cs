@@ -30,14 +30,14 @@ public class DialogManager : Singleton<DialogManager>
 	/// Returns the named component on the new dialog, or throws if the prefab was not found, since
 	/// the GameObject is then null.
 	/// </summary>
-	public T AddDialog<T>( string dialogName, string comment, DialogBase.DialogCallback callback, Dialog.Option option = Dialog.Option.NONE ) where T : Component
+	public T AddDialog<T>( string dialogName, string comment = null, DialogBase.DialogCallback callback = null, Dialog.Option option = Dialog.Option.NONE ) where T : Component
 	{
 		GameObject tmpDialog = AddDialog( dialogName, comment, callback, option );
 		T tmpComp = tmpDialog.GetComponent<T>();
 		return tmpComp;
 	}
 	
-	public GameObject AddDialog( string dialogName, string comment, DialogBase.DialogCallback callback, Dialog.Option option = Dialog.Option.NONE )
+	public GameObject AddDialog( string dialogName, string comment = null, DialogBase.DialogCallback callback = null, Dialog.Option option = Dialog.Option.NONE )
 	{
 		// Unloads assets left unreferenced by earlier dialogs before loading the next prefab.
 		Resources.UnloadUnusedAssets();

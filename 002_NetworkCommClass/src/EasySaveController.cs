@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using ItemId = Define.SkillItemIndex;
 
 /// <summary>
 /// Keeps item prices in an Easy Save store named "PriceItems" across scenes and sessions.

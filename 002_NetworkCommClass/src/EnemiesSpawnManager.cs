@@ -132,7 +132,7 @@ public class EnemiesSpawnManager : Singleton<EnemiesSpawnManager>
     IEnumerator SetTimeSpawnRepeat(EnemySpawnInfo enemySpawnInfo)
     {
         enemySpawnInfo.readyToSpawn_ = false;
-        yield return new WaitForSeconds(enemySpawnInfo.spawnRepeatTime_);
+        yield return new WaitForSeconds((float)enemySpawnInfo.spawnRepeatTime_);
         enemySpawnInfo.readyToSpawn_ = true;
     }
 

@@ -100,7 +100,7 @@ public class EnemyController : Singleton<EnemyController>,IController
 			{
 				slotUnitIdList_.Add( playerUnits[i].UnitId );
 				// Slots start full, so every unit can be spawned at once when the battle begins.
-				spawnUnitCoolTimeList_[ i ] = playerUnits[ i ].GetUnitInfo().GetCoolTime();
+				spawnUnitCoolTimeList_[ i ] = (float)playerUnits[ i ].GetUnitInfo().GetCoolTime();
 			}
 		}
 
@@ -138,7 +138,7 @@ public class EnemyController : Singleton<EnemyController>,IController
 			// Clamped so a slot never banks more than one cool time; GetSlotCoolTime relies on
 			// this to stay within 0..1.
 			if( spawnUnitCoolTimeList_[ i ] > myTeamManager_.GetUnitInfoList()[ slotUnitIdList_[ i ] ].GetCoolTime())
-				spawnUnitCoolTimeList_[ i ] = myTeamManager_.GetUnitInfoList()[ slotUnitIdList_[ i ] ].GetCoolTime();
+				spawnUnitCoolTimeList_[ i ] = (float)myTeamManager_.GetUnitInfoList()[ slotUnitIdList_[ i ] ].GetCoolTime();
 		}
 
 		if( leaderSkillInfo != null )
@@ -147,7 +147,7 @@ public class EnemyController : Singleton<EnemyController>,IController
 			// Clamped the same way, so the leader rate never goes above 1.
 			if( leaderSkillCoolTime > leaderSkillInfo.coolTime_ )
 			{
-				leaderSkillCoolTime = leaderSkillInfo.coolTime_;
+				leaderSkillCoolTime = (float)leaderSkillInfo.coolTime_;
 			}
 		}
 	}
@@ -241,7 +241,7 @@ public class EnemyController : Singleton<EnemyController>,IController
 			return 1.0f;
 
 		// For example, 3 seconds elapsed of a 6 second cool time gives 0.5.
-		return spawnUnitCoolTimeList_[ slotIndex ] / myTeamManager_.GetUnitInfoList()[ slotUnitIdList_[ slotIndex ] ].GetCoolTime();
+		return spawnUnitCoolTimeList_[ slotIndex ] / (float)myTeamManager_.GetUnitInfoList()[ slotUnitIdList_[ slotIndex ] ].GetCoolTime();
 	}
 
 	public float GetLeaderSkillCoolTimeRate()
@@ -251,7 +251,7 @@ public class EnemyController : Singleton<EnemyController>,IController
 
 		// Uses the leader skill fixed in InitController, not the one looked up in
 		// ActiveLeaderSkill.
-		return leaderSkillCoolTime / leaderSkillInfo.coolTime_ ;
+		return leaderSkillCoolTime / (float)leaderSkillInfo.coolTime_ ;
 	}
 
 	/// <summary>

@@ -376,7 +376,7 @@ public class EntryMain : MonoBehaviour {
 		{
 			for(int i = 0; i < recvData.field.Count; i ++)
 			{
-				UnitEtcInfoMaster.AddGrowType(recvData.field[i].grow_type, recvData.field[i].grow_value);
+				UnitEtcInfoMaster.AddGrowType(recvData.field[i].grow_type, (float)recvData.field[i].grow_value);
 			}
 			step_++;
 			NowStepProc();

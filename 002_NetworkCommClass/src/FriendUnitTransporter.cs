@@ -90,7 +90,7 @@ public class FriendUnitTransporter : MonoBehaviour
 		//enemy지역
 		if(endPosition.x - transform.position.x > 0 )
 		{
-			Vector3 pos = Vector3.left * targetUnit_.GetUnitInfo().attack_range + endPosition;
+			Vector3 pos = Vector3.left * (float)targetUnit_.GetUnitInfo().attack_range + endPosition;
 
 			float dist1 = Vector3.Distance( pos , targetUnit_.GetTeamManager().GetTowerUnit().GetPosition() );
 			float dist2 = Vector3.Distance( friendClosestUnitPosition , targetUnit_.GetTeamManager().GetTowerUnit().GetPosition() );
@@ -109,7 +109,7 @@ public class FriendUnitTransporter : MonoBehaviour
 		else
 		{
 			//friend지역
-			Vector3 pos = Vector3.right * targetUnit_.GetUnitInfo().attack_range + endPosition;
+			Vector3 pos = Vector3.right * (float)targetUnit_.GetUnitInfo().attack_range + endPosition;
 
 			float dist1 = Vector3.Distance( pos , targetUnit_.GetTeamManager().GetTowerUnit().GetPosition() );
 			float dist2 = Vector3.Distance( friendClosestUnitPosition , targetUnit_.GetTeamManager().GetTowerUnit().GetPosition() );

@@ -239,8 +239,8 @@ public class GameManager : Singleton<GameManager>
 			// 로컬세팅에 따라 게임루프 일시중지 해제
 			TimeScaleController.RestoreTimeScale("battle lose");
 			
-			// END_ANIMATION always reports WIN, even when the animation was the defeat panel.
-			// GIVEUP_GAME reports LOSE.
+			// END_ANIMATION is the end of the win animation and reports WIN; GIVEUP_GAME reports
+			// LOSE.
 			battleResult_ = Define.BattleResult.WIN;  
 			SendBattleResult();
 			

@@ -327,7 +327,7 @@ public class MoveableUnit : Unit
 
     public void FallDownAnimation()
     {
-        float fallDownDistance = unitInfo_.GetFalldownDistance();
+        float fallDownDistance = (float)unitInfo_.GetFalldownDistance();
         unitController_.SelectAnimation(AnimationController.AnimationCharacter.hurt);
         transform.position = GetPosition();
         // The knockback distance comes from unit info. When the tween ends, OnKnockbackEnd starts
@@ -342,7 +342,7 @@ public class MoveableUnit : Unit
     void OnKnockbackEnd()
     {
         unitController_.SelectAnimation(AnimationController.AnimationCharacter.idle);
-        Invoke("InvokeStunEnd", unitInfo_.GetStunTime());
+        Invoke("InvokeStunEnd", (float)unitInfo_.GetStunTime());
     }
 
     void InvokeStunEnd()

@@ -104,8 +104,10 @@ public class NetworkProcesser
 	/// <param name="exceptionCode">例外が出た時のコードのリスト．例外のときリストSendProcessで送ったものは全て即削除</param>
 	/// <param name="bRetry">Retryを表示させるかどうか</param>
 	/// <param name="bRetryFailGoTop">Retry失敗時のリザルトに戻るか、通信を切るだけか</param>
+	/// <param name="enableErrorCheck">false hands the answer back as it came: no retry, dialog or title return</param>
+	/// <param name="enableRecv">with the check off, whether the answer ends the waiting request</param>
 	/// <typeparam name="T">RECV_DATA( APIResponseのクラスが送られる )</typeparam>
-	public static T RecvProcess<T>(WWW respons, ResponseCode[] exceptionCode = null, bool bRetry = true, bool bRetryFailGoTop = true) where T : APIResponse, new()
+	public static T RecvProcess<T>(WWW respons, ResponseCode[] exceptionCode = null, bool bRetry = true, bool bRetryFailGoTop = true, bool enableErrorCheck = true, bool enableRecv = true) where T : APIResponse, new()
 	{
 		//通信リターン
 		T response = TelneTix.GetResponse<T>(respons);
@@ -113,6 +115,15 @@ public class NetworkProcesser
 		// same key the request used.
 		string tParamType = response.GetType().ToString();
 		tParamType = tParamType.Substring(0, tParamType.Length - 3);
+		
+		if (!enableErrorCheck)
+		{
+			if (enableRecv)
+			{
+				sendInfoList_.Remove(tParamType);
+			}
+			return response;
+		}
 		
 		//サーバー応答エラー(自動でエラー内容が見えるダイアログも出る)
 		if (response.result == (int)ResponseCode.CONNECTION_ERROR && retryCountForConnectionError_ < RETRY_COUNT_FOR_CONNECTION_ERROR)

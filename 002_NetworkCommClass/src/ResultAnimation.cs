@@ -11,6 +11,7 @@ public class ResultAnimation : MonoBehaviour
         COMPLETE_WIN_ANIMATION,
         CONTINUE_GAME,
         GIVEUP_GAME,
+        END_ANIMATION = COMPLETE_WIN_ANIMATION,
     }
 
     public delegate void callbackFunc(Event resultEvent);

@@ -607,7 +607,7 @@ public class Unit : MonoBehaviour
             .SetStartValue( 1f )
             .SetEndValue( .4f )
             .SetDuration( timeGapBlink )
-            .SetLoopType( TweenLoopType.Pingpong )
+            .SetLoopType( TweenLoopType.PingPong )
             .OnExecute( delegate(float value){
 		        foreach (SpriteRenderer sprite in spriteRendererList) {
 		            sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, value);

@@ -140,7 +140,7 @@ public class UnitInfoForBattle : UnitInfo{//バトルで使用するステータ
 	/**
 	 * ユーザのレベルを設定して情報を完成させる。
 	 */
-	public void SetUserData(int level, int composeCount,float statusPowerForEnemyDifficulty = 1.0f){
+	public void SetUserData(int level, int composeCount = 0,float statusPowerForEnemyDifficulty = 1.0f){
 		currentLevel_ = level;
 		currentComposeCount = composeCount;
 		float growValue = UnitEtcInfoMaster.GetGrowValue(grow_type) ;

@@ -84,7 +84,7 @@ public class UnitManager : MonoBehaviour {
 			if( this == Singleton<GameManager>.Instance.GetEnemyUnitManager())
 			{
 				var friendUnitData = Singleton<BattleDataController>.Instance.GetFriendBattleUnitData();
-				for(int i = 0; i < friendUnitData.Length; i++)
+				for(int i = 0; i < friendUnitData.Count; i++)
 				{
 					if( friendUnitData[i] == null)
 						continue;
@@ -93,7 +93,7 @@ public class UnitManager : MonoBehaviour {
 			}
 			else
 			{
-				ArrayList myTeamData = Singleton<BattleDataController>.Instance.GetMyTeamList();
+				List<PlayerUnitData> myTeamData = Singleton<BattleDataController>.Instance.GetMyTeamList();
 				foreach(PlayerUnitData unitData in myTeamData)
 				{
 					if( unitData == null)
@@ -116,7 +116,7 @@ public class UnitManager : MonoBehaviour {
 		{
 			if( this == Singleton<GameManager>.Instance.GetPlayerUnitManager() )
 			{
-				ArrayList myTeamData = Singleton<BattleDataController>.Instance.GetMyTeamList();
+				List<PlayerUnitData> myTeamData = Singleton<BattleDataController>.Instance.GetMyTeamList();
 				foreach(PlayerUnitData unitData in myTeamData)
 				{
 					if( unitData == null || unitInfoList.ContainsKey(unitData.UnitId) == true)

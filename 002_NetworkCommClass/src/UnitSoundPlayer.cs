@@ -67,7 +67,7 @@ public class UnitSoundPlayer : Singleton<UnitSoundPlayer>
 			case ActionID.ATTACK:
 				break;
 			case ActionID.ATTACK_HIT:
-				Singleton<SoundManager>.Instance.PlayEffect( SoundManager.EFFECT_INDEX.DEFAULT_HIT );
+				Singleton<SoundManager>.Instance.PlayEffect( SoundManager.EFFECT_INDEX.DEFAULT_ATTACK_HIT );
 				break;
 			case ActionID.DAMAGE:
 				break;

@@ -1,0 +1,129 @@
+// The game's missing Define, rewritten from its callers: a replacement.
+
+/// <summary>
+/// The game's shared enums and constants.
+/// </summary>
+public class Define
+{
+	/// <summary>
+	/// Build index of each scene; the opening scene is 0 and is never named.
+	/// </summary>
+	public enum SceneIndex
+	{
+		TITLE_SCENE = 1,
+		ENTRY_SCENE,
+		LOBBY_SCENE,
+		NOTICE_SCENE,
+		BATTLE_LOBBY_SCENE,
+		BATTLE_LOADING_SCENE,
+		BATTLE_SCENE,
+		BATTLE_RESULT_SCENE,
+		RAID_SCENE,
+		EVENT_STAGE_SCENE,
+		ENDLESS_BATTLE_LOBBY_SCENE,
+		PVP_BATTLE_LOBBY_SCENE,
+		COMBINE_UNIT_SCENE,
+		GACHA_RESULT_SCENE,
+	}
+
+	public enum BattleType
+	{
+		STAGE,
+		RAID,
+		EVENT,
+		FRIEND_BATTLE,
+		INFINITY_BATTLE,
+	}
+
+	public enum BattleHelpItemIndex
+	{
+	}
+
+	// The numbers are the difficulty the server sends and the bg_stage_{n} textures use.
+	public enum BattleDifficulty
+	{
+		NORMAL = 1,
+		HARD,
+		VERY_HARD,
+	}
+
+	// Item ids as the server sends them; each matches its battle_item_{n} sprite.
+	public enum SkillItemIndex
+	{
+		SLOW = 1,
+		METEO,
+		FREEZE,
+		TORNADO,
+		INVINCIBLE,
+	}
+
+	public enum LeaderSkillType
+	{
+		MYTEAM_BUFF_ATTACK_POWER,
+		MYTEAM_BUFF_ATTACK_RANGE,
+		MYTEAM_BUFF_COOLTIME,
+		MYTEAM_BUFF_CRITICAL_HIT,
+		MYTEAM_BUFF_DROP_SIGEN,
+		ENEMY_WEAKEN_FALLDOWN_DISTANCE,
+		MYTEAM_BUFF_MOVESPEED,
+		MYTEAM_BUFF_SIGEN,
+		MYTEAM_BUFF_SPLASH_RANGE,
+		MYTEAM_BUFF_STUN_TIME,
+		ENEMY_WEAKEN_ATTACK_POWER,
+		ENEMY_WEAKEN_CRITICAL_HIT,
+		ENEMY_WEAKEN_MOVESPEED,
+		ENEMY_WEAKEN_SPLASH_RANGE,
+		ENEMY_WEAKEN_ATTACK_RANGE,
+		ENEMY_WEAKEN_STUN_TIME,
+		ACTIVE_ACTION_METEO,
+		ACTIVE_ACTION_KAMEN,
+		MAX_COUNT,
+	}
+
+	public enum PlayerType
+	{
+		PLAYER,
+		NPC,
+	}
+
+	// Sent to the server as battle_result; the server answers 2 for a retire.
+	public enum BattleResult
+	{
+		LOSE,
+		WIN,
+		RETIRE,
+	}
+
+	// EntryMain matches the names, lower-cased, with the server's types below NUM.
+	public enum PlayerUpgradeType
+	{
+		SIGEN_MAX,
+		SIGEN_SPEED,
+		TOWER_HP,
+		NUM,
+	}
+
+	public enum TreasureFuncType
+	{
+		UNIT_ATTACK_SPEED_UP,
+		UNIT_COOL_TIME_DOWN,
+		UNIT_HP_UP,
+		UNIT_MOVE_SPEED_UP,
+		UNIT_POWER_UP,
+		UNIT_RANGE_UP,
+	}
+
+	/// <summary>
+	/// Unit types (UnitInfo.type) that attack from range.
+	/// </summary>
+	public static class RangeProperty
+	{
+		public const int RANGE = 4;
+		public const int SUPPORT_RANGE = 5;
+	}
+
+	public enum ResponseResult
+	{
+		SUCCESS = (int)ResponseCode.SUCCESS,
+	}
+}

@@ -1,0 +1,7 @@
+// The game's missing Type_tower, rewritten from its callers: a replacement.
+
+public enum Type_tower
+{
+	PLAYER_TOWER,
+	ENEMY_TOWER,
+}

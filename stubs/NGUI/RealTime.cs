@@ -1,0 +1,9 @@
+// NGUI replacement: RealTime, time that ignores Time.timeScale (replacement).
+using UnityEngine;
+
+public static class RealTime
+{
+	public static float time { get { return Time.realtimeSinceStartup; } }
+
+	public static float deltaTime { get { return Time.unscaledDeltaTime; } }
+}

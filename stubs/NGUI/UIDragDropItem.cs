@@ -1,0 +1,74 @@
+// NGUI replacement: UIDragDropItem, an item that can be dragged and dropped; the game's items override its steps (replacement, no pointer input).
+using UnityEngine;
+
+public class UIDragDropItem : MonoBehaviour
+{
+	public bool cloneOnDrag = false;
+
+	[System.NonSerialized] protected Transform mTrans;
+	[System.NonSerialized] protected Transform mParent;
+	[System.NonSerialized] protected bool mDragging = false;
+	[System.NonSerialized] private bool mIsClone = false;
+
+	protected virtual void Start()
+	{
+		mTrans = transform;
+	}
+
+	// Sent when a drag begins.
+	protected virtual void OnDragStart()
+	{
+		if (!enabled) return;
+		StartDragging();
+	}
+
+	// Sent when the drag ends; nothing is under the pointer here.
+	protected virtual void OnDragEnd()
+	{
+		if (!mDragging) return;
+		OnDragDropRelease(null);
+	}
+
+	protected virtual void StartDragging()
+	{
+		if (mDragging) return;
+		if (cloneOnDrag)
+		{
+			GameObject clone = NGUITools.AddChild(transform.parent != null ? transform.parent.gameObject : null, gameObject);
+			clone.transform.position = transform.position;
+			UIDragDropItem item = clone.GetComponent<UIDragDropItem>();
+			item.cloneOnDrag = false;
+			item.mIsClone = true;
+			item.mTrans = clone.transform;
+			item.mDragging = true;
+			item.OnDragDropStart();
+		}
+		else
+		{
+			mDragging = true;
+			OnDragDropStart();
+		}
+	}
+
+	protected virtual void OnDragDropStart()
+	{
+		mDragging = true;
+		if (mTrans == null) mTrans = transform;
+		mParent = mTrans.parent;
+	}
+
+	// Back under the parent it had when the drag began, and that parent's grid is laid out again.
+	protected virtual void OnDragDropRelease(GameObject surface)
+	{
+		mDragging = false;
+		if (mIsClone)
+		{
+			Destroy(gameObject);
+			return;
+		}
+		if (mTrans == null) mTrans = transform;
+		if (mParent != null && mTrans.parent != mParent) mTrans.parent = mParent;
+		UIGrid grid = mParent != null ? mParent.GetComponent<UIGrid>() : null;
+		if (grid != null) grid.repositionNow = true;
+	}
+}

@@ -1,0 +1,69 @@
+// NGUI replacement: UISpriteAnimation, steps through a sprite's frames over time; the frame count stands in for the atlas (plain).
+using UnityEngine;
+
+public class UISpriteAnimation : MonoBehaviour
+{
+	[SerializeField] protected int mFPS = 30;
+	[SerializeField] protected string mPrefix = "";
+	[SerializeField] protected bool mLoop = true;
+	[SerializeField] protected int mFrames = 1;
+
+	[System.NonSerialized] private float mDelta = 0f;
+	[System.NonSerialized] private int mIndex = 0;
+	[System.NonSerialized] private bool mActive = true;
+
+	public int framesPerSecond
+	{
+		get { return mFPS; }
+		set { mFPS = value; }
+	}
+
+	public string namePrefix
+	{
+		get { return mPrefix; }
+		set { mPrefix = value; }
+	}
+
+	public bool loop
+	{
+		get { return mLoop; }
+		set { mLoop = value; }
+	}
+
+	public int frames
+	{
+		get { return mFrames; }
+		set { mFrames = Mathf.Max(value, 0); }
+	}
+
+	public bool isPlaying { get { return mActive; } }
+
+	protected virtual void Update()
+	{
+		if (!mActive || mFrames <= 0 || mFPS <= 0) return;
+		mDelta += Mathf.Min(1f, RealTime.deltaTime);
+		float rate = 1f / mFPS;
+		while (mActive && rate < mDelta)
+		{
+			mDelta -= rate;
+			if (++mIndex >= mFrames)
+			{
+				mIndex = 0;
+				mActive = mLoop;
+			}
+		}
+	}
+
+	public bool IsLastFrame() { return mIndex == mFrames - 1; }
+
+	public void Play() { mActive = true; }
+
+	public void Pause() { mActive = false; }
+
+	public void ResetToBeginning()
+	{
+		mActive = true;
+		mIndex = 0;
+		mDelta = 0f;
+	}
+}

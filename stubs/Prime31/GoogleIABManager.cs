@@ -1,0 +1,40 @@
+// Stands in for Prime31's GoogleIABManager (the billing events); plain stand-in raised by the GoogleIAB stand-in.
+using System;
+using System.Collections.Generic;
+
+public class GoogleIABManager
+{
+	public static event Action billingSupportedEvent;
+	public static event Action<string> billingNotSupportedEvent;
+	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
+	public static event Action<string> queryInventoryFailedEvent;
+	public static event Action<GooglePurchase> purchaseSucceededEvent;
+	public static event Action<string> purchaseFailedEvent;
+	public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
+	public static event Action<string> consumePurchaseFailedEvent;
+
+	internal static void RaiseBillingNotSupported(string error)
+	{
+		if (billingNotSupportedEvent != null) billingNotSupportedEvent(error);
+	}
+
+	internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
+	{
+		if (queryInventorySucceededEvent != null) queryInventorySucceededEvent(purchases, skus);
+	}
+
+	internal static void RaisePurchaseSucceeded(GooglePurchase purchase)
+	{
+		if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase);
+	}
+
+	internal static void RaisePurchaseFailed(string error)
+	{
+		if (purchaseFailedEvent != null) purchaseFailedEvent(error);
+	}
+
+	internal static void RaiseConsumePurchaseFailed(string error)
+	{
+		if (consumePurchaseFailedEvent != null) consumePurchaseFailedEvent(error);
+	}
+}

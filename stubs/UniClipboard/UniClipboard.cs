@@ -1,0 +1,5 @@
+// Stands in for the UniClipboard plug-in (the device clipboard); replacement: the text is kept in memory.
+public class UniClipboard
+{
+	public static string value { get; set; }
+}

@@ -1,0 +1,8 @@
+// Stands in for UnityEngine.AudioClip (plain stand-in: a named clip with a length, no sound).
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length { get; internal set; }
+	}
+}
