@@ -14,7 +14,11 @@ public static class Program
 		server.Start(GameServer.Server.SettingPort());
 		SceneTable.Register();
 		EngineHost.LoadFirstScene();
-		EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE, maxFrames);
+		EngineHost.RunUntil(() =>
+		{
+			Player.Act();
+			return Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE;
+		}, maxFrames);
 		Console.WriteLine("stopped in scene " + Application.loadedLevelName + " after " + Time.frameCount + " frames");
 		server.Stop();
 		return 0;

@@ -4,13 +4,16 @@ using UnityEngine;
 
 /// <summary>
 /// The scenes, which are not written: each build index gets its main script(s) on a root GameObject.
-/// Scripts are named, not referenced, so a script left out of the build leaves its scene empty.
+/// An entry is "Script field=view ...": the named fields get the shipped view (Resources path) in place
+/// of a blank placeholder. Scripts are named, not referenced, so a script left out of the build leaves
+/// its scene empty.
 /// </summary>
 public static class SceneTable
 {
 	static readonly Dictionary<string, string[]> scripts_ = new Dictionary<string, string[]>
 	{
-		{ "TITLE_SCENE", new[] { "TitleSceneMainPanel", "ServerTimeChecker" } },
+		{ "Opening", new[] { "OpenningSceneMain", "TutorialManager" } },
+		{ "TITLE_SCENE", new[] { "TitleSceneMainPanel screenButton_=SceneViews/Title/ScreenButton webViewerUIOrin_=Prefabs/WebViewUI", "ServerTimeChecker" } },
 		{ "ENTRY_SCENE", new[] { "EntryMain" } },
 		{ "NOTICE_SCENE", new[] { "NoticeMain" } },
 		{ "LOBBY_SCENE", new[] { "LobbyMainPanel" } },
@@ -29,28 +32,35 @@ public static class SceneTable
 	public static void Register()
 	{
 		EngineHost.ClearScenes();
-		EngineHost.RegisterScene(0, "Opening", () => Build(new[] { "OpenningSceneMain" }));
+		EngineHost.RegisterScene(0, "Opening", () => Build(scripts_["Opening"]));
 		foreach (Define.SceneIndex scene in Enum.GetValues(typeof(Define.SceneIndex)))
 		{
-			string[] names;
-			if (scripts_.TryGetValue(scene.ToString(), out names))
+			string[] entries;
+			if (scripts_.TryGetValue(scene.ToString(), out entries))
 			{
-				EngineHost.RegisterScene((int)scene, scene.ToString(), () => Build(names));
+				EngineHost.RegisterScene((int)scene, scene.ToString(), () => Build(entries));
 			}
 		}
 	}
 
-	static void Build(string[] names)
+	static void Build(string[] entries)
 	{
-		foreach (string name in names)
+		foreach (string entry in entries)
 		{
-			Type type = typeof(Define).Assembly.GetType(name);
+			string[] parts = entry.Split(' ');
+			Type type = typeof(Define).Assembly.GetType(parts[0]);
 			if (type == null)
 			{
-				Debug.LogWarning("scene script not in the build: " + name);
+				Debug.LogWarning("scene script not in the build: " + parts[0]);
 				continue;
 			}
-			EngineHost.AddSceneObject(type, name);
+			Dictionary<string, string> views = new Dictionary<string, string>();
+			for (int i = 1; i < parts.Length; i++)
+			{
+				string[] view = parts[i].Split('=');
+				views[view[0]] = view[1];
+			}
+			EngineHost.AddSceneObject(type, parts[0], views);
 		}
 	}
 }

@@ -520,6 +520,7 @@ namespace UnityEngine
 			Time.frameCount_ = 0;
 			Time.timeScale = 1f;
 			EngineAssets.Clear();
+			PlayerPrefs.ResetForHost();
 		}
 	}
 }

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// Plays the player's part in the start flow, as taps would: accepts the terms, registers a new
+/// player under a nickname, taps the title screen, and so on. Act is called once a frame.
+/// </summary>
+public static class Player
+{
+	public static string Nickname = "Player1";
+
+	public static void Act()
+	{
+		if (Press("ConfirmTermsDlg", "Yes") || Press("IsNewUserDlg", "New"))
+		{
+			return;
+		}
+		GameObject nickname = Dialogs("InputNicknameDlg");
+		if (nickname != null && nickname.GetComponent<InputNicknameDlg>().inputID.value != Nickname)
+		{
+			nickname.GetComponent<InputNicknameDlg>().inputID.value = Nickname;
+			Press("InputNicknameDlg", "Ok");
+			return;
+		}
+		Tap("ScreenButton");
+	}
+
+	static GameObject Dialogs(string name)
+	{
+		return Singleton<DialogManager>.Instance.GetDialog(name);
+	}
+
+	/// <summary>Taps the named button of an open dialog.</summary>
+	public static bool Press(string dialog, string button)
+	{
+		GameObject dlg = Dialogs(dialog);
+		if (dlg == null)
+		{
+			return false;
+		}
+		dlg.transform.FindChild(button + "Button").gameObject.SendMessage("OnClick");
+		return true;
+	}
+
+	/// <summary>Taps a scene object whose collider is enabled.</summary>
+	public static bool Tap(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go == null || go.collider == null || !go.collider.enabled)
+		{
+			return false;
+		}
+		go.SendMessage("OnClick");
+		return true;
+	}
+}
