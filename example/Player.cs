@@ -22,6 +22,11 @@ public static class Player
 			return;
 		}
 		Tap("ScreenButton");
+		GameObject start = GameObject.Find("StartButton");
+		if (start != null && start.GetComponent<UIButton>().isEnabled && start.collider2D.enabled)
+		{
+			(Object.FindObjectOfType(typeof(EntryMain)) as EntryMain).SendGainCoin();
+		}
 	}
 
 	static GameObject Dialogs(string name)

@@ -14,7 +14,7 @@ public static class SceneTable
 	{
 		{ "Opening", new[] { "OpenningSceneMain", "TutorialManager" } },
 		{ "TITLE_SCENE", new[] { "TitleSceneMainPanel screenButton_=SceneViews/Title/ScreenButton webViewerUIOrin_=Prefabs/WebViewUI", "ServerTimeChecker" } },
-		{ "ENTRY_SCENE", new[] { "EntryMain" } },
+		{ "ENTRY_SCENE", new[] { "EntryMain unitPrefab_=SceneViews/Entry/MiniGame startButtonController=SceneViews/Entry/StartButton", "Camera" } },
 		{ "NOTICE_SCENE", new[] { "NoticeMain" } },
 		{ "LOBBY_SCENE", new[] { "LobbyMainPanel" } },
 		{ "BATTLE_LOBBY_SCENE", new[] { "BattleLobbySceneManager" } },
@@ -48,7 +48,7 @@ public static class SceneTable
 		foreach (string entry in entries)
 		{
 			string[] parts = entry.Split(' ');
-			Type type = typeof(Define).Assembly.GetType(parts[0]);
+			Type type = typeof(Define).Assembly.GetType(parts[0]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + parts[0]);
 			if (type == null)
 			{
 				Debug.LogWarning("scene script not in the build: " + parts[0]);
