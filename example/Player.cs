@@ -8,9 +8,14 @@ public static class Player
 {
 	public static string Nickname = "Player1";
 
+	/// <summary>Taps at most once a second, as a person would.</summary>
 	public static void Act()
 	{
-		if (Press("ConfirmTermsDlg", "Yes") || Press("IsNewUserDlg", "New"))
+		if (Time.frameCount % 30 != 0)
+		{
+			return;
+		}
+		if (Press("ConfirmTermsDlg", "Yes") || Press("IsNewUserDlg", "New") || Press("DefaultOk", "Ok"))
 		{
 			return;
 		}
@@ -26,6 +31,12 @@ public static class Player
 		if (start != null && start.GetComponent<UIButton>().isEnabled && start.collider2D.enabled)
 		{
 			(Object.FindObjectOfType(typeof(EntryMain)) as EntryMain).SendGainCoin();
+		}
+		Tap("DailyBonusPanel");
+		GameObject notice = GameObject.Find("NoticePanel");
+		if (notice != null)
+		{
+			notice.GetComponent<NoticePanel>().OnClose();
 		}
 	}
 
@@ -50,7 +61,7 @@ public static class Player
 	public static bool Tap(string name)
 	{
 		GameObject go = GameObject.Find(name);
-		if (go == null || go.collider == null || !go.collider.enabled)
+		if (go == null || !(go.collider != null ? go.collider.enabled : go.collider2D != null && go.collider2D.enabled))
 		{
 			return false;
 		}

@@ -15,7 +15,7 @@ public static class SceneTable
 		{ "Opening", new[] { "OpenningSceneMain", "TutorialManager" } },
 		{ "TITLE_SCENE", new[] { "TitleSceneMainPanel screenButton_=SceneViews/Title/ScreenButton webViewerUIOrin_=Prefabs/WebViewUI", "ServerTimeChecker" } },
 		{ "ENTRY_SCENE", new[] { "EntryMain unitPrefab_=SceneViews/Entry/MiniGame startButtonController=SceneViews/Entry/StartButton", "Camera" } },
-		{ "NOTICE_SCENE", new[] { "NoticeMain" } },
+		{ "NOTICE_SCENE", new[] { "NoticeMain dailyBonusUI_=SceneViews/Notice/DailyBonusPanel noticeUI_=SceneViews/Notice/NoticePanel" } },
 		{ "LOBBY_SCENE", new[] { "LobbyMainPanel" } },
 		{ "BATTLE_LOBBY_SCENE", new[] { "BattleLobbySceneManager" } },
 		{ "BATTLE_LOADING_SCENE", new[] { "BattleLoadingMain" } },

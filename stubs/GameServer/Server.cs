@@ -24,6 +24,10 @@ namespace GameServer
 		readonly Random random_ = new Random(1);
 
 		public int Port { get; private set; }
+		// Switches for tests, cleared by Reset: under Maintenance every command but support_id answers NG_MAINTENANCE;
+		// a RawBody is sent as it is instead of every answer.
+		public bool Maintenance;
+		public string RawBody;
 		public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
 
 		public static string DataFolder { get { return Path.Combine(AppContext.BaseDirectory, "GameServerData"); } }
@@ -43,6 +47,8 @@ namespace GameServer
 				player_ = (JObject)data["player"];
 				others_ = (JArray)data["others"];
 				token_ = null;
+				Maintenance = false;
+				RawBody = null;
 				// The data file gives these times as seconds from now.
 				player_["booster_end"] = Now + (long)player_["booster_end"];
 				player_["monthly_ticket_end"] = Now + (long)player_["monthly_ticket_end"];
@@ -125,7 +131,7 @@ namespace GameServer
 				JObject answer;
 				lock (lock_) { answer = Answer(path.TrimEnd('/'), req); }
 				string json = answer.ToString(Formatting.None).Replace("{server}", BaseUrl);
-				body = Encoding.ASCII.GetBytes(Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
+				body = RawBody != null ? Encoding.UTF8.GetBytes(RawBody) : Encoding.ASCII.GetBytes(Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
 				ctx.Response.ContentType = "text/plain";
 			}
 			ctx.Response.StatusCode = 200;
@@ -151,6 +157,7 @@ namespace GameServer
 		{
 			Func<Req, JObject> handler;
 			bool open = Array.IndexOf(OpenCommands, command) >= 0;
+			if (Maintenance && command != "support_id") { return Error(Code.NG_MAINTENANCE, "maintenance"); }
 			if (!open && (token_ == null || req.Str("token") != token_))
 			{
 				return Error(Code.NO_RESULT_FIELD, "unknown token");

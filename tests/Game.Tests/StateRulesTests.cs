@@ -70,6 +70,8 @@ public class StateRulesTests
 	{
 		Fresh();
 		GlobalSceneDataManager global = Singleton<GlobalSceneDataManager>.Instance;
+		// A player past the tutorial, as the title's login leaves it, so the lobby starts none.
+		Singleton<UserInfoManager>.Instance.TutorialStep = 100;
 		Application.LoadLevel((int)Define.SceneIndex.LOBBY_SCENE);
 		EngineHost.Frame();
 
@@ -83,16 +85,18 @@ public class StateRulesTests
 		Assert.True(LandOn(Define.SceneIndex.BATTLE_LOBBY_SCENE));
 
 		// Back twice walks the way taken, each scene once.
-		Back();
+		Singleton<BattleLobbySceneManager>.Instance.OnBackButton();
 		Assert.True(LandOn(Define.SceneIndex.EVENT_STAGE_SCENE));
 		Assert.Equal(new[] { (int)Define.SceneIndex.EVENT_STAGE_SCENE, (int)Define.SceneIndex.LOBBY_SCENE }, global.previousSceneLevelStack.ToArray());
 		Back();
 		Assert.True(LandOn(Define.SceneIndex.LOBBY_SCENE));
 		Assert.Equal(new[] { (int)Define.SceneIndex.LOBBY_SCENE }, global.previousSceneLevelStack.ToArray());
 
-		// With nothing left beneath, back goes to the lobby.
+		// With nothing left beneath, back reloads the lobby and the stack keeps one entry.
+		GameObject lobby = GameObject.Find("LobbyMainPanel");
 		Back();
 		EngineHost.RunFrames(30);
-		Assert.Equal((int)Define.SceneIndex.LOBBY_SCENE, Application.loadedLevel);
+		Assert.True(lobby == null && GameObject.Find("LobbyMainPanel") != null);
+		Assert.Equal(new[] { (int)Define.SceneIndex.LOBBY_SCENE }, global.previousSceneLevelStack.ToArray());
 	}
 }
