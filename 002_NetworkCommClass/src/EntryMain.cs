@@ -215,7 +215,7 @@ public class EntryMain : MonoBehaviour {
 
 	void ResponseForceDisconnect(WWW respons)
 	{
-		APISealProductAllRes recvData = NetworkProcesser.RecvProcess<APISealProductAllRes>(respons);
+		APIForceDisconnectRes recvData = NetworkProcesser.RecvProcess<APIForceDisconnectRes>(respons);
 		if(recvData.result == (int)ResponseCode.SUCCESS)
 		{
 			step_++;

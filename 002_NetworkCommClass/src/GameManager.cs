@@ -701,7 +701,8 @@ public class GameManager : Singleton<GameManager>
 	{
 		// The PVP response is parsed as the infinity response type, and only player, battle_result
 		// and reward are copied.
-		APIInfinityBattleEndRes res = NetworkProcesser.RecvProcess<APIInfinityBattleEndRes> (respons);
+		NetworkProcesser.RecvProcess<APIPvpBattleEndRes> (respons);	// ends the request under its own key
+		APIInfinityBattleEndRes res = TelneTix.GetResponse<APIInfinityBattleEndRes> (respons);
 		
 		if (res.result == 0)
 		{

@@ -45,12 +45,12 @@ public class TelneTix
 	{
 		if(response.isDone && response.error == null)
 		{
+			try {
 			// デーコード
 			byte[] b = System.Convert.FromBase64String(response.text);
 			string decode_text = System.Text.Encoding.UTF8.GetString(b);
 			
 			CLog.Log("受信：" + response.url + "\n " + decode_text, CLog.LEVEL.NORMAL);
-			try {
 				T todd = JsonFx.Json.JsonReader.Deserialize<T>(decode_text);
 				// json_string keeps the raw Base64 body, not the decoded text.
 				todd.json_string = response.text;

@@ -1,3 +1,5 @@
+using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -21,11 +23,43 @@ static class Host
 		}
 	}
 
+	/// <summary>A fresh start of the app: the engine, its files, the game's static state and the server's data.</summary>
 	public static void Fresh()
 	{
 		EngineHost.Reset();
 		System.IO.Directory.Delete(Application.persistentDataPath, true);
+		Static<TitleSceneMainPanel>("bLoginComplete_", false);
+		Static<NetworkProcesser>("bMaintenace_", false);
+		Static<NetworkProcesser>("retryKey_", string.Empty);
+		Static<NetworkProcesser>("retryCountForConnectionError_", 0);
+		Static<NetworkSetting>("inst_", null);
+		typeof(NetworkProcesser).GetField("sendInfoList_", Any).GetValue(null).GetType().GetMethod("Clear").Invoke(typeof(NetworkProcesser).GetField("sendInfoList_", Any).GetValue(null), null);
 		Server.Reset();
 		SceneTable.Register();
+	}
+
+	const BindingFlags Any = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+
+	static void Static<T>(string field, object value)
+	{
+		typeof(T).GetField(field, Any).SetValue(null, value);
+	}
+
+	/// <summary>Runs frames with the example's player tapping, until done or the frame limit.</summary>
+	public static bool Play(Func<bool> done, int frames = 3000)
+	{
+		return EngineHost.RunUntil(() =>
+		{
+			Player.Act();
+			return done();
+		}, frames);
+	}
+
+	/// <summary>From a fresh start to the given scene, the player registering and tapping through.</summary>
+	public static void PlayTo(Define.SceneIndex scene)
+	{
+		Fresh();
+		EngineHost.LoadFirstScene();
+		Assert.True(Play(() => Application.loadedLevel == (int)scene), "did not reach " + scene + ", stopped in " + Application.loadedLevelName);
 	}
 }
