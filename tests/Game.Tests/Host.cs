@@ -33,7 +33,7 @@ static class Host
 		Static<NetworkProcesser>("retryKey_", string.Empty);
 		Static<NetworkProcesser>("retryCountForConnectionError_", 0);
 		Static<NetworkSetting>("inst_", null);
-		typeof(NetworkProcesser).GetField("sendInfoList_", Any).GetValue(null).GetType().GetMethod("Clear").Invoke(typeof(NetworkProcesser).GetField("sendInfoList_", Any).GetValue(null), null);
+		((System.Collections.IDictionary)typeof(NetworkProcesser).GetField("sendInfoList_", Any).GetValue(null)).Clear();
 		Server.Reset();
 		SceneTable.Register();
 	}

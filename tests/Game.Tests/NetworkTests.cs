@@ -6,29 +6,11 @@ using UnityEngine;
 using Xunit;
 
 // NetworkProcesser, DalvaNo, LorbeNia and TelneTix against the server's stand-in.
-public class NetworkTests : IDisposable
+public class NetworkTests
 {
 	public NetworkTests()
 	{
 		Host.Fresh();
-		ClearProcesser();
-	}
-
-	public void Dispose()
-	{
-		NetworkSetting.Data.appUrl_ = Host.Server.BaseUrl;
-		ClearProcesser();
-	}
-
-	// NetworkProcesser's pending requests and maintenance flag are static and outlive the engine's reset.
-	static void ClearProcesser()
-	{
-		Type t = typeof(NetworkProcesser);
-		BindingFlags f = BindingFlags.NonPublic | BindingFlags.Static;
-		((System.Collections.IDictionary)t.GetField("sendInfoList_", f).GetValue(null)).Clear();
-		t.GetField("bMaintenace_", f).SetValue(null, false);
-		t.GetField("retryKey_", f).SetValue(null, string.Empty);
-		t.GetField("retryCountForConnectionError_", f).SetValue(null, 0);
 	}
 
 	static T Send<T>(string command, APIRequest req, ResponseCode[] exceptionCode = null) where T : APIResponse, new()
