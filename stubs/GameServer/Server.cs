@@ -130,6 +130,7 @@ namespace GameServer
 				Req req = Req.Parse(text, ctx.Request.ContentType);
 				JObject answer;
 				lock (lock_) { answer = Answer(path.TrimEnd('/'), req); }
+				Console.WriteLine("[Server] " + path + " -> " + answer["result"]);
 				string json = answer.ToString(Formatting.None).Replace("{server}", BaseUrl);
 				body = RawBody != null ? Encoding.UTF8.GetBytes(RawBody) : Encoding.ASCII.GetBytes(Convert.ToBase64String(Encoding.UTF8.GetBytes(json)));
 				ctx.Response.ContentType = "text/plain";
