@@ -27,6 +27,12 @@ public static class SceneTable
 		{ "EVENT_STAGE_SCENE", new[] { "EventStageMainPanel" } },
 		{ "ENDLESS_BATTLE_LOBBY_SCENE", new[] { "EndlessBattleLobbySceneManager", "EndlessBattleLobbyMain" } },
 		{ "PVP_BATTLE_LOBBY_SCENE", new[] { "PvpBattleLobbySceneManager" } },
+		{ "GACHA_SHOP_SCENE", new[] { "GachaShopMainPanel" } },
+		{ "FRIEND_SCENE", new[] { "FriendMainPanel" } },
+		{ "UPGRADE_SCENE", new[] { "UpgradeSceneMainPanel" } },
+		{ "COLLECTION_SCENE", new[] { "CollectionPanel" } },
+		{ "TREASURE_SCENE", new[] { "TreasureMainPanel" } },
+		{ "TeamEditScene", new[] { "TeamEditSceneManager", "TeamEditMainPanel" } },
 	};
 
 	public static void Register()
@@ -35,10 +41,12 @@ public static class SceneTable
 		EngineHost.RegisterScene(0, "Opening", () => Build(scripts_["Opening"]));
 		foreach (Define.SceneIndex scene in Enum.GetValues(typeof(Define.SceneIndex)))
 		{
+			// The team edit scene is checked by its name in the code.
+			string name = scene == Define.SceneIndex.TEAM_EDIT_SCENE ? "TeamEditScene" : scene.ToString();
 			string[] entries;
-			if (scripts_.TryGetValue(scene.ToString(), out entries))
+			if (scripts_.TryGetValue(name, out entries))
 			{
-				EngineHost.RegisterScene((int)scene, scene.ToString(), () => Build(entries));
+				EngineHost.RegisterScene((int)scene, name, () => Build(entries));
 			}
 		}
 	}

@@ -24,6 +24,13 @@ public class Define
 		PVP_BATTLE_LOBBY_SCENE,
 		COMBINE_UNIT_SCENE,
 		GACHA_RESULT_SCENE,
+		// Screens that SceneMoveButton / LobbyGameStartButton reach by an index set in the scene.
+		GACHA_SHOP_SCENE,
+		FRIEND_SCENE,
+		UPGRADE_SCENE,
+		COLLECTION_SCENE,
+		TREASURE_SCENE,
+		TEAM_EDIT_SCENE,
 	}
 
 	public enum BattleType
