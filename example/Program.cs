@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Starts the game as the engine would: registers the scenes, loads the first one and runs frames,
-/// printing the game's log, until the flow reaches the lobby or the frame limit.
+/// printing the game's log, until the flow reaches the lobby (and a few seconds in it) or the frame limit.
 /// </summary>
 public static class Program
 {
@@ -19,6 +19,8 @@ public static class Program
 			Player.Act();
 			return Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE;
 		}, maxFrames);
+		// A few seconds in the lobby, for its chain of requests (gifts, raids, friends, events).
+		EngineHost.RunFrames(150);
 		Console.WriteLine("stopped in scene " + Application.loadedLevelName + " after " + Time.frameCount + " frames");
 		server.Stop();
 		return 0;

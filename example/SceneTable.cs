@@ -5,34 +5,42 @@ using UnityEngine;
 /// <summary>
 /// The scenes, which are not written: each build index gets its main script(s) on a root GameObject.
 /// An entry is "Script field=view ...": the named fields get the shipped view (Resources path) in place
-/// of a blank placeholder. Scripts are named, not referenced, so a script left out of the build leaves
-/// its scene empty.
+/// of a blank placeholder; an entry "view:<path>" is a copy of a shipped view as a root object. Scripts
+/// are named, not referenced, so a script left out of the build leaves its scene empty.
 /// </summary>
 public static class SceneTable
 {
 	static readonly Dictionary<string, string[]> scripts_ = new Dictionary<string, string[]>
 	{
-		{ "Opening", new[] { "OpenningSceneMain", "TutorialManager" } },
+		{ "Opening", new[] { "OpenningSceneMain", "TutorialManager touchFocus_=SceneViews/Tutorial/TouchFocus arrowSprite_=SceneViews/Tutorial/TouchFocus touchMask_=SceneViews/Tutorial/TouchMask", "GCMManager", "SmartBeat.SmartBeatBehaviour",
+			"PropertyManager coinDisplayOb_=prefab:SceneViews/Opening/CoinDisplay sealDisplayOb_=prefab:SceneViews/Opening/SealDisplay heartDisplayOb_=prefab:SceneViews/Opening/HeartDisplay"
+			+ " raidHeartDisplayOb_=prefab:SceneViews/Opening/HeartDisplay clearTicketDisplayOb_=prefab:SceneViews/Opening/ClearTicketDisplay" } },
 		{ "TITLE_SCENE", new[] { "TitleSceneMainPanel screenButton_=SceneViews/Title/ScreenButton webViewerUIOrin_=Prefabs/WebViewUI", "ServerTimeChecker" } },
 		{ "ENTRY_SCENE", new[] { "EntryMain unitPrefab_=SceneViews/Entry/MiniGame startButtonController=SceneViews/Entry/StartButton", "Camera" } },
 		{ "NOTICE_SCENE", new[] { "NoticeMain dailyBonusUI_=SceneViews/Notice/DailyBonusPanel noticeUI_=SceneViews/Notice/NoticePanel" } },
-		{ "LOBBY_SCENE", new[] { "LobbyMainPanel" } },
-		{ "BATTLE_LOBBY_SCENE", new[] { "BattleLobbySceneManager" } },
+		{ "LOBBY_SCENE", new[] { "view:SceneViews/Lobby/Property", "view:SceneViews/Lobby/LeftMenu", "LobbyMainPanel eventStageButton_=scene:EventStageButton",
+			"LobbyBoosterShopButton", "LobbyOptionPopupButton", "view:SceneViews/Lobby/ScreenButtons", "view:SceneViews/Lobby/CameraController", "MapPaths",
+			"MapManager cameraController=scene:CameraController", "PhotoFrameManager cameraController_=scene:CameraController photoFramePrefab_=SceneViews/Lobby/PhotoFrame",
+			"StagesMapManager StagePrefab=SceneViews/Lobby/Stage photoFrameManager_=scene:PhotoFrameManager" } },
+		{ "BATTLE_LOBBY_SCENE", new[] { "BattleLobbySceneManager stageInfoPanel=SceneViews/BattleLobby/StageInfoPanel helperPanel=SceneViews/BattleLobby/HelperPanel levelGroupController=SceneViews/BattleLobby/LevelGroup battleStartButton=SceneViews/BattleLobby/StartButton raidBattleStartButton=SceneViews/BattleLobby/StartButton" } },
 		{ "BATTLE_LOADING_SCENE", new[] { "BattleLoadingMain" } },
-		{ "BATTLE_SCENE", new[] { "GameManager", "PlayerController", "EnemyController" } },
-		{ "BATTLE_RESULT_SCENE", new[] { "BattleResultMainPanel" } },
-		{ "COMBINE_UNIT_SCENE", new[] { "CombineUnitSceneManager", "CombineUnitMainPanel" } },
-		{ "GACHA_RESULT_SCENE", new[] { "GachaResultMainPanel" } },
-		{ "RAID_SCENE", new[] { "RaidMainPanel" } },
-		{ "EVENT_STAGE_SCENE", new[] { "EventStageMainPanel" } },
-		{ "ENDLESS_BATTLE_LOBBY_SCENE", new[] { "EndlessBattleLobbySceneManager", "EndlessBattleLobbyMain" } },
-		{ "PVP_BATTLE_LOBBY_SCENE", new[] { "PvpBattleLobbySceneManager" } },
-		{ "GACHA_SHOP_SCENE", new[] { "GachaShopMainPanel" } },
-		{ "FRIEND_SCENE", new[] { "FriendMainPanel" } },
-		{ "UPGRADE_SCENE", new[] { "UpgradeSceneMainPanel" } },
-		{ "COLLECTION_SCENE", new[] { "CollectionPanel" } },
-		{ "TREASURE_SCENE", new[] { "TreasureMainPanel" } },
-		{ "TeamEditScene", new[] { "TeamEditSceneManager", "TeamEditMainPanel" } },
+		{ "BATTLE_SCENE", new[] { "view:SceneViews/Battle/UIRoot", "view:SceneViews/Battle/CameraController", "view:SceneViews/Battle/UnitPool", "view:SceneViews/Battle/OtherPool",
+			"GameManager resultAnimation_=SceneViews/Battle/ResultAnimation pauseDlg_=SceneViews/Battle/PauseDlg backgroundManager=prefab:AB/Prefab/Etc/Stage", "PlayerController leaderSkillButton=SceneViews/Battle/LeaderSkillButton" } },
+		{ "BATTLE_RESULT_SCENE", new[] { "view:SceneViews/BattleResult/BattleResultPanel" } },
+		{ "COMBINE_UNIT_SCENE", new[] { "CombineUnitSceneManager mainPanel=SceneViews/CombineUnit/Main combineUnitContainer=SceneViews/CombineUnit/Main combineResultPanel=SceneViews/CombineUnit/Main combineAnimationController=SceneViews/CombineUnit/Main" } },
+		{ "GACHA_RESULT_SCENE", new[] { "GachaResultMainPanel gachaAnimation=SceneViews/Gacha/Animation detailPanel=SceneViews/Gacha/DetailPanel unitTexture=SceneViews/Gacha/UnitTexture" } },
+		{ "RAID_SCENE", new[] { "RaidMainPanel raidRankItemPrefab_=SceneViews/Raid/RankItem raidBossGuageBar_=SceneViews/Raid/BossGauge bossIconHelper_=SceneViews/Raid/BossIcon"
+			+ " joinButton_=SceneViews/Raid/JoinButton challengerPanel_=SceneViews/Raid/ChallengerPanel rewardInfoList=SceneViews/Raid/Rewards remainTimeLabel=SceneViews/Raid/RemainTime" } },
+		{ "EVENT_STAGE_SCENE", new[] { "EventStageMainPanel stepItemOrigin_=SceneViews/EventStage/StepItem stepItemGridOb_=SceneViews/EventStage/StepGrid" } },
+		{ "ENDLESS_BATTLE_LOBBY_SCENE", new[] { "EndlessBattleLobbySceneManager helperPanel=SceneViews/BattleLobby/HelperPanel battleStartButton=SceneViews/Endless/StartButton",
+			"EndlessBattleLobbyMain rankItemPrefab_=SceneViews/Endless/RankItem uiGrid_=SceneViews/ScrollGrid" } },
+		{ "PVP_BATTLE_LOBBY_SCENE", new[] { "PvpBattleLobbySceneManager", "PvpBattleTeamScrollPanel pvpBattleItemPrefab_=SceneViews/Pvp/FriendItem uiGrid_=SceneViews/ScrollGrid" } },
+		{ "GACHA_SHOP_SCENE", new[] { "GachaShopMainPanel gachaItemPrefab_=SceneViews/Gacha/GachaItem gachaRareItemPrefab_=SceneViews/Gacha/GachaItem" } },
+		{ "FRIEND_SCENE", new[] { "FriendMainPanel friendScrollViewPanel_=SceneViews/Friend/FriendPanel", "FriendInviteMessagePanel mainPanel_=scene:FriendMainPanel inviteScrollItem_=prefab:SceneViews/Friend/RequestFriendScrollItem", "FriendCodePanel", "FacebookFriendInvitePanel" } },
+		{ "UPGRADE_SCENE", new[] { "view:SceneViews/Upgrade/Property", "view:SceneViews/Upgrade/UpgradeSceneMainPanel" } },
+		{ "COLLECTION_SCENE", new[] { "CollectionPanel collectUnitItemPrefab_=SceneViews/Collection/UnitItem collectScrollItemPrefab_=SceneViews/Collection/ScrollItem collectionPackageGrid_=SceneViews/Collection/PackageGrid" } },
+		{ "TREASURE_SCENE", new[] { "TreasureMainPanel bigTreasureItemPrefab_=SceneViews/Treasure/BigTreasureItem itemGrid_=SceneViews/Treasure/ItemGrid" } },
+		{ "TeamEditScene", new[] { "TeamEditSceneManager teamEditmainPanel=SceneViews/TeamEdit/MainPanel teamSettingPanel=Prefabs/Team/TeamSettingPanel" } },
 	};
 
 	public static void Register()
@@ -56,6 +64,13 @@ public static class SceneTable
 		foreach (string entry in entries)
 		{
 			string[] parts = entry.Split(' ');
+			if (parts[0].StartsWith("view:"))
+			{
+				// A scene object that no script entry holds (a tagged panel, buttons with their values set): a copy of the shipped view.
+				GameObject view = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(parts[0].Substring(5)));
+				view.name = view.name.Replace("(Clone)", string.Empty);
+				continue;
+			}
 			Type type = typeof(Define).Assembly.GetType(parts[0]) ?? typeof(GameObject).Assembly.GetType("UnityEngine." + parts[0]);
 			if (type == null)
 			{

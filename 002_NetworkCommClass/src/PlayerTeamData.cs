@@ -29,11 +29,13 @@ public class PlayerTeamData
 	/// </summary>
 	public void UpdateMyTeam() {
 
+		// Only changed entries are written: callers loop over this list while their slots refresh it,
+		// and on this runtime any write ends such a loop.
 		for (int i=0; i<MAX_UNIT_SLOT; i++) {
 			if(myTeamUnitListByUniqueId[i] == 0) {
-				myTeamUnitDataList[i] = null;
+				if(myTeamUnitDataList[i] != null) myTeamUnitDataList[i] = null;
 			}else if(Singleton<UserInfoManager>.Instance.GetMyInventoryUnit(myTeamUnitListByUniqueId[i]) != null){
-				myTeamUnitDataList[i] = Singleton<UserInfoManager>.Instance.GetMyInventoryUnit(myTeamUnitListByUniqueId[i]);
+				if(myTeamUnitDataList[i] != Singleton<UserInfoManager>.Instance.GetMyInventoryUnit(myTeamUnitListByUniqueId[i])) myTeamUnitDataList[i] = Singleton<UserInfoManager>.Instance.GetMyInventoryUnit(myTeamUnitListByUniqueId[i]);
 			}else{
 				CLog.Log("can't team. not found inventoryUnit",CLog.LEVEL.NORMAL);
 			}

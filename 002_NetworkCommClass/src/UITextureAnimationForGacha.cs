@@ -13,8 +13,8 @@ public class UITextureAnimationForGacha : MonoBehaviour {
 	private bool bStart;
 
 	void Start () {
-		// uiTexture_ is never assigned in the code shown, and textureList_ must have at least one
-		// frame.
+		// textureList_ must have at least one frame.
+		uiTexture_ = GetComponent<UITexture>();
 		uiTexture_.mainTexture = textureList_[animationIndex_];
 		if( bAutoStart)
 			StartAnimation();

@@ -20,7 +20,7 @@ namespace GameServer
 			{
 				Version version;
 				bool old = !Version.TryParse(r.Str("version", true), out version) || version < Version.Parse((string)master_["min_version"]);
-				return Ok1(Obj("destination", old ? "CLOSE" : "REAL", "game_server", BaseUrl, "resource_server", BaseUrl));
+				return Ok1(Obj("destination", Destination ?? (old ? "CLOSE" : "REAL"), "game_server", BaseUrl, "resource_server", BaseUrl));
 			};
 			h["player_login"] = r =>
 			{
@@ -40,23 +40,30 @@ namespace GameServer
 				return Ok(null);
 			};
 			h["player_heart"] = r => Ok1(Obj("heart", P("heart"), "next_recovery_sec", 0, "raid_heart", P("raid_heart"), "raid_next_recovery_sec", 0));
-			h["server_time"] = r => Ok1(Obj("year", DateTime.Now.Year, "month", DateTime.Now.Month, "day", DateTime.Now.Day));
+			h["server_time"] = r =>
+			{
+				DateTime date = DateTime.Now.AddDays(DaysAhead);
+				return Ok1(Obj("year", date.Year, "month", date.Month, "day", date.Day));
+			};
 			h["support_id"] = r => Ok1(Obj("support_id", player_["support_id"]));
 			h["support_info"] = r => Ok1(Obj("support_id", player_["support_id"], "support_pwd", player_["support_pwd"]));
+			// The account of another device (the player's "migration" data) is taken over once with its id and password.
 			h["preview_migration"] = r =>
 			{
-				if (r.Str("support_id", true) != (string)player_["support_id"] || r.Str("support_pwd", true) != (string)player_["support_pwd"])
+				JObject other = player_["migration"] as JObject;
+				if (other == null || r.Str("support_id", true) != (string)other["support_id"] || r.Str("support_pwd", true) != (string)other["support_pwd"])
 				{
 					return Error(Code.NOT_FOUND_PLAYER, "no such player");
 				}
-				JObject o = Obj("level", P("level"), "nick", player_["nick"], "platform", "android");
-				o.Merge(Wallet());
-				return Ok1(o);
+				return Ok1(Obj("level", other["level"], "nick", other["nick"], "platform", "ANDROID", "coin", other["coin"], "coin_free", other["coin_free"],
+					"android_seal", other["android_seal"], "android_seal_free", other["android_seal_free"], "ios_seal", 0, "ios_seal_free", 0));
 			};
 			h["migration"] = r =>
 			{
 				JObject preview = h["preview_migration"](r);
 				if ((int)preview["result"] != Code.SUCCESS) { return preview; }
+				foreach (JProperty p in ((JObject)player_["migration"]).Properties()) { player_[p.Name] = p.Value.DeepClone(); }
+				player_.Remove("migration");
 				player_["registered"] = true;
 				token_ = null;
 				return Ok(null);
@@ -151,7 +158,9 @@ namespace GameServer
 				}
 				for (int s = 1; s <= 5; s++) { team["slot" + s] = r.Long("slot" + s); }
 				team["leader_slot"] = r.Int("leader_slot");
-				return Ok1(Coins());
+				JObject answer = Ok1(Coins());
+				answer["user_status"] = new JArray(Coins());
+				return answer;
 			};
 			h["player_unit"] = r =>
 			{
@@ -197,7 +206,10 @@ namespace GameServer
 				int rareExp = (int)master_["composition_rare_exp_all"].First(c => (int)c["rare"] == rare)["exp"];
 				int scPercent = (int)master_["composition_sc_percent_all"].First(c => (int)c["sc_count"] == (int)material["sc_count"])["composition_percent"];
 				int gain = (int)Math.Round((rareExp + Math.Round((int)material["exp"] * 0.5)) * (1.0 + scPercent * 0.01));
-				if ((int)material["unit_id"] == (int)baseUnit["unit_id"]) { baseUnit["sc_count"] = Math.Min(4, (int)baseUnit["sc_count"] + 1 + (int)material["sc_count"]); }
+				// The combine bonus event (id 21) raises the gain by its percent.
+				JToken bonus = master_["event_all"].FirstOrDefault(e => (int)e["id"] == 21);
+				gain = (int)Math.Round(gain * (1.0 + (bonus == null ? 0 : (int)bonus["value"]) * 0.01));
+				if ((int)material["unit_id"] == (int)baseUnit["unit_id"]) { baseUnit["sc_count"] = Math.Min(4, (int)baseUnit["sc_count"] + 1); }
 				int max = (int)UnitMaster((int)baseUnit["unit_id"])["max_level"] + 5 * (int)baseUnit["sc_count"];
 				baseUnit["exp"] = Math.Min((int)baseUnit["exp"] + gain, ExpFor("unit_exp_all", max));
 				baseUnit["level"] = LevelOf("unit_exp_all", (int)baseUnit["exp"], max);
@@ -234,7 +246,8 @@ namespace GameServer
 				JObject product = master_["seal_product_all"].Cast<JObject>().FirstOrDefault(p => (string)p["product_id"] == productId);
 				JObject order = null;
 				try { order = JObject.Parse(r.Str("order_info", true)); } catch (Newtonsoft.Json.JsonException) { }
-				if (product == null || order == null || (string)order["productId"] != productId || string.IsNullOrEmpty((string)order["orderId"])
+				// Receipts cannot be verified here: all are refused unless a test set AcceptReceipts.
+				if (!AcceptReceipts || product == null || order == null || (string)order["productId"] != productId || string.IsNullOrEmpty((string)order["orderId"])
 					|| string.IsNullOrEmpty(r.Str("signature")))
 				{
 					return Error(Code.INVALID_RECEIPT, "invalid receipt");
@@ -300,7 +313,15 @@ namespace GameServer
 				return Ok1(Obj("player", new JArray(Seals()),
 					"booster", new JArray(Obj("category", booster["category"], "remaining_time", Remain("booster_end")))));
 			};
-			h["ad_reward"] = r => { r.Str("app_id", true); return Ok(null); };
+			h["ad_reward"] = r =>
+			{
+				string app = r.Str("app_id", true);
+				if (List("ad_rewarded").Any(a => (string)a == app)) { return Error(Code.FAILURE, "already rewarded"); }
+				List("ad_rewarded").Add(app);
+				JObject row = (JObject)master_["ad_reward"];
+				AddGift((string)row["reward_type"], (int)row["reward_id"], (int)row["reward_count"], (string)row["message"], "");
+				return Ok(null);
+			};
 			h["promotion_code"] = r =>
 			{
 				string code = r.Str("code", true);
@@ -309,12 +330,11 @@ namespace GameServer
 				if ((bool)promo["expired"]) { return Error(Code.EXPIRED_PROMOTION_CODE, "expired code"); }
 				if (List("used_codes").Any(c => (string)c == code)) { return Error(Code.USED_PROMOTION_CODE, "used code"); }
 				if (List("used_keys").Any(k => (string)k == (string)promo["key"])) { return Error(Code.USED_PROMOTION_KEY, "used key"); }
-				JObject reward;
-				int result = Give((string)promo["reward_type"], (int)promo["reward_id"], (int)promo["reward_count"], out reward);
-				if (result != Code.SUCCESS) { return Error(result, "over the maximum"); }
+				// The reward goes to the gift box, as the client's message tells the player.
+				AddGift((string)promo["reward_type"], (int)promo["reward_id"], (int)promo["reward_count"], "Promotion code", "");
 				List("used_codes").Add(code);
 				List("used_keys").Add(promo["key"]);
-				return Ok1(Obj("reward", new JArray(reward)));
+				return Ok1(Obj("reward", new JArray(Obj("reward_type", promo["reward_type"], "count", promo["reward_count"]))));
 			};
 
 			// Gacha.
@@ -424,7 +444,13 @@ namespace GameServer
 				}
 				return Ok(master_["particular_login_reward"]);
 			};
-			h["gift_all"] = r => Ok(List("gifts"));
+			// The client shows receive_date as days since the gift came.
+			h["gift_all"] = r => Ok(new JArray(List("gifts").Select(g =>
+			{
+				JObject gift = (JObject)g.DeepClone();
+				gift["receive_date"] = (Now - (long)g["receive_date"]) / 86400;
+				return gift;
+			})));
 			h["gift_receive"] = r =>
 			{
 				JObject gift = List("gifts").Cast<JObject>().FirstOrDefault(g => (long)g["id"] == r.Long("gift_id"));
@@ -452,7 +478,11 @@ namespace GameServer
 			h["raid_json"] = r =>
 			{
 				JObject raid = List("raids").Cast<JObject>().FirstOrDefault(x => (int)x["raid_id"] == r.Int("raid_id"));
-				return Ok1(Obj("raid_json", BattleJson(1), "boss_id", raid == null ? 0 : (int)raid["boss_id"]));
+				int boss = raid == null ? 0 : (int)raid["boss_id"];
+				// The boss comes once; its HP is the raid's.
+				JObject json = JObject.Parse(BattleJson(1));
+				foreach (JObject spawn in json["enemiesSpawnInfo"].Where(x => (int)x["idEnemy_"] == boss)) { spawn["spawnAmount_"] = 1; spawn["spawnRepeat_"] = 1; }
+				return Ok1(Obj("raid_json", json.ToString(Newtonsoft.Json.Formatting.None), "boss_id", boss));
 			};
 			h["stage_reward"] = r => { r.Int("stage_id"); return Ok(master_["stage_reward"]); };
 			h["stage_battle_start"] = r =>
@@ -493,6 +523,7 @@ namespace GameServer
 			{
 				JObject raid = FindRaid(r.Str("raid_uuid", true));
 				if (raid == null || (string)raid["status"] != "playing" || (long)raid["end"] <= Now) { return Error(Code.EXPIRED_RAID_DISCOVERY, "raid is over"); }
+				if ((long)raid["rejoin_end"] > Now) { return Error(Code.RAID_JOIN_COOLTIME, "wait before joining again"); }
 				string token;
 				int code = OpenBattle("raid", (int)raid["raid_id"], 0, out token);
 				if (code != Code.SUCCESS) { return Error(code, "cannot start"); }
@@ -577,6 +608,7 @@ namespace GameServer
 				int score = Math.Max(0, Math.Min(r.Int("score"), (int)raid["raid_hp"]));
 				raid["raid_hp"] = (int)raid["raid_hp"] - score;
 				if ((int)raid["raid_hp"] == 0) { raid["status"] = "succeed"; }
+				raid["rejoin_end"] = Now + (int)master_["raid_rejoin_sec"];
 				JObject record = ((JArray)raid["records"]).Cast<JObject>().FirstOrDefault(x => IsMe((string)x["player_id"]));
 				if (record == null) { ((JArray)raid["records"]).Add(record = Obj("player_id", player_["player_id"], "score", 0)); }
 				record["score"] = (int)record["score"] + score;

@@ -157,6 +157,12 @@ namespace GameServer
 			return Code.SUCCESS;
 		}
 
+		/// <summary>Puts a gift into the player's box, as the operators would send one.</summary>
+		public void SendGift(string type, int typeId, int count, string title)
+		{
+			lock (lock_) { AddGift(type, typeId, count, title, ""); }
+		}
+
 		void AddGift(string type, int typeId, int count, string title, string message)
 		{
 			long id = (long)player_["next_gift_id"];
@@ -361,12 +367,10 @@ namespace GameServer
 
 		JObject RaidField(JObject raid)
 		{
-			JObject finder = FindOther("player_id", (string)raid["finder_player_id"]);
 			return Obj("raid_id", raid["raid_id"], "raid_uuid", raid["raid_uuid"], "player_id", player_["player_id"], "boss_id", raid["boss_id"],
 				"level", raid["level"], "raid_hp", raid["raid_hp"], "raid_max_hp", raid["raid_max_hp"], "finder_player_id", raid["finder_player_id"],
-				"remain_time", Math.Max(0, (long)raid["end"] - Now), "rejoin_remain_time", 0, "status", raid["status"],
-				"join_player_nickname", finder == null ? player_["nick"] : finder["nick"], "join_remain_time", (int)Math.Max(0, (long)raid["end"] - Now),
-				"join_player_profile_unit_id", finder == null ? player_["profile_unit_id"] : finder["profile_unit_id"]);
+				"remain_time", Math.Max(0, (long)raid["end"] - Now), "rejoin_remain_time", Math.Max(0, (long)raid["rejoin_end"] - Now), "status", raid["status"],
+				"join_player_nickname", "", "join_remain_time", 0, "join_player_profile_unit_id", 0);
 		}
 	}
 }

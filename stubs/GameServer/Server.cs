@@ -21,13 +21,18 @@ namespace GameServer
 		JObject player_;
 		JArray others_;
 		string token_;
-		readonly Random random_ = new Random(1);
+		Random random_;
 
 		public int Port { get; private set; }
 		// Switches for tests, cleared by Reset: under Maintenance every command but support_id answers NG_MAINTENANCE;
-		// a RawBody is sent as it is instead of every answer.
+		// a RawBody is sent as it is instead of every answer; a Destination (REAL, STAGING, CLOSE) is answered
+		// whatever the version; server_time answers a date DaysAhead days from today.
 		public bool Maintenance;
 		public string RawBody;
+		public string Destination;
+		public int DaysAhead;
+		// buy_seal accepts a receipt only while a test sets AcceptReceipts (cleared by Reset).
+		public bool AcceptReceipts;
 		public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
 
 		public static string DataFolder { get { return Path.Combine(AppContext.BaseDirectory, "GameServerData"); } }
@@ -49,10 +54,14 @@ namespace GameServer
 				token_ = null;
 				Maintenance = false;
 				RawBody = null;
+				Destination = null;
+				DaysAhead = 0;
+				AcceptReceipts = false;
+				random_ = new Random(1);
 				// The data file gives these times as seconds from now.
 				player_["booster_end"] = Now + (long)player_["booster_end"];
 				player_["monthly_ticket_end"] = Now + (long)player_["monthly_ticket_end"];
-				foreach (JObject raid in player_["raids"]) { raid["end"] = Now + (long)raid["end"]; }
+				foreach (JObject raid in player_["raids"]) { raid["end"] = Now + (long)raid["end"]; raid["rejoin_end"] = Now + (long)raid["rejoin_end"]; }
 				foreach (JObject gift in player_["gifts"]) { gift["receive_date"] = Now + (long)gift["receive_date"]; }
 			}
 		}

@@ -13,4 +13,11 @@ public class MetapsAd : MonoBehaviour
 		if (appInstallFailCallback_ != null)
 			appInstallFailCallback_();
 	}
+
+	// For tests only; nothing in the program calls it: the ad network reports an installed app.
+	public void TestRaiseAppInstallSucceeded(string appId)
+	{
+		if (appInstallSucCallback_ != null)
+			appInstallSucCallback_(appId);
+	}
 }

@@ -1,13 +1,17 @@
 // Stands in for Prime31's Google In-App Billing plug-in (GoogleIAB); plain stand-in: billing answers unpaid.
-// The licence key cannot be verified here, so billing is reported as not available and no purchase succeeds.
+// The billing service is there and lists the asked products, but the licence key is a placeholder, so no purchase
+// succeeds unless a test pays for it.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class GoogleIAB
 {
+	static GooglePurchase testPaid_;
+	static readonly List<GooglePurchase> held_ = new List<GooglePurchase>();
+
 	public static void init(string publicKey)
 	{
-		GoogleIABManager.RaiseBillingNotSupported("billing is not available");
+		GoogleIABManager.RaiseBillingSupported();
 	}
 
 	public static void unbindService()
@@ -16,23 +20,56 @@ public class GoogleIAB
 
 	public static void queryInventory(string[] skus)
 	{
-		GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), new List<GoogleSkuInfo>());
+		List<GoogleSkuInfo> infos = new List<GoogleSkuInfo>();
+		foreach (string sku in skus)
+		{
+			GoogleSkuInfo info = new GoogleSkuInfo();
+			info.productId = sku;
+			info.title = sku;
+			info.price = "¥0";
+			info.priceCurrencyCode = "JPY";
+			info.description = sku;
+			infos.Add(info);
+		}
+		GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), infos);
 	}
 
 	public static void purchaseProduct(string sku)
 	{
-		Debug.Log("GoogleIAB.purchaseProduct: " + sku + " not purchased");
-		GoogleIABManager.RaisePurchaseFailed("billing is not available");
+		GooglePurchase paid = testPaid_;
+		testPaid_ = null;
+		if (paid == null || paid.productId != sku)
+		{
+			Debug.Log("GoogleIAB.purchaseProduct: " + sku + " not purchased");
+			GoogleIABManager.RaisePurchaseFailed("billing is not available");
+			return;
+		}
+		held_.Add(paid);
+		GoogleIABManager.RaisePurchaseSucceeded(paid);
 	}
 
+	// A paid purchase is held by the store until it is consumed.
 	public static void consumeProduct(string sku)
 	{
-		GoogleIABManager.RaiseConsumePurchaseFailed("billing is not available");
+		GooglePurchase held = held_.Find(p => p.productId == sku);
+		if (held == null)
+		{
+			GoogleIABManager.RaiseConsumePurchaseFailed("billing is not available");
+			return;
+		}
+		held_.Remove(held);
+		GoogleIABManager.RaiseConsumePurchaseSucceeded(held);
 	}
 
 	// For tests only; nothing in the program calls it.
 	public static void TestRaisePurchaseSucceeded(GooglePurchase purchase)
 	{
 		GoogleIABManager.RaisePurchaseSucceeded(purchase);
+	}
+
+	// For tests only: the next purchase of this product is paid with it instead of failing.
+	public static void TestPayNextPurchase(GooglePurchase purchase)
+	{
+		testPaid_ = purchase;
 	}
 }

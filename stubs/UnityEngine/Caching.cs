@@ -24,6 +24,12 @@ namespace UnityEngine
 			lock (cached_) { cached_[Key(url)] = version; }
 		}
 
+		// The cache is kept in memory only, so a fresh start of the host begins with none.
+		internal static void Clear()
+		{
+			lock (cached_) { cached_.Clear(); }
+		}
+
 		// The query string is not part of the key, so "path?3" and "path" are one entry.
 		static string Key(string url)
 		{

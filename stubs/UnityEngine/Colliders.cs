@@ -1,4 +1,6 @@
-// Stands in for UnityEngine's colliders and Rigidbody2D (plain stand-ins: hold their settings, simulate nothing).
+// Stands in for UnityEngine's colliders and Rigidbody2D (plain stand-ins: hold their settings; a body only moves at its velocity, with no forces or collisions).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -29,6 +31,22 @@ namespace UnityEngine
 
 	public class Rigidbody2D : Component
 	{
+		static readonly List<Rigidbody2D> bodies_ = new List<Rigidbody2D>();
+
 		public Vector2 velocity { get; set; }
+
+		public Rigidbody2D() { bodies_.Add(this); }
+
+		// Each frame a body in the scene moves its object by velocity * deltaTime.
+		internal static void Step()
+		{
+			bodies_.RemoveAll(b => b.destroyed_);
+			foreach (Rigidbody2D b in bodies_.ToArray())
+			{
+				GameObject go = b.gameObject_;
+				if (go == null || !go.inScene_ || !go.activeInHierarchy || b.velocity == Vector2.zero) continue;
+				go.transform.position += (Vector3)b.velocity * Time.deltaTime;
+			}
+		}
 	}
 }

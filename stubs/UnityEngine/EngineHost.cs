@@ -58,9 +58,11 @@ namespace UnityEngine
 
 		// Builds a root object as a scene would hold it: the script's null serialized object fields get blank placeholders,
 		// or, when named in views, a copy of that resource view (a value "prefab:<path>", or a field named like a prefab
-		// or an "Orin"/"Origin" original, gets the loaded template itself because the code instantiates it).
+		// or an "Orin"/"Origin" original, gets the loaded template itself because the code instantiates it). Fields naming
+		// the same view share one copy, as parts of one scene object.
 		public static GameObject AddSceneObject(Type script, string name = null, IDictionary<string, string> views = null)
 		{
+			Dictionary<string, GameObject> copies = new Dictionary<string, GameObject>();
 			GameObject go = new GameObject(name ?? script.Name);
 			go.activeSelf_ = false;
 			Component main = go.AddComponent(script);
@@ -68,7 +70,7 @@ namespace UnityEngine
 			{
 				if (f.GetValue(main) != null) continue;
 				string view;
-				object value = views != null && views.TryGetValue(f.Name, out view) ? ViewFor(f, view, go) : Placeholder(f.FieldType, f.Name, go);
+				object value = views != null && views.TryGetValue(f.Name, out view) ? ViewFor(f, view, go, copies) : Placeholder(f.FieldType, f.Name, go);
 				if (value != null) f.SetValue(main, value);
 			}
 			EngineCopy.FillNulls(main, 0);
@@ -95,13 +97,22 @@ namespace UnityEngine
 			return blank;
 		}
 
-		static object ViewFor(FieldInfo field, string view, GameObject owner)
+		static object ViewFor(FieldInfo field, string view, GameObject owner, Dictionary<string, GameObject> copies)
 		{
 			Type type = field.FieldType;
+			// "scene:<name>" is an object the scene already holds (built by an earlier entry of the table).
+			if (view.StartsWith("scene:"))
+			{
+				GameObject held = GameObject.Find(view.Substring(6));
+				return held == null || type == typeof(GameObject) ? held : held.GetComponent(type);
+			}
 			bool template = view.StartsWith("prefab:");
 			string path = template ? view.Substring(7) : view;
-			if (!typeof(Object).IsAssignableFrom(type) || type.IsArray) return null;
-			if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return Resources.Load(path, type);
+			// An array of components gets those of the view's children, in order.
+			Type element = type.IsArray ? type.GetElementType() : null;
+			if (element != null && !typeof(Component).IsAssignableFrom(element)) return null;
+			if (!typeof(Object).IsAssignableFrom(element ?? type)) return null;
+			if (element == null && type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) return Resources.Load(path, type);
 			GameObject prefab = Resources.Load(path) as GameObject;
 			if (prefab == null)
 			{
@@ -110,12 +121,20 @@ namespace UnityEngine
 			}
 			string lower = field.Name.ToLowerInvariant();
 			GameObject target = prefab;
-			if (!template && !lower.Contains("prefab") && !lower.Contains("orin") && !lower.Contains("origin"))
+			if (!template && !lower.Contains("prefab") && !lower.Contains("orin") && !lower.Contains("origin") && !copies.TryGetValue(path, out target))
 			{
 				Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 				target = EngineCopy.CopyTree(prefab, owner.transform, map, prefab.transform.localPosition, prefab.transform.localRotation);
+				copies[path] = target;
 			}
 			if (type == typeof(GameObject)) return target;
+			if (element != null)
+			{
+				Component[] found = Array.FindAll(target.GetComponentsInChildren<Component>(true), c => element.IsInstanceOfType(c));
+				Array items = Array.CreateInstance(element, found.Length);
+				Array.Copy(found, items, found.Length);
+				return items;
+			}
 			return target.GetComponent(type) ?? target.GetComponentInChildren(type, true);
 		}
 	}

@@ -477,9 +477,11 @@ namespace UnityEngine
 			LoadPending();
 			frameIndex_++;
 			Pass("FixedUpdate");
+			Rigidbody2D.Step();
 			Pass("Start");
 			Pass("Update");
 			RunInvokes();
+			Animator.Step();
 			RunCoroutines(false);
 			Pass("LateUpdate");
 			RunCoroutines(true);
@@ -521,6 +523,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			EngineAssets.Clear();
 			PlayerPrefs.ResetForHost();
+			Caching.Clear();
 		}
 	}
 }

@@ -8,7 +8,8 @@
 //   inside a prefab, a child path ("Mask", "Panel/Label"; "" is the prefab's root object);
 //   with the prefix "res:", another resource path ("res:Dialog/DefaultOk") - an asset field may omit the prefix.
 // Arrays and lists of such fields are arrays of strings. Other fields (numbers, strings, enums by name or number,
-// nested [Serializable] classes, arrays) are filled as plain JSON. Types are found by simple name (the game's first).
+// nested [Serializable] classes, arrays) are filled as plain JSON; a script's own field named "type" or "name" is
+// written "@type" / "@name". Types are found by simple name (the game's first).
 // Resources/<path>.txt is read as a TextAsset. A loaded prefab is an inactive template outside the scene.
 using System;
 using System.Collections;
@@ -298,7 +299,8 @@ namespace UnityEngine
 			foreach (JProperty p in jo.Properties())
 			{
 				if (topLevel && (p.Name == "type" || p.Name == "name")) continue;
-				SetMember(target, p.Name, p.Value, root);
+				// "@type", "@name": a script's own field of that name.
+				SetMember(target, p.Name.StartsWith("@") ? p.Name.Substring(1) : p.Name, p.Value, root);
 			}
 		}
 

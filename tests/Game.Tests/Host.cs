@@ -16,8 +16,13 @@ static class Host
 		{
 			if (server_ == null)
 			{
+				// A free local port, written into the network setting that each fresh start loads.
+				System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+				probe.Start();
+				int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
 				server_ = new GameServer.Server();
-				server_.Start(GameServer.Server.SettingPort());
+				server_.Start(port);
 			}
 			return server_;
 		}
@@ -29,10 +34,13 @@ static class Host
 		EngineHost.Reset();
 		System.IO.Directory.Delete(Application.persistentDataPath, true);
 		Static<TitleSceneMainPanel>("bLoginComplete_", false);
+		Static<ServerTimeChecker>("bSetFirstTime_", false);
 		Static<NetworkProcesser>("bMaintenace_", false);
 		Static<NetworkProcesser>("retryKey_", string.Empty);
 		Static<NetworkProcesser>("retryCountForConnectionError_", 0);
 		Static<NetworkSetting>("inst_", null);
+		NetworkSetting.Data.appUrl_ = Server.BaseUrl;
+		NetworkSetting.Data.resUrl_ = Server.BaseUrl;
 		((System.Collections.IDictionary)typeof(NetworkProcesser).GetField("sendInfoList_", Any).GetValue(null)).Clear();
 		Server.Reset();
 		SceneTable.Register();

@@ -1,0 +1,134 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The rules the stage battle rests on, as the battle core has them.</summary>
+public class BattleRulesTests
+{
+	static PlayerController Player1 { get { return Singleton<PlayerController>.Instance; } }
+
+	static void Seconds(float seconds)
+	{
+		EngineHost.RunFrames((int)(seconds * 30));
+	}
+
+	static void InBattle()
+	{
+		BattleTests.ToBattleLobby();
+		BattleTests.StartBattle();
+	}
+
+	[Fact]
+	public void SigenGrowsToItsGradeMaxAndAnUpgradeCostsAndRaisesIt()
+	{
+		InBattle();
+		SigenManager sigen = Player1.GetSigenManager();
+		Assert.Equal(1, Player1.GetCurrentSigenLevel());
+		Assert.Equal(60, Player1.GetMaxSigen());
+		int cost = sigen.GetSigenUpgradeCost();
+		Assert.Equal(20, cost);
+		Assert.False(Player1.SigenUpgrade());
+
+		// 12 a second at upgrade level 1, less a third: 8 a second, up to the grade's max.
+		Seconds(3);
+		Assert.InRange(Player1.GetCurrentSigen(), 23, 25);
+		Seconds(10);
+		Assert.Equal(60, Player1.GetCurrentSigen());
+
+		Assert.True(Player1.SigenUpgrade());
+		Assert.Equal(60 - cost, Player1.GetCurrentSigen());
+		Assert.Equal(2, Player1.GetCurrentSigenLevel());
+		Assert.True(Player1.GetMaxSigen() > 60);
+		Assert.Equal(cost + 10, sigen.GetSigenUpgradeCost());
+	}
+
+	[Fact]
+	public void ASlotsCoolTimeBlocksASecondSpawn()
+	{
+		InBattle();
+		UnitInfoForBattle first = Player1.GetUnitInfoBySlotIndex(0);
+		// Not enough sigen yet: nothing spawns and nothing is spent.
+		Assert.False(Player1.SpawnUnit(0));
+		Seconds(8);
+		while (Player1.SigenUpgrade()) { Seconds(6); }
+		Seconds(20);
+		int before = Player1.GetCurrentSigen();
+		Assert.True(before >= 2 * first.GetSigen());
+
+		Assert.True(Player1.SpawnUnit(0));
+		Assert.False(Player1.SpawnUnit(0));
+		Assert.Equal(before - first.GetSigen(), Player1.GetCurrentSigen());
+		Assert.Single(BattleTests.Game.GetPlayerUnitManager().GetMoveableUnitList());
+		Assert.True(Player1.GetSlotCoolTime(0) < 1f);
+
+		Seconds((float)first.GetCoolTime() + 0.1f);
+		Assert.Equal(1f, Player1.GetSlotCoolTime(0));
+		Assert.True(Player1.SpawnUnit(0));
+	}
+
+	[Fact]
+	public void ASkillItemIsUsedOnceAndLoggedForTheBattleReport()
+	{
+		InBattle();
+		GameObject freeze = GameObject.Find("skill3");
+		int count = Singleton<UserInfoManager>.Instance.GetItemCount(Define.SkillItemIndex.FREEZE);
+		freeze.SendMessage("OnClick");
+
+		Assert.Equal(count - 1, Singleton<UserInfoManager>.Instance.GetItemCount(Define.SkillItemIndex.FREEZE));
+		Assert.Equal(new[] { (int)Define.SkillItemIndex.FREEZE }, Singleton<BattleDataController>.Instance.GetCurrentBattleLog().GetUsedItemList());
+		Assert.False(freeze.GetComponent<BoxCollider2D>().enabled);
+
+		// The skill holds the battle until its panel is tapped, then freezes the enemy's units.
+		EngineHost.RunFrames(2);
+		Assert.Equal(0f, Time.timeScale);
+		GameObject.Find("PauseAnimationPanel(Clone)").SendMessage("OnClick");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(EngineHost.RunUntil(() => BattleTests.Game.GetEnemyUnitManager().GetMoveableUnitList().Count > 0, 900));
+		Assert.True(BattleTests.Game.GetEnemyUnitManager().GetMoveableUnitList()[0].IsFreezeState());
+	}
+
+	[Fact]
+	public void TheLeaderSkillBuffRaisesTheStatItNamesForItsActiveTime()
+	{
+		// The helper's units are strong enough for the leader's attack buff to show in whole points.
+		BattleTests.ToBattleLobby();
+		BattleTests.PickHelper("Helper");
+		BattleTests.StartBattle();
+		UnitInfoForBattle leader = Player1.GetLeaderUnitInfo();
+		LeaderSkillInfo skill = LeaderSkillMaster.GetLeaderSkillInfo(leader.leader_skill_id);
+		Assert.Equal(Define.LeaderSkillType.MYTEAM_BUFF_ATTACK_POWER, skill.type_);
+		UnitInfoForBattle helper = BattleTests.Game.GetPlayerUnitManager().GetFriendUnitInfoList()[1005];
+		int power = helper.GetAttackPower();
+		double moveSpeed = helper.GetMoveSpeed();
+
+		Seconds((float)skill.coolTime_ + 0.1f);
+		Assert.Equal(1f, Player1.GetLeaderSkillCoolTimeRate());
+		GameObject.Find("LeaderSkillButton").SendMessage("OnClick");
+		Seconds(2);
+		Assert.Equal(power + (int)(power * skill.GetCurrentValue() * 0.01f), helper.GetAttackPower());
+		Assert.True(helper.GetAttackPower() > power);
+		Assert.Equal(moveSpeed, helper.GetMoveSpeed());
+		Assert.Equal(Define.LeaderSkillType.MYTEAM_BUFF_ATTACK_POWER, leader.receiving_leader_skill_id);
+
+		Seconds((float)skill.activeTime_);
+		Assert.Equal(power, helper.GetAttackPower());
+		Assert.Equal(Define.LeaderSkillType.MAX_COUNT, leader.receiving_leader_skill_id);
+	}
+
+	[Fact]
+	public void RetiringFromThePauseDialogEndsTheBattleAsRetire()
+	{
+		InBattle();
+		int exp = Singleton<UserInfoManager>.Instance.Exp;
+		BattleTests.Game.Pause();
+		Assert.Equal(0f, Time.timeScale);
+		BattlePauseDlg pause = BattleTests.Game.pauseDlg_.GetComponent<BattlePauseDlg>();
+		Assert.True(pause.gameObject.activeSelf);
+
+		pause.OnRetireClick();
+		Player.Press("DefaultYesNo", "Yes");
+		Assert.Equal(1f, Time.timeScale);
+		// The server answers a retire with battle_result 2: back to the lobby, no rewards.
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE, 300));
+		Assert.Equal(exp, Singleton<UserInfoManager>.Instance.Exp);
+	}
+}

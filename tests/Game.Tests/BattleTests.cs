@@ -1,0 +1,138 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>The stage battle as a player plays it: battle lobby, loading, the battle, the result.</summary>
+public class BattleTests
+{
+	static bool In(Define.SceneIndex scene)
+	{
+		return Application.loadedLevel == (int)scene;
+	}
+
+	/// <summary>A player past the tutorial, in the battle lobby of stage 1 (as a tap on the stage icon opens it).</summary>
+	public static void ToBattleLobby()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		Singleton<UserInfoManager>.Instance.TutorialStep = 100;
+		TimeScaleController.ForceSetTimeScale(1f);
+		GlobalSceneDataManager.Instance.selectStage = 1;
+		GlobalSceneDataManager.Instance.currentBattleType = Define.BattleType.STAGE;
+		SceneManager.Instance.LoadScene(Define.SceneIndex.BATTLE_LOBBY_SCENE, true, 0.3f, 0.0f);
+		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_LOBBY_SCENE), 300));
+		EngineHost.RunFrames(10);
+	}
+
+	/// <summary>Picks a helper from the sidekick tab, as its check box does.</summary>
+	public static void PickHelper(string nick)
+	{
+		HelperScrollPanel helpers = (HelperScrollPanel)Object.FindObjectOfType(typeof(HelperScrollPanel));
+		helpers.InitSideKickHelperScrollView();
+		EngineHost.RunFrames(2);
+		foreach (HelperScrollItem item in helpers.GetComponentsInChildren<HelperScrollItem>())
+		{
+			if (item.nameLabel_.text != nick) continue;
+			item.transform.FindChild("checkbox_back").GetComponent<UIToggle>().value = true;
+			item.OnCheckBoxClick();
+		}
+	}
+
+	/// <summary>Taps the start button and waits through loading until the battle plays.</summary>
+	public static void StartBattle()
+	{
+		((BattleStartButton)Object.FindObjectOfType(typeof(BattleStartButton))).SendMessage("OnClick");
+		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_SCENE) && Singleton<GameManager>.Instance.IsGamePlaying(), 600), Application.loadedLevelName);
+	}
+
+	public static GameManager Game { get { return Singleton<GameManager>.Instance; } }
+
+	/// <summary>Plays the stage on auto with the helper's team called in, until the result scene.</summary>
+	static int WinWithHelper()
+	{
+		ToBattleLobby();
+		int units = Singleton<UserInfoManager>.Instance.GetAllUnitList().Count;
+		PickHelper("Helper");
+		StartBattle();
+		Singleton<PlayerController>.Instance.AutoControl(true);
+		Singleton<PlayerController>.Instance.SpawnFriendTeam(Singleton<BattleDataController>.Instance.GetFriendTeamData());
+		Assert.True(EngineHost.RunUntil(() => !Game.IsGamePlaying(), 4000));
+		Assert.True(Game.GetEnemyUnitManager().GetTowerUnit().hp_ <= 0);
+		Assert.True(Game.GetPlayerUnitManager().GetTowerUnit().hp_ > 0);
+		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_RESULT_SCENE), 300));
+		EngineHost.RunFrames(2);
+		return units;
+	}
+
+	[Fact]
+	public void StageWithAHelperIsWonReportedAndTheHelperAskedForFriendship()
+	{
+		int units = WinWithHelper();
+
+		// The server's stage_battle_end answer for a win: exp, coins, the first-clear unit, the next stage.
+		UserInfoManager user = Singleton<UserInfoManager>.Instance;
+		BattleResultMainPanel panel = (BattleResultMainPanel)Object.FindObjectOfType(typeof(BattleResultMainPanel));
+		Assert.Equal(10, user.Exp);
+		Assert.Equal("50", panel.coinLabel.text);
+		Assert.Equal(units + 1, user.GetAllUnitList().Count);
+		Assert.Equal(2, user.CurrentStage);
+		Assert.Equal(Define.BattleDifficulty.NORMAL, user.GetStageClearInfo(1));
+		Assert.Equal(4, user.Heart);
+
+		// Tapping through the result offers a friend request to the helper, which the server takes.
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			panel.OnTouchEvent();
+			return Singleton<DialogManager>.Instance.GetDialog("RequestFriendDlg") != null;
+		}, 300));
+		Player.Press("RequestFriendDlg", "Yes");
+		Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog("DefaultOk") != null, 300));
+		Assert.Contains("Helper", Singleton<DialogManager>.Instance.GetDialog("DefaultOk").transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
+		Player.Press("DefaultOk", "Ok");
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			panel.OnTouchEvent();
+			return In(Define.SceneIndex.LOBBY_SCENE);
+		}, 300));
+	}
+
+	[Fact]
+	public void LostStageGoesOnWithSealsAndItsTowerRestored()
+	{
+		ToBattleLobby();
+		StartBattle();
+		int seals = Singleton<UserInfoManager>.Instance.TotalSeal;
+
+		// Nobody defends: the enemy's units walk up and break the tower; the lose panel offers to continue.
+		Assert.True(EngineHost.RunUntil(() => Game.resultAnimation_.gameObject.activeSelf, 7000));
+		Unit tower = Game.GetPlayerUnitManager().GetTowerUnit();
+		Assert.True(tower.hp_ <= 0);
+		Assert.False(Game.IsGamePlaying());
+		Assert.Equal(0f, Time.timeScale);
+
+		Game.resultAnimation_.OnContinueYes();
+		Assert.True(EngineHost.RunUntil(() => Game.IsGamePlaying(), 300));
+		Assert.Equal(seals - ScCommValuse.stageContinueSeal_, Singleton<UserInfoManager>.Instance.TotalSeal);
+		Assert.Equal(tower.GetMaxHp(), tower.hp_);
+		Assert.Equal(1, Game.GetContinueCount());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(In(Define.SceneIndex.BATTLE_SCENE));
+	}
+
+	[Fact]
+	public void ClearedStageIsSkippedWithClearTickets()
+	{
+		WinWithHelper();
+		int tickets = Singleton<UserInfoManager>.Instance.ClearTicket;
+		int exp = Singleton<UserInfoManager>.Instance.Exp;
+		GlobalSceneDataManager.Instance.selectStage = 1;
+		SceneManager.Instance.LoadScene(Define.SceneIndex.BATTLE_LOBBY_SCENE, true, 0.3f, 0.0f);
+		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_LOBBY_SCENE), 300));
+		EngineHost.RunFrames(10);
+
+		Singleton<BattleLobbySceneManager>.Instance.OnClearTicketButton();
+		Player.Press("DefaultYesNo", "Yes");
+		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_RESULT_SCENE), 300));
+		EngineHost.RunFrames(2);
+		Assert.Equal(tickets - ScCommValuse.clearTicketNormalCount, Singleton<UserInfoManager>.Instance.ClearTicket);
+		Assert.Equal(exp + 10, Singleton<UserInfoManager>.Instance.Exp);
+	}
+}

@@ -1,0 +1,261 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The lobby, its currency bar and world map, and the screens and dialogs its buttons open.</summary>
+public class LobbyTests
+{
+	static T Find<T>() where T : Component
+	{
+		return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;
+	}
+
+	static LobbyMainPanel Lobby()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		LobbyMainPanel lobby = Find<LobbyMainPanel>();
+		WaitChain(lobby);
+		return lobby;
+	}
+
+	// The friend requests are the chain's next to last answer; the event stages follow.
+	static void WaitChain(LobbyMainPanel lobby)
+	{
+		Assert.True(EngineHost.RunUntil(() => lobby.friendNewMark_.activeSelf, 600), "the lobby's chain did not end");
+		EngineHost.RunUntil(() => false, 60);
+	}
+
+	static void Tap(string name, Define.SceneIndex scene)
+	{
+		GameObject.Find(name).SendMessage("OnClick");
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)scene, 300), "did not reach " + scene);
+		EngineHost.RunFrames(5);
+	}
+
+	static string DialogText(string dialog)
+	{
+		GameObject dlg = Singleton<DialogManager>.Instance.GetDialog(dialog);
+		return dlg == null ? null : dlg.transform.FindChild("CommentLabel").GetComponent<UILabel>().text;
+	}
+
+	static bool WaitDialog(string dialog)
+	{
+		return EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog(dialog) != null, 300);
+	}
+
+	[Fact]
+	public void LobbyChainSetsTheNewMarksFromTheAnswersAndBuildsTheBarAndMap()
+	{
+		LobbyMainPanel lobby = Lobby();
+
+		NewInfo gifts = Singleton<NewMarkManager>.Instance.GetNewInfo(NewMarkManager.Kind.GIFT);
+		Assert.True(gifts.IsContainId("1") && gifts.IsContainId("2"));
+		Assert.True(lobby.giftButtnNewMark_.activeSelf);
+		Assert.True(lobby.raidButton_.activeSelf);
+		Assert.True(lobby.raidButtnNewMark_.activeSelf);
+		Assert.NotEqual("0", lobby.raidCountLabel_.text);
+		Assert.True(Singleton<NewMarkManager>.Instance.GetNewInfo(NewMarkManager.Kind.FRIEND).IsContainId("InviteP00003"));
+		Assert.True(lobby.friendNewMark_.activeSelf);
+		Assert.Contains(Singleton<UserInfoManager>.Instance.GetFriendList(), f => f.friendId_ == "P00002");
+		Assert.NotEmpty(Singleton<UserInfoManager>.Instance.GetHelperList());
+
+		// The persistent currency bar is rebuilt from the lobby's Property panel and polls the player's values.
+		CoinDisplay coin = GameObject.Find("Anchors").GetComponentInChildren<CoinDisplay>();
+		Assert.NotNull(coin);
+		Assert.Equal(string.Format("{0:###,###,###,###0}", Singleton<UserInfoManager>.Instance.TotalCoin), coin.transform.FindChild("Value").GetComponent<UILabel>().text);
+		// The world map: one icon per stage up to the last one, the player's stage unlocked.
+		Assert.True(EngineHost.RunUntil(() => Singleton<StagesMapManager>.Instance.GetNumStages() > 0, 100));
+		Assert.Equal(ScCommValuse.lastStage_, Singleton<StagesMapManager>.Instance.transform.childCount);
+		Assert.True(Singleton<StagesMapManager>.Instance.GetStageMap(1).GetComponent<StageIconController>().isUnLocked_);
+
+		// Gifts once seen (in the gift box) are not new again when the lobby asks the same list.
+		gifts.IdentifyDataAll();
+		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.LOBBY_SCENE);
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE && Find<LobbyMainPanel>() != lobby, 300));
+		WaitChain(Find<LobbyMainPanel>());
+		Assert.False(Find<LobbyMainPanel>().giftButtnNewMark_.activeSelf);
+	}
+
+	[Fact]
+	public void BoosterIsBoughtOnceAndItsTimeCountsDown()
+	{
+		Lobby();
+		GameObject.Find("LobbyBoosterShopButton").SendMessage("OnClick");
+		Assert.True(WaitDialog("BoosterShopDlg"));
+		GameObject dlg = Singleton<DialogManager>.Instance.GetDialog("BoosterShopDlg");
+		BoosterItem item = dlg.GetComponentInChildren<BoosterItem>();
+		Assert.True(EngineHost.RunUntil(() => item.transform.FindChild("Price").GetComponent<UILabel>().text == "X10", 300));
+		UILabel sec = dlg.transform.FindChild("Active/Sec").GetComponent<UILabel>();
+		int seal = Singleton<UserInfoManager>.Instance.TotalSeal;
+
+		item.OnBuyButton();
+		Assert.True(WaitDialog("DefaultYesNo"));
+		Player.Press("DefaultYesNo", "Yes");
+		Assert.True(EngineHost.RunUntil(() => Singleton<UserInfoManager>.Instance.BoosterSec > 0, 300));
+		Assert.Equal(seal - 10, Singleton<UserInfoManager>.Instance.TotalSeal);
+		Assert.False(item.transform.FindChild("BuyButton").collider2D.enabled);
+
+		// A second booster while one runs is refused (MAX_ACTIVE_BOOSTER) and costs nothing.
+		item.OnBuyButton();
+		Assert.True(WaitDialog("DefaultYesNo"));
+		Player.Press("DefaultYesNo", "Yes");
+		EngineHost.RunFrames(60);
+		Assert.Equal(seal - 10, Singleton<UserInfoManager>.Instance.TotalSeal);
+
+		// 100 seconds later the label shows the time left; after the hour the booster ends and can be bought again.
+		Singleton<UserInfoManager>.Instance.boosterTimeStamp_ = DateTime.Now.AddSeconds(-100);
+		Assert.True(EngineHost.RunUntil(() => sec.text.StartsWith("00:58:"), 30), sec.text);
+		Singleton<UserInfoManager>.Instance.boosterTimeStamp_ = DateTime.Now.AddSeconds(-3601);
+		Assert.True(EngineHost.RunUntil(() => sec.text == "未使用", 30), sec.text);
+		Assert.Equal(0, Singleton<UserInfoManager>.Instance.BoosterSec);
+		Assert.True(item.transform.FindChild("BuyButton").collider2D.enabled);
+	}
+
+	[Fact]
+	public void PromotionCodeGivesItsGiftOnceAndRefusedCodesTellWhy()
+	{
+		Lobby();
+		int gifts = Singleton<NewMarkManager>.Instance.GetNewInfo(NewMarkManager.Kind.GIFT).List.Count;
+		GameObject.Find("LobbyOptionPopupButton").SendMessage("OnClick");
+		Assert.True(WaitDialog("OptionDlg"));
+		OptionDlg option = Singleton<DialogManager>.Instance.GetDialog<OptionDlg>("OptionDlg");
+		option.OnSerialCode();
+		PromotionCodePanel panel = option.GetComponentInChildren<PromotionCodePanel>();
+		Assert.True(panel.gameObject.activeSelf);
+
+		string[][] cases =
+		{
+			new[] { "HEL-LO1", "コードが正しく認証されたゾ。アイテムを送ったゾ。プレゼントを確認してみれば～" },
+			new[] { "HELLO1", "このコードは既に使用済みだゾ" },
+			new[] { "HELLO2", "既に使用済みのイベントコードです。" },
+			new[] { "OLD1", "このコードは有効期限が切れてるゾ。残念…" },
+			new[] { "NOSUCH", "コードが無効だゾ。シリアルコードを確認してね" },
+		};
+		foreach (string[] c in cases)
+		{
+			panel.transform.FindChild("CodeInput").GetComponent<UIInput>().value = c[0];
+			panel.OnSendInput();
+			Assert.True(WaitDialog("DefaultOk"), c[0]);
+			Assert.Equal(c[1], DialogText("DefaultOk"));
+			Player.Press("DefaultOk", "Ok");
+			Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog("DefaultOk") == null, 60));
+		}
+
+		// The one accepted code put one gift in the box, which the lobby's next chain marks new.
+		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.LOBBY_SCENE);
+		Assert.True(EngineHost.RunUntil(() => Singleton<NewMarkManager>.Instance.GetNewInfo(NewMarkManager.Kind.GIFT).List.Count > gifts, 600));
+		EngineHost.RunFrames(60);
+		Assert.Equal(gifts + 1, Singleton<NewMarkManager>.Instance.GetNewInfo(NewMarkManager.Kind.GIFT).List.Count);
+	}
+
+	[Fact]
+	public void UpgradeSpendsCoinsAndRaisesTheLevel()
+	{
+		Lobby();
+		Tap("UpgradeButton", Define.SceneIndex.UPGRADE_SCENE);
+		Assert.True(EngineHost.RunUntil(() => Singleton<UpgradeTableManager>.Instance.IsSettingComplete(), 300));
+		EngineHost.RunFrames(2);
+		Transform item = GameObject.Find("SigenMax").transform;
+		Assert.Equal("Lv.1/5", item.FindChild("Lv").GetComponent<UILabel>().text);
+		Assert.Equal("500", item.FindChild("Price").GetComponent<UILabel>().text);
+		int coin = Singleton<UserInfoManager>.Instance.TotalCoin;
+
+		item.FindChild("Button").gameObject.SendMessage("OnClick");
+		Assert.True(WaitDialog("DefaultYesNo"));
+		Player.Press("DefaultYesNo", "Yes");
+		Assert.True(EngineHost.RunUntil(() => Singleton<UserInfoManager>.Instance.GetUpgradeLevel(Define.PlayerUpgradeType.SIGEN_MAX) == 2, 300));
+		EngineHost.RunFrames(2);
+
+		Assert.Equal(coin - 500, Singleton<UserInfoManager>.Instance.TotalCoin);
+		Assert.Equal("Lv.2/5", item.FindChild("Lv").GetComponent<UILabel>().text);
+		Assert.Equal("1000", item.FindChild("Price").GetComponent<UILabel>().text);
+		Assert.Equal(1, Singleton<UserInfoManager>.Instance.GetUpgradeLevel(Define.PlayerUpgradeType.TOWER_HP));
+		// The screen's currency bar shows the coins left.
+		Assert.True(EngineHost.RunUntil(() => GameObject.Find("Anchors").GetComponentInChildren<CoinDisplay>().transform.FindChild("Value").GetComponent<UILabel>().text
+			== string.Format("{0:###,###,###,###0}", coin - 500), 30));
+	}
+
+	[Fact]
+	public void CompletedCollectionRewardIsClaimedOnce()
+	{
+		Lobby();
+		Tap("CollectionButton", Define.SceneIndex.COLLECTION_SCENE);
+		CollectionScrollItem starter = Array.Find(Find<CollectionPanel>().collectionPackageGrid_.GetComponentsInChildren<CollectionScrollItem>(), i => i.CollectionId == 1);
+		CollectionScrollItem rare = Array.Find(Find<CollectionPanel>().collectionPackageGrid_.GetComponentsInChildren<CollectionScrollItem>(), i => i.CollectionId == 2);
+		Assert.False(rare.transform.FindChild("RewardButton").collider2D.enabled);
+		Assert.True(starter.transform.FindChild("RewardButton").collider2D.enabled);
+		int seal = Singleton<UserInfoManager>.Instance.TotalSeal;
+
+		starter.OnRewardButtonClick();
+		Assert.True(WaitDialog("RecvRewardDlg"));
+		Assert.Equal("ダイヤ 10個を獲得したゾ", DialogText("RecvRewardDlg"));
+		Assert.Equal(seal + 10, Singleton<UserInfoManager>.Instance.TotalSeal);
+		Assert.False(starter.transform.FindChild("RewardButton").gameObject.activeSelf);
+		Player.Press("RecvRewardDlg", "Ok");
+
+		// Back on the screen the set shows as claimed, and the server gives nothing a second time.
+		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.LOBBY_SCENE);
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE && Find<LobbyMainPanel>() != null, 300));
+		WaitChain(Find<LobbyMainPanel>());
+		Tap("CollectionButton", Define.SceneIndex.COLLECTION_SCENE);
+		starter = Array.Find(Find<CollectionPanel>().collectionPackageGrid_.GetComponentsInChildren<CollectionScrollItem>(true), i => i.CollectionId == 1);
+		Assert.False(starter.transform.FindChild("RewardButton").gameObject.activeSelf);
+		starter.OnRewardButtonClick();
+		EngineHost.RunFrames(60);
+		Assert.Equal(seal + 10, Singleton<UserInfoManager>.Instance.TotalSeal);
+		Assert.Null(Singleton<DialogManager>.Instance.GetDialog("RecvRewardDlg"));
+	}
+
+	[Fact]
+	public void TreasureScreenListsThePlayersTreasuresAndJumpsToTheDropStage()
+	{
+		Lobby();
+		Tap("TreasureButton", Define.SceneIndex.TREASURE_SCENE);
+		SmallTreasureItem[] items = Find<BigTreasureItem>().smallTreasureItemList_;
+		Assert.Equal("Small treasure 1", items[0].nameLabel_.text);
+		Assert.True(items[0].unlockObjectSet[0].activeSelf);
+		Assert.True(items[1].lockObjectSet[0].activeSelf);
+		Assert.Equal("ステージ　1~3", items[0].dropStageLabel_.text);
+
+		// A drop stage behind an uncleared stage is refused; the owned treasure's stage opens the battle lobby.
+		items[1].OnMoveStage();
+		Assert.True(WaitDialog("DefaultOk"));
+		Assert.Equal("このステージはまだクリアしてないゾ", DialogText("DefaultOk"));
+		Player.Press("DefaultOk", "Ok");
+		Singleton<GlobalSceneDataManager>.Instance.selectStage = 0;
+		items[0].OnMoveStage();
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.BATTLE_LOBBY_SCENE, 300));
+		Assert.Equal(1, Singleton<GlobalSceneDataManager>.Instance.selectStage);
+		Assert.Equal(1, Singleton<GlobalSceneDataManager>.Instance.selectDifficulty);
+	}
+
+	[Fact]
+	public void SoundSwitchesInTheOptionsAreSavedAndReadBack()
+	{
+		Lobby();
+		GameObject.Find("LobbyOptionPopupButton").SendMessage("OnClick");
+		Assert.True(WaitDialog("OptionDlg"));
+		OptionDlg option = Singleton<DialogManager>.Instance.GetDialog<OptionDlg>("OptionDlg");
+		UIToggle bgm = option.transform.FindChild("BaseMenu/BgmToggle").GetComponent<UIToggle>();
+		UIToggle se = option.transform.FindChild("BaseMenu/SeToggle").GetComponent<UIToggle>();
+		Assert.True(bgm.value && se.value);
+
+		bgm.value = false;
+		option.BgmCheck();
+		Assert.True(Singleton<SoundManager>.Instance.IsBgmMute);
+		Assert.False(Singleton<SoundManager>.Instance.IsSeMute);
+		option.Close();
+		EngineHost.RunFrames(5);
+
+		GameObject.Find("LobbyOptionPopupButton").SendMessage("OnClick");
+		Assert.True(WaitDialog("OptionDlg"));
+		option = Singleton<DialogManager>.Instance.GetDialog<OptionDlg>("OptionDlg");
+		Assert.False(option.transform.FindChild("BaseMenu/BgmToggle").GetComponent<UIToggle>().value);
+		Assert.True(option.transform.FindChild("BaseMenu/SeToggle").GetComponent<UIToggle>().value);
+		FENVAVEL setup = new FENVAVEL("setup");
+		setup.Load();
+		int saved;
+		setup.GetData("bgm", out saved, 1);
+		Assert.Equal(0, saved);
+	}
+}

@@ -1,0 +1,259 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The battle modes reached from the lobby: raid, event stages, endless battle with rankings, PvP.</summary>
+public class ModesTests
+{
+	static bool Reach(Define.SceneIndex scene, int frames = 600)
+	{
+		return EngineHost.RunUntil(() => Application.loadedLevel == (int)scene, frames);
+	}
+
+	/// <summary>The components of a type under a scene's root object or an open dialog.</summary>
+	static T[] Under<T>(string root) where T : Component
+	{
+		GameObject go = GameObject.Find(root) ?? Singleton<DialogManager>.Instance.GetDialog(root);
+		return go == null ? new T[0] : go.GetComponentsInChildren<T>(true);
+	}
+
+	static T[] Wait<T>(string root, int count = 1) where T : Component
+	{
+		Assert.True(EngineHost.RunUntil(() => Under<T>(root).Length >= count, 300), "no " + typeof(T).Name + " under " + root);
+		EngineHost.RunFrames(2);
+		return Under<T>(root);
+	}
+
+	const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+
+	/// <summary>The server stand-in's master or player data in memory.</summary>
+	static JObject ServerData(string field)
+	{
+		return (JObject)typeof(GameServer.Server).GetField(field, Private).GetValue(Host.Server);
+	}
+
+	static T Button<T>() where T : Component
+	{
+		return EngineHost.AddSceneObject(typeof(T)).GetComponent<T>();
+	}
+
+	static string DialogText(string name)
+	{
+		GameObject dialog = Singleton<DialogManager>.Instance.GetDialog(name);
+		return dialog == null ? null : dialog.GetComponentInChildren<UILabel>(true).text;
+	}
+
+	static void Ok(string name)
+	{
+		Singleton<DialogManager>.Instance.GetDialog(name).transform.FindChild("OkButton").gameObject.SendMessage("OnClick");
+	}
+
+	/// <summary>A registered player in the lobby, past every tutorial, once the lobby's requests are answered.</summary>
+	static void Lobby()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		Singleton<UserInfoManager>.Instance.TutorialStep = 100;
+		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
+	}
+
+	/// <summary>From the loading scene into the battle, fought in the game's auto mode until the result is shown.</summary>
+	static void Fight()
+	{
+		Assert.True(Reach(Define.SceneIndex.BATTLE_SCENE, 3000), "stopped in " + Application.loadedLevelName);
+		EngineHost.RunFrames(2);
+		Singleton<PlayerController>.Instance.AutoControl(true);
+		Assert.True(Reach(Define.SceneIndex.BATTLE_RESULT_SCENE, 20000), "stopped in " + Application.loadedLevelName);
+	}
+
+	/// <summary>The raid list in the lobby's raid dialog.</summary>
+	static RaidListPopupItem[] RaidList()
+	{
+		Lobby();
+		Singleton<DialogManager>.Instance.AddDialog("RaidPopupPanel", "");
+		return Wait<RaidListPopupItem>("RaidPopupPanel", 2);
+	}
+
+	static RaidListPopupItem Raid(string level)
+	{
+		return RaidList().First(i => i.raidBossLevelLabel_.text == level);
+	}
+
+	[Fact]
+	public void RaidScreenShowsTheBossRecordAndRewards()
+	{
+		RaidListPopupItem[] list = RaidList();
+		Assert.Equal(new[] { "Lv.3", "Lv.5" }, list.Select(i => i.raidBossLevelLabel_.text));
+		Assert.Equal("Friend", list[1].discoverNameLabel_.text);
+
+		list[1].OnRaidDetailButtonClick();
+		Assert.True(Reach(Define.SceneIndex.RAID_SCENE));
+		RaidRankPlayerScrollItem[] ranks = Wait<RaidRankPlayerScrollItem>("RaidMainPanel");
+		RaidMainPanel raid = (RaidMainPanel)Object.FindObjectOfType(typeof(RaidMainPanel));
+
+		Assert.Equal("[fdcc34]5000[999997]/5000", raid.bossHpLabel.text);
+		Assert.True(raid.joinButton_.gameObject.activeSelf);
+		Assert.Equal(new[] { "Friend", "1,200" }, new[] { ranks[0].nameLabel_.text, ranks[0].scoreLabel_.text });
+		RaidRewardInfoItem[] rewards = raid.rewardInfoList;
+		Assert.True(rewards[0].transform.FindChild("seal").gameObject.activeSelf);
+		Assert.Equal("x10", rewards[0].transform.FindChild("count").GetComponent<UILabel>().text);
+		Assert.Equal("coin", rewards[1].transform.FindChild("itemicon").GetComponent<UISprite>().spriteName);
+		Assert.Equal("x1000", rewards[1].transform.FindChild("count").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void RaidJoinedFromTheListFightsTheBossAndLowersItsHp()
+	{
+		Raid("Lv.5").OnJoinButtonClick();
+		Assert.True(Reach(Define.SceneIndex.BATTLE_LOBBY_SCENE));
+		EngineHost.RunFrames(30);
+		int raidHearts = Singleton<UserInfoManager>.Instance.RaidHeart;
+		Singleton<BattleLobbySceneManager>.Instance.StartGame();
+		Fight();
+
+		APIRaidBattleEndRes.Field end = Singleton<GlobalSceneDataManager>.Instance.raidBattleResultData;
+		Assert.True(end.score > 0, "no damage dealt");
+		Assert.Equal(5000 - end.score, end.boss_hp);
+		Assert.Equal(raidHearts - 1, Singleton<GlobalSceneDataManager>.Instance.battleResultData.player.raid_heart);
+
+		// Back on the raid screen: the boss's HP and the player's record show the damage; the player waits to rejoin.
+		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.RAID_SCENE, true, 0.3f, 0f);
+		Assert.True(Reach(Define.SceneIndex.RAID_SCENE));
+		RaidRankPlayerScrollItem[] ranks = Wait<RaidRankPlayerScrollItem>("RaidMainPanel", 2);
+		RaidMainPanel raid = (RaidMainPanel)Object.FindObjectOfType(typeof(RaidMainPanel));
+		Assert.Equal("[fdcc34]" + end.boss_hp + "[999997]/5000", raid.bossHpLabel.text);
+		Assert.Contains(ranks, r => r.nameLabel_.text == "Player1" && r.scoreLabel_.text == end.score.ToString("N0"));
+		Assert.True(raid.rejoinRemainTimeLabel.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void RaidOnCoolDownIsRefusedWithItsMessage()
+	{
+		// The list offers the raid; the server refuses it and the player goes back to the raid screen, which shows the wait.
+		Raid("Lv.3").OnJoinButtonClick();
+		Assert.True(Reach(Define.SceneIndex.BATTLE_LOBBY_SCENE));
+		EngineHost.RunFrames(30);
+		Singleton<BattleLobbySceneManager>.Instance.StartGame();
+		Assert.True(EngineHost.RunUntil(() => DialogText("DefaultOk") != null, 300));
+		Assert.Equal("しばらくたってから挑戦してください。", DialogText("DefaultOk"));
+		Ok("DefaultOk");
+		Assert.True(Reach(Define.SceneIndex.RAID_SCENE));
+		Wait<RaidRankPlayerScrollItem>("RaidMainPanel");
+		RaidMainPanel raid = (RaidMainPanel)Object.FindObjectOfType(typeof(RaidMainPanel));
+		Assert.True(raid.rejoinRemainTimeLabel.gameObject.activeSelf);
+		Assert.False(raid.joinButton_.gameObject.activeSelf);
+	}
+
+	[Theory]
+	[InlineData(1)]
+	[InlineData(5)]
+	public void RaidEndlessAndPvpAreClosedBelowTheServersLevel(int minLevel)
+	{
+		Host.Fresh();
+		JObject comm = (JObject)ServerData("master_")["sc_comm_value"][0];
+		comm["min_raid_level"] = comm["min_infinity_level"] = comm["min_pvp_level"] = minLevel;
+		EngineHost.LoadFirstScene();
+		Assert.True(Host.Play(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE));
+		Singleton<UserInfoManager>.Instance.TutorialStep = 100;
+		bool closed = Singleton<UserInfoManager>.Instance.Level < minLevel;
+		string message = minLevel + "レベルにならないと解放されないゾ。ガンバレ！";
+
+		LobbyRaidPopupButton raid = Button<LobbyRaidPopupButton>();
+		LobbyInfinityButton endless = Button<LobbyInfinityButton>();
+		LobbyPvpButton pvp = Button<LobbyPvpButton>();
+		EngineHost.RunFrames(2);
+		foreach (Component button in new Component[] { raid, endless, pvp })
+		{
+			Assert.Equal(closed, ((UISprite)button.GetType().GetField("lockMark_", Private).GetValue(button)).gameObject.activeSelf);
+		}
+
+		raid.SendMessage("OnClick");
+		EngineHost.RunFrames(5);
+		Assert.Equal(closed, DialogText("DefaultOk") == message);
+		Assert.Equal(!closed, Singleton<DialogManager>.Instance.GetDialog("RaidPopupPanel") != null);
+		Singleton<DialogManager>.Instance.CloseAll(false);
+		EngineHost.RunFrames(5);
+
+		endless.SendMessage("OnClick");
+		Assert.Equal(!closed, Reach(Define.SceneIndex.ENDLESS_BATTLE_LOBBY_SCENE, 120));
+		Assert.Equal(closed, DialogText("DefaultOk") == message);
+	}
+
+	[Fact]
+	public void EventStageStepChosenIsFoughtAndItsEndSent()
+	{
+		Lobby();
+		Button<LobbyEventStageButton>().SendMessage("OnClick");
+		Wait<EventStagePopupItem>("EventStagePopupDlg")[0].OnDetail();
+		Assert.True(Reach(Define.SceneIndex.EVENT_STAGE_SCENE));
+		EventStageScrollItem[] steps = Wait<EventStageScrollItem>("EventStageMainPanel", 2);
+		Assert.Equal(new[] { "ステージ1", "ステージ2" }, steps.Select(s => s.transform.FindChild("Label").GetComponent<UILabel>().text));
+
+		steps[1].OnMove();
+		Assert.True(Reach(Define.SceneIndex.BATTLE_LOBBY_SCENE));
+		Assert.Equal(Define.BattleType.EVENT, Singleton<GlobalSceneDataManager>.Instance.currentBattleType);
+		Assert.Equal(2, Singleton<GlobalSceneDataManager>.Instance.selectEventStep_);
+		EngineHost.RunFrames(30);
+		int hearts = Singleton<UserInfoManager>.Instance.Heart;
+		Singleton<GlobalSceneDataManager>.Instance.battleResultData = null;
+		Singleton<BattleLobbySceneManager>.Instance.StartGame();
+		Fight();
+
+		// The event's end came back with the heart the start spent.
+		NetworkCommClass.BattleResult result = Singleton<GlobalSceneDataManager>.Instance.battleResultData;
+		Assert.Equal("", result.promotion_code);
+		Assert.Equal(hearts - 1, result.player.heart);
+	}
+
+	[Fact]
+	public void EndlessRankingsShowTheScoreSentAtTheBattlesEnd()
+	{
+		Lobby();
+		Button<LobbyInfinityButton>().SendMessage("OnClick");
+		Assert.True(Reach(Define.SceneIndex.ENDLESS_BATTLE_LOBBY_SCENE));
+		RankingPlayerItem[] rows = Wait<RankingPlayerItem>("EndlessBattleLobbyMain", 2);
+		Assert.Equal(new[] { "Friend", "Player1" }, rows.Select(r => r.nameLabel_.text));
+		Assert.Equal("12,000", rows[0].scoreLabel_.text);
+
+		((EndlessBattleLobbyMain)Object.FindObjectOfType(typeof(EndlessBattleLobbyMain))).InitGlobalScrollView();
+		EngineHost.RunFrames(2);
+		rows = Under<RankingPlayerItem>("EndlessBattleLobbyMain");
+		Assert.Equal(new[] { "Helper", "Friend", "Visitor", "Loner", "Player1" }, rows.Select(r => r.nameLabel_.text));
+
+		// The endless battle's score is sent at its end, kept by the server and shown in the rankings.
+		Singleton<EndlessBattleLobbySceneManager>.Instance.battleStartButton.SendMessage("OnClick");
+		Fight();
+		int score = (int)ServerData("player_")["infinity_score"];
+		Assert.True(score > 0);
+		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.ENDLESS_BATTLE_LOBBY_SCENE, true, 0.3f);
+		Assert.True(Reach(Define.SceneIndex.ENDLESS_BATTLE_LOBBY_SCENE));
+		rows = Wait<RankingPlayerItem>("EndlessBattleLobbyMain", 2);
+		Assert.Contains(rows, r => r.nameLabel_.text == "Player1" && r.scoreLabel_.text == score.ToString("N0"));
+	}
+
+	[Fact]
+	public void PvpBattleAgainstAFriendsTeamIsFoughtAndItsEndSent()
+	{
+		Lobby();
+		Button<LobbyPvpButton>().SendMessage("OnClick");
+		Assert.True(Reach(Define.SceneIndex.PVP_BATTLE_LOBBY_SCENE));
+		PvpFriendItem friend = Wait<PvpFriendItem>("PvpBattleTeamScrollPanel")[0];
+		Assert.Equal("Friend", friend.nameLabel_.text);
+
+		PvpBattleLobbySceneManager.Instance.StartGame();
+		EngineHost.RunFrames(5);
+		Assert.Equal("フレンドを選んでね", DialogText("DefaultOk"));
+		Ok("DefaultOk");
+
+		UIToggle toggle = friend.transform.FindChild("checkbox").GetComponent<UIToggle>();
+		toggle.value = true;
+		friend.OnCheckBoxClick();
+		int raidHearts = Singleton<UserInfoManager>.Instance.RaidHeart;
+		Singleton<GlobalSceneDataManager>.Instance.battleResultData = null;
+		PvpBattleLobbySceneManager.Instance.StartGame();
+		Fight();
+		Assert.Equal(Define.BattleType.FRIEND_BATTLE, Singleton<BattleDataController>.Instance.GetBattleType());
+		Assert.Equal(new[] { 1004, 1001, 1003 }, Singleton<BattleDataController>.Instance.GetFriendBattleUnitData().Where(u => u != null).Select(u => u.UnitId));
+		Assert.Equal(raidHearts - 1, Singleton<GlobalSceneDataManager>.Instance.battleResultData.player.raid_heart);
+	}
+}

@@ -1,0 +1,154 @@
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Team edit, unit fusion and selling, driven through the panels' own methods.</summary>
+public class TeamTests
+{
+	static UserInfoManager User { get { return Singleton<UserInfoManager>.Instance; } }
+
+	// The server stand-in's player data, as it holds it in memory.
+	static JObject ServerPlayer
+	{
+		get { return (JObject)typeof(GameServer.Server).GetField("player_", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Host.Server); }
+	}
+
+	static JObject ServerUnit(long id)
+	{
+		return ServerPlayer["units"].Cast<JObject>().FirstOrDefault(u => (long)u["id"] == id);
+	}
+
+	static void LoadScene(Define.SceneIndex scene)
+	{
+		Singleton<SceneManager>.Instance.LoadScene(scene);
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)scene, 600), "did not load " + scene);
+	}
+
+	static T Item<T>(Component root, System.Func<T, bool> match) where T : Component
+	{
+		return root.GetComponentsInChildren<T>(true).FirstOrDefault(match);
+	}
+
+	[Fact]
+	public void TeamEditSavesSlotsAndNewLeader()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		LoadScene(Define.SceneIndex.TEAM_EDIT_SCENE);
+		TeamEditSceneManager manager = Singleton<TeamEditSceneManager>.Instance;
+		Assert.True(EngineHost.RunUntil(() => manager.teamEditmainPanel.GetCurrentSelectTeamItem() != null, 300));
+
+		TeamSettingPanel panel = manager.teamSettingPanel;
+		panel.OpenPanel(true);
+		EngineHost.RunFrames(30);
+		TeamEditUnitItemForAllEdit[] slots = panel.teamEditUnitItemListForAllEdit;
+		slots[3].OnCharacterClick();
+		Item<TeamEditInventoryUnitItem>(panel, i => i.GetUnitData() != null && i.GetUnitData().UniqueID == 5).OnCheckBoxClick();
+		EngineHost.RunFrames(90);
+		Assert.Equal(5, slots[3].GetUnitData().UniqueID);
+
+		// The new member is made leader from its info dialog.
+		slots[3].OnInfoButtonClick();
+		Singleton<DialogManager>.Instance.GetDialog("UnitInfoPanelDlg").GetComponent<UnitInfoPanel>().OnLeaderClick();
+		Assert.True(slots[3].IsLeader());
+		panel.ClosePanel();
+		EngineHost.RunFrames(60);
+
+		manager.teamEditmainPanel.TeamSaveAndGotoLobby();
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE, 600));
+
+		Assert.Equal(new long[] { 1, 2, 3, 5, 0 }, User.GetMyTeam().myTeamUnitListByUniqueId);
+		Assert.Equal(3, User.GetMyTeam().GetLeaderSlot(true));
+		Assert.Equal(1006, User.ProfileUnitId);
+		JObject team = (JObject)ServerPlayer["teams"][0];
+		Assert.Equal(5L, (long)team["slot4"]);
+		Assert.Equal(4, (int)team["leader_slot"]);
+		Assert.Equal(1006, (int)ServerPlayer["profile_unit_id"]);
+	}
+
+	static UnitInfoPanel OpenUnitInfo(long uniqueId)
+	{
+		GameObject dialog = Singleton<DialogManager>.Instance.AddDialog("UnitInfoPanelDlg", string.Empty, null, Dialog.Option.BLACK_MASK);
+		UnitInfoPanel info = dialog.GetComponent<UnitInfoPanel>();
+		info.SetUnitData(null, null, User.GetMyInventoryUnit(uniqueId), true, null);
+		return info;
+	}
+
+	[Fact]
+	public void FusionUsesTheMaterialAndShowsTheResult()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		int coins = User.TotalCoin;
+		OpenUnitInfo(1).CombineUnit();
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.COMBINE_UNIT_SCENE, 600));
+		CombineUnitSceneManager manager = Singleton<CombineUnitSceneManager>.Instance;
+		Assert.True(EngineHost.RunUntil(() => manager.GetCombineEventRate() == 50 && Item<InventoryUnitForCombine>(manager.mainPanel, i => true) != null, 300));
+
+		// A unit in a team is marked equipped and cannot be taken as material.
+		Item<InventoryUnitForCombine>(manager.mainPanel, i => i.GetUnitDataMain().UniqueID == 2).OnClick();
+		Assert.Empty(manager.combineUnitContainer.GetCombineUnitDataList());
+		Item<InventoryUnitForCombine>(manager.mainPanel, i => i.GetUnitDataMain().UniqueID == 4).OnClick();
+		Assert.Equal(4, manager.combineUnitContainer.GetCombineUnitDataList().Single().UniqueID);
+
+		manager.mainPanel.Combine();
+		Assert.True(EngineHost.RunUntil(() => manager.combineResultPanel.gameObject.activeSelf, 1200));
+
+		// Rare 1 gives 50, half the material's 80 exp adds 40, the combine event adds 50%: 135 exp, level 3, one special compose.
+		PlayerUnitData unit = User.GetMyInventoryUnit(1);
+		Assert.Equal(new[] { 135, 3, 1 }, new[] { unit.Exp, unit.Level, unit.SpecialComposeCount });
+		Assert.Null(User.GetMyInventoryUnit(4));
+		Assert.Null(ServerUnit(4));
+		Assert.Equal(135, (int)ServerUnit(1)["exp"]);
+		Assert.Equal(coins - 300, User.TotalCoin);
+		Assert.Equal("Unit1001", manager.combineResultPanel.nameLabel.text);
+	}
+
+	[Fact]
+	public void SellingRemovesTheUnitAndPaysItsPrice()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		int coins = User.TotalCoin;
+		// A unit in a team cannot be sold.
+		Assert.False(OpenUnitInfo(1).owakareButton_.collider2D.enabled);
+		Singleton<DialogManager>.Instance.CloseAll();
+
+		OpenUnitInfo(5).OnOwakareButtonClick();
+		GameObject owakare = Singleton<DialogManager>.Instance.GetDialog("OwakarePanel");
+		Assert.Equal("220", owakare.transform.FindChild("PriceLabel").GetComponent<UILabel>().text);
+		owakare.transform.FindChild("YesButton").gameObject.SendMessage("OnClick");
+		Assert.True(EngineHost.RunUntil(() => User.GetMyInventoryUnit(5) == null, 300));
+
+		Assert.Equal(coins + 220, User.TotalCoin);
+		Assert.Null(ServerUnit(5));
+		Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog("UnitInfoPanelDlg") == null, 120));
+	}
+
+	static long[] InventoryOrder(TeamSettingPanel panel)
+	{
+		return panel.inventoryGrid.GetComponentsInChildren<TeamEditInventoryUnitItem>(true).Select(i => i.GetUnitData().UniqueID).ToArray();
+	}
+
+	[Fact]
+	public void LobbyTeamPanelInventorySortsAndFilters()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		GameObject button = EngineHost.AddSceneObject(typeof(LobbyGroupButton), null,
+			new System.Collections.Generic.Dictionary<string, string> { { "teamsettingPrefab_", "Prefabs/Team/TeamSettingPanel" } });
+		button.GetComponent<LobbyGroupButton>().OnClick();
+		EngineHost.RunFrames(10);
+		TeamSettingPanel panel = button.GetComponentInChildren<TeamSettingPanel>();
+
+		// By level (exp), highest first, then by unit id.
+		Assert.Equal(new long[] { 4, 1, 2, 3, 5 }, InventoryOrder(panel));
+
+		// By rarity, with only the attack (type 1) and range (type 4) units shown.
+		panel.sortPanel.sortToggleList_[(int)TeamSettingPanel.INVENTORY_SORT_TYPE.RARE].value = true;
+		foreach (UIToggle toggle in panel.sortPanel.filterToggleList_) { toggle.value = false; }
+		panel.sortPanel.filterToggleList_[0].value = true;
+		panel.sortPanel.filterToggleList_[3].value = true;
+		panel.sortPanel.OnSortApplyClick();
+		EngineHost.RunFrames(10);
+		Assert.Equal(new long[] { 3, 1, 4 }, InventoryOrder(panel));
+	}
+}

@@ -1,0 +1,169 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// The title scene's jobs beyond FlowTests: version gate, terms kept, Facebook, support id, migration, day change.
+public class TitleTests
+{
+	static GameObject Dialog(string name)
+	{
+		return Singleton<DialogManager>.Instance.GetDialog(name);
+	}
+
+	static TitleSceneMainPanel Title()
+	{
+		return Object.FindObjectOfType(typeof(TitleSceneMainPanel)) as TitleSceneMainPanel;
+	}
+
+	static GameObject Field(TitleSceneMainPanel title, string name)
+	{
+		return (GameObject)typeof(TitleSceneMainPanel).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(title);
+	}
+
+	static bool CanStart()
+	{
+		GameObject button = GameObject.Find("ScreenButton");
+		return button != null && button.collider.enabled;
+	}
+
+	static void LoadTitle()
+	{
+		EngineHost.LoadFirstScene();
+		Assert.True(EngineHost.RunUntil(() => Title() != null, 100));
+	}
+
+	/// <summary>A registered player logged in on the title, before the tap that leaves it.</summary>
+	static void LoggedInAtTitle()
+	{
+		Host.Fresh();
+		Player.Nickname = "Player1";
+		LoadTitle();
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			if (CanStart()) return true;
+			Player.Act();
+			return false;
+		}, 3000));
+	}
+
+	[Fact]
+	public void CloseVersionAsksForTheUpdateAndBlocksEveryLaterSend()
+	{
+		Host.Fresh();
+		new FENVAVEL("ferms").Save();
+		Host.Server.Destination = "CLOSE";
+		LoadTitle();
+		Assert.True(EngineHost.RunUntil(() => Dialog("DefaultOk") != null, 2000));
+
+		Assert.True(Singleton<GlobalSceneDataManager>.Instance.bCloseVersion);
+		bool answered = false;
+		NetworkProcesser.SendProcess("support_id/", new APISupportIdReq(), www => answered = true);
+		Assert.False(EngineHost.RunUntil(() => answered, 100));
+		Assert.Equal(0, NetworkProcesser.GetSendInfoCount());
+		Assert.True(string.IsNullOrEmpty(Singleton<UserInfoManager>.Instance.AccessToken));
+		Assert.Null(Dialog("IsNewUserDlg"));
+
+		Player.Press("DefaultOk", "Ok");
+		Assert.False(new FENVAVEL("ferms").CheckDataFileExists());
+	}
+
+	[Fact]
+	public void AcceptedTermsAreNotAskedOnTheNextStart()
+	{
+		Host.Fresh();
+		LoadTitle();
+		Assert.True(EngineHost.RunUntil(() => Dialog("ConfirmTermsDlg") != null, 2000));
+		Player.Press("ConfirmTermsDlg", "Yes");
+		Assert.True(EngineHost.RunUntil(() => Dialog("IsNewUserDlg") != null, 2000));
+
+		// The app starts again with its files kept.
+		EngineHost.Reset();
+		LoadTitle();
+		bool termsAsked = false;
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			termsAsked |= Dialog("ConfirmTermsDlg") != null;
+			return Dialog("IsNewUserDlg") != null;
+		}, 2000));
+		Assert.False(termsAsked);
+	}
+
+	[Fact]
+	public void FacebookLinkEndsNotLoggedInWithoutSendingTheId()
+	{
+		LoggedInAtTitle();
+		TitleSceneMainPanel title = Title();
+		title.OnFacebookLogin();
+		EngineHost.RunFrames(30);
+
+		Assert.False(Field(title, "networkLoadingOb_").activeSelf);
+		Assert.True(Field(title, "fbLoginButton_").activeSelf);
+		Assert.True(string.IsNullOrEmpty(Singleton<UserInfoManager>.Instance.FacebookId));
+	}
+
+	[Fact]
+	public void SupportIdOpensTheInquiryFormAndMigrationGetShowsIdAndPassword()
+	{
+		LoggedInAtTitle();
+		Title().OnInquiry();
+		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType(typeof(WebView)) != null, 2000));
+		Assert.EndsWith("?id=1000-2000-3000-4000", ((WebView)Object.FindObjectOfType(typeof(WebView))).Url);
+
+		SupportInfoPanel panel = Singleton<DialogManager>.Instance.AddDialog<SupportInfoPanel>("MigrationGetDlg");
+		UILabel id = panel.transform.FindChild("IdLabel").GetComponent<UILabel>();
+		Assert.True(EngineHost.RunUntil(() => id.text == "1000-2000-3000-4000", 2000));
+		Assert.Equal("pw100001", panel.transform.FindChild("PwLabel").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void NewDeviceTakesOverAnAccountAndTheTitleStartsAgain()
+	{
+		Host.Fresh();
+		LoadTitle();
+		Assert.True(EngineHost.RunUntil(() => Player.Press("ConfirmTermsDlg", "Yes"), 2000));
+		Assert.True(EngineHost.RunUntil(() => Player.Press("IsNewUserDlg", "Continue"), 2000));
+		EngineHost.Frame();
+		GameObject dialog = Dialog("MigrationInputDlg");
+		UIInput id = dialog.transform.FindChild("IdInput").GetComponent<UIInput>();
+		UIInput pw = dialog.transform.FindChild("PwInput").GetComponent<UIInput>();
+
+		id.value = "5000-6000-7000-8000";
+		pw.value = "wrong";
+		dialog.GetComponent<MigrationInputPanel>().OnOk();
+		Assert.True(EngineHost.RunUntil(() => Dialog("ErrorDlg") != null, 2000));
+		Assert.Equal("情報が見つからないゾ", Dialog("ErrorDlg").transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
+		Player.Press("ErrorDlg", "Ok");
+
+		TitleSceneMainPanel first = Title();
+		pw.value = "pw500001";
+		dialog.GetComponent<MigrationInputPanel>().OnOk();
+		Assert.True(EngineHost.RunUntil(() => Dialog("DefaultYesNo") != null, 2000));
+		Assert.StartsWith("Lv.7 OldPhone\n\nダイヤ：50\nコイン：5000", Dialog("DefaultYesNo").transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
+		Player.Press("DefaultYesNo", "Yes");
+		Assert.True(EngineHost.RunUntil(() => Player.Press("DefaultOk", "Ok"), 2000));
+
+		Assert.True(EngineHost.RunUntil(() => Title() != null && Title() != first && CanStart(), 3000));
+		Assert.Equal("TITLE_SCENE", Application.loadedLevelName);
+		Assert.Equal("P00009", Singleton<UserInfoManager>.Instance.PlayerId);
+		Assert.Equal("OldPhone", Singleton<UserInfoManager>.Instance.Nickname);
+		Assert.Equal(7, Singleton<UserInfoManager>.Instance.Level);
+	}
+
+	[Fact]
+	public void ANewServerDateSendsTheGameBackToTheTitle()
+	{
+		LoggedInAtTitle();
+		TitleSceneMainPanel first = Title();
+		string token = Singleton<UserInfoManager>.Instance.AccessToken;
+		EngineHost.ApplicationPause(false);
+		EngineHost.RunFrames(30);
+		Assert.Null(Dialog("DefaultOk"));
+
+		Host.Server.DaysAhead = 1;
+		EngineHost.ApplicationPause(false);
+		Assert.True(EngineHost.RunUntil(() => Player.Press("DefaultOk", "Ok"), 2000));
+
+		Assert.True(EngineHost.RunUntil(() => Title() != null && Title() != first && CanStart(), 3000));
+		Assert.NotEqual(token, Singleton<UserInfoManager>.Instance.AccessToken);
+	}
+}

@@ -1,0 +1,90 @@
+using System.Reflection;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+/// <summary>What the first scene keeps for the whole run: the tutorial, push registration, crash reports.</summary>
+public class TutorialTests
+{
+	const BindingFlags Any = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+
+	static string Line(TutorialManager tutorial)
+	{
+		return tutorial.transform.FindChild("dialogueLabel_").GetComponent<UILabel>().text;
+	}
+
+	static bool Shown(TutorialManager tutorial, string ui)
+	{
+		return tutorial.transform.FindChild(ui).gameObject.activeSelf;
+	}
+
+	[Fact]
+	public void TutorialShowsItsLinesAndReportsItsMilestoneOnce()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		TutorialManager tutorial = Singleton<TutorialManager>.Instance;
+		Assert.True(EngineHost.RunUntil(() => Line(tutorial) == "Welcome to the base!", 30));
+		tutorial.OnSpeechTouch();
+		Assert.Equal("Let's go out on the first stage.", Line(tutorial));
+
+		// A player who has passed step 62 meets the gift part when the lobby opens.
+		Singleton<UserInfoManager>.Instance.TutorialStep = 62;
+		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.LOBBY_SCENE);
+		Assert.True(EngineHost.RunUntil(() => Line(tutorial) == "Here is a present for you!", 300));
+		tutorial.OnSpeechTouch();
+		Assert.Equal("Use it to get new friends.", Line(tutorial));
+		tutorial.OnSpeechTouch();
+		Assert.True(Shown(tutorial, "recvRewardUI_"));
+
+		int seals = Singleton<UserInfoManager>.Instance.FreeSeal;
+		tutorial.OnRewardOk();
+		Assert.True(EngineHost.RunUntil(() => Singleton<UserInfoManager>.Instance.TutorialStep == 64, 300));
+		Assert.Equal(seals + 5, Singleton<UserInfoManager>.Instance.FreeSeal);
+		Assert.Equal("Let's visit the gacha shop.", Line(tutorial));
+
+		// The same milestone again is refused by the server and the tutorial stays where it is.
+		tutorial.StartToStep(64);
+		tutorial.OnRewardOk();
+		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
+		Assert.Equal(seals + 5, Singleton<UserInfoManager>.Instance.FreeSeal);
+		Assert.True(Shown(tutorial, "recvRewardUI_"));
+	}
+
+	[Fact]
+	public void PushRegistrationSendsTheIdWhenTheRegistrationEventComes()
+	{
+		// Handlers of earlier runs' managers stay on the plug-in's static event; only this run's manager should answer.
+		typeof(GoogleCloudMessagingManager).GetField("registrationSucceededEvent", Any).SetValue(null, null);
+		Host.Fresh();
+		EngineHost.LoadFirstScene();
+		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
+		FENVAVEL saved = new FENVAVEL("GCM");
+		Assert.False(saved.CheckDataFileExists());
+
+		GoogleCloudMessagingManager.TestRaiseRegistrationSucceeded("device-1");
+		Assert.True(EngineHost.RunUntil(() => saved.CheckDataFileExists(), 300));
+		string number;
+		saved.Load();
+		saved.GetData<string>("project_number", out number);
+		Assert.Equal("000000000000", number);
+	}
+
+	[Fact]
+	public void CrashReportingIsTurnedOnByTheFirstSceneAndKept()
+	{
+		foreach (string flag in new[] { "Enabled", "ScreenshotEnabled", "LogEnabled" })
+		{
+			typeof(SmartBeat.SmartBeat).GetProperty(flag).SetValue(null, false);
+		}
+		Host.Fresh();
+		EngineHost.LoadFirstScene();
+
+		Assert.True(SmartBeat.SmartBeat.Enabled);
+		Assert.True(SmartBeat.SmartBeat.ScreenshotEnabled);
+		Assert.True(SmartBeat.SmartBeat.LogEnabled);
+		Assert.Equal("LogTag", SmartBeat.SmartBeat.DebugLogTag);
+		Assert.Equal("Unity", SmartBeat.SmartBeat.LogRedirectTag);
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.TITLE_SCENE, 600));
+		Assert.NotNull(Object.FindObjectOfType(typeof(SmartBeat.SmartBeatBehaviour)));
+	}
+}
