@@ -61,12 +61,6 @@ public class GoogleIAB
 		GoogleIABManager.RaiseConsumePurchaseSucceeded(held);
 	}
 
-	// For tests only; nothing in the program calls it.
-	public static void TestRaisePurchaseSucceeded(GooglePurchase purchase)
-	{
-		GoogleIABManager.RaisePurchaseSucceeded(purchase);
-	}
-
 	// For tests only: the next purchase of this product is paid with it instead of failing.
 	public static void TestPayNextPurchase(GooglePurchase purchase)
 	{
