@@ -19,7 +19,7 @@ public static class SceneTable
 		{ "ENTRY_SCENE", new[] { "EntryMain unitPrefab_=SceneViews/Entry/MiniGame startButtonController=SceneViews/Entry/StartButton", "Camera" } },
 		{ "NOTICE_SCENE", new[] { "NoticeMain dailyBonusUI_=SceneViews/Notice/DailyBonusPanel noticeUI_=SceneViews/Notice/NoticePanel" } },
 		{ "LOBBY_SCENE", new[] { "view:SceneViews/Lobby/Property", "view:SceneViews/Lobby/LeftMenu", "LobbyMainPanel eventStageButton_=scene:EventStageButton",
-			"LobbyBoosterShopButton", "LobbyOptionPopupButton", "view:SceneViews/Lobby/ScreenButtons", "view:SceneViews/Lobby/CameraController", "MapPaths",
+			"LobbyBoosterShopButton", "LobbyOptionPopupButton", "LobbyGroupButton teamsettingPrefab_=Prefabs/Team/TeamSettingPanel", "view:SceneViews/Lobby/ScreenButtons", "view:SceneViews/Lobby/CameraController", "MapPaths",
 			"MapManager cameraController=scene:CameraController", "PhotoFrameManager cameraController_=scene:CameraController photoFramePrefab_=SceneViews/Lobby/PhotoFrame",
 			"StagesMapManager StagePrefab=SceneViews/Lobby/Stage photoFrameManager_=scene:PhotoFrameManager" } },
 		{ "BATTLE_LOBBY_SCENE", new[] { "BattleLobbySceneManager stageInfoPanel=SceneViews/BattleLobby/StageInfoPanel helperPanel=SceneViews/BattleLobby/HelperPanel levelGroupController=SceneViews/BattleLobby/LevelGroup battleStartButton=SceneViews/BattleLobby/StartButton raidBattleStartButton=SceneViews/BattleLobby/StartButton" } },

@@ -9,16 +9,19 @@ public class BattleTests
 		return Application.loadedLevel == (int)scene;
 	}
 
-	/// <summary>A player past the tutorial, in the battle lobby of stage 1 (as a tap on the stage icon opens it).</summary>
+	/// <summary>A player past the tutorial, in the battle lobby of stage 1, opened by a tap on its icon on the map.</summary>
 	public static void ToBattleLobby()
 	{
 		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
 		Singleton<UserInfoManager>.Instance.TutorialStep = 100;
 		TimeScaleController.ForceSetTimeScale(1f);
-		GlobalSceneDataManager.Instance.selectStage = 1;
-		GlobalSceneDataManager.Instance.currentBattleType = Define.BattleType.STAGE;
-		SceneManager.Instance.LoadScene(Define.SceneIndex.BATTLE_LOBBY_SCENE, true, 0.3f, 0.0f);
+		EngineHost.RunFrames(30);
+		foreach (StageIconController icon in GameObject.Find("StagesMapManager").GetComponentsInChildren<StageIconController>())
+		{
+			if (icon.idStage_ == 1) icon.SendMessage("OnMouseUpAsButton");
+		}
 		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_LOBBY_SCENE), 300));
+		Assert.Equal(1, GlobalSceneDataManager.Instance.selectStage);
 		EngineHost.RunFrames(10);
 	}
 

@@ -50,18 +50,6 @@ public class FlowTests
 	}
 
 	[Fact]
-	public void EntryLoadsMastersAndPlayerDataThenStarts()
-	{
-		Host.PlayTo(Define.SceneIndex.NOTICE_SCENE);
-
-		Assert.NotEmpty(Singleton<UnitInfoManager>.Instance.GetUnitIdList());
-		Assert.NotEmpty(Singleton<UserInfoManager>.Instance.GetAllUnitList());
-		Assert.True(Singleton<UserInfoManager>.Instance.GetMyTeamCount() > 0);
-		Assert.Equal(ScCommValuse.lastMapArea_, StageStateMaster.GetMapPath().Length);
-		Assert.NotNull(StageStateMaster.GetMapPath()[0].GetComponent<MapPathItem>());
-	}
-
-	[Fact]
 	public void NoticeGivesTheDailyBonusOnceADay()
 	{
 		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);

@@ -133,8 +133,7 @@ public class TeamTests
 	public void LobbyTeamPanelInventorySortsAndFilters()
 	{
 		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		GameObject button = EngineHost.AddSceneObject(typeof(LobbyGroupButton), null,
-			new System.Collections.Generic.Dictionary<string, string> { { "teamsettingPrefab_", "Prefabs/Team/TeamSettingPanel" } });
+		GameObject button = GameObject.Find("LobbyGroupButton");
 		button.GetComponent<LobbyGroupButton>().OnClick();
 		EngineHost.RunFrames(10);
 		TeamSettingPanel panel = button.GetComponentInChildren<TeamSettingPanel>();
