@@ -17,20 +17,21 @@ public class FlowTests
 		Assert.True(Singleton<UserInfoManager>.Instance.Heart > 0);
 	}
 
-	[Fact]
-	public void NicknameOutsideTheRuleIsRefusedBeforeSending()
+	[Theory]
+	[InlineData("", "名前は２～１０字で入れられるゾ")]
+	[InlineData("ab cd", "使用出来ない文字が含まれてるゾ")]
+	public void NicknameOutsideTheRuleIsRefusedBeforeSending(string nickname, string message)
 	{
 		Host.Fresh();
-		Player.Nickname = "a";
 		EngineHost.LoadFirstScene();
-		Host.Play(() => false, 300);
+		Assert.True(Host.Play(() => Singleton<DialogManager>.Instance.GetDialog("InputNicknameDlg") != null));
+		Singleton<DialogManager>.Instance.GetDialog("InputNicknameDlg").GetComponent<InputNicknameDlg>().inputID.value = nickname;
+		Player.Press("InputNicknameDlg", "Ok");
 
-		Assert.Equal("TITLE_SCENE", Application.loadedLevelName);
-		Assert.NotNull(Singleton<DialogManager>.Instance.GetDialog("InputNicknameDlg"));
+		GameObject dialog = Singleton<DialogManager>.Instance.GetDialog("DefaultOk");
+		Assert.Equal(message, dialog.transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
+		Assert.Equal(0, NetworkProcesser.GetSendInfoCount());
 		Assert.True(string.IsNullOrEmpty(Singleton<UserInfoManager>.Instance.AccessToken));
-
-		Player.Nickname = "Player1";
-		Assert.True(Host.Play(() => Application.loadedLevel == (int)Define.SceneIndex.ENTRY_SCENE));
 	}
 
 	[Fact]
