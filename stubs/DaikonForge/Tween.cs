@@ -10,7 +10,6 @@ namespace DaikonForge.Tween
 	public enum TweenLoopType
 	{
 		None,
-		Loop,
 		PingPong
 	}
 

@@ -16,31 +16,12 @@ public class EventDelegate
 
 	[NonSerialized] private Callback mCachedCallback;
 
-	public EventDelegate() { }
-
 	public EventDelegate(Callback call) { Set(call); }
-
-	public EventDelegate(MonoBehaviour target, string methodName)
-	{
-		mTarget = target;
-		mMethodName = methodName;
-	}
 
 	public MonoBehaviour target
 	{
 		get { return mTarget; }
 		set { mTarget = value; mCachedCallback = null; }
-	}
-
-	public string methodName
-	{
-		get { return mMethodName; }
-		set { mMethodName = value; mCachedCallback = null; }
-	}
-
-	public bool isValid
-	{
-		get { return mCachedCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
 	}
 
 	public bool isEnabled
@@ -115,34 +96,5 @@ public class EventDelegate
 		ed.oneShot = oneShot;
 		list.Add(ed);
 		return ed;
-	}
-
-	public static void Add(List<EventDelegate> list, EventDelegate ev)
-	{
-		if (list == null || ev == null) return;
-		foreach (EventDelegate del in list)
-			if (del != null && del.mTarget == ev.mTarget && del.mMethodName == ev.mMethodName && del.mCachedCallback == ev.mCachedCallback) return;
-		list.Add(ev);
-	}
-
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return;
-		list.Clear();
-		Add(list, callback);
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return false;
-		for (int i = 0; i < list.Count; ++i)
-		{
-			if (list[i] != null && list[i].Matches(callback))
-			{
-				list.RemoveAt(i);
-				return true;
-			}
-		}
-		return false;
 	}
 }

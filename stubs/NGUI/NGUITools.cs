@@ -38,11 +38,6 @@ public static class NGUITools
 		go.layer = parent.layer;
 	}
 
-	public static void SetActive(GameObject go, bool state)
-	{
-		if (go != null) go.SetActive(state);
-	}
-
 	public static void SetActiveChildren(GameObject go, bool state)
 	{
 		if (go == null) return;

@@ -1,13 +1,4 @@
 // NGUI replacement: UI2DSprite, a widget showing a Unity Sprite; nothing is drawn (replacement).
-using UnityEngine;
-
 public class UI2DSprite : UIBasicSprite
 {
-	[SerializeField] private Sprite mSprite;
-
-	public Sprite sprite2D
-	{
-		get { return mSprite; }
-		set { mSprite = value; }
-	}
 }

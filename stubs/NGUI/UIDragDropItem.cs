@@ -15,20 +15,6 @@ public class UIDragDropItem : MonoBehaviour
 		mTrans = transform;
 	}
 
-	// Sent when a drag begins.
-	protected virtual void OnDragStart()
-	{
-		if (!enabled) return;
-		StartDragging();
-	}
-
-	// Sent when the drag ends; nothing is under the pointer here.
-	protected virtual void OnDragEnd()
-	{
-		if (!mDragging) return;
-		OnDragDropRelease(null);
-	}
-
 	protected virtual void StartDragging()
 	{
 		if (mDragging) return;

@@ -12,7 +12,6 @@ public abstract class UIRect : MonoBehaviour
 		public float relative = 0f;
 		public int absolute = 0;
 
-		public AnchorPoint() { }
 		public AnchorPoint(float relative) { this.relative = relative; }
 	}
 

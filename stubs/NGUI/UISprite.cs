@@ -10,7 +10,4 @@ public class UISprite : UIBasicSprite
 		get { return mSpriteName; }
 		set { mSpriteName = value; }
 	}
-
-	// With no atlas the sprite's pixel size is not known, so the size is left as it is.
-	public override void MakePixelPerfect() { }
 }

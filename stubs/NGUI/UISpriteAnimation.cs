@@ -4,37 +4,12 @@ using UnityEngine;
 public class UISpriteAnimation : MonoBehaviour
 {
 	[SerializeField] protected int mFPS = 30;
-	[SerializeField] protected string mPrefix = "";
 	[SerializeField] protected bool mLoop = true;
 	[SerializeField] protected int mFrames = 1;
 
 	[System.NonSerialized] private float mDelta = 0f;
 	[System.NonSerialized] private int mIndex = 0;
 	[System.NonSerialized] private bool mActive = true;
-
-	public int framesPerSecond
-	{
-		get { return mFPS; }
-		set { mFPS = value; }
-	}
-
-	public string namePrefix
-	{
-		get { return mPrefix; }
-		set { mPrefix = value; }
-	}
-
-	public bool loop
-	{
-		get { return mLoop; }
-		set { mLoop = value; }
-	}
-
-	public int frames
-	{
-		get { return mFrames; }
-		set { mFrames = Mathf.Max(value, 0); }
-	}
 
 	public bool isPlaying { get { return mActive; } }
 

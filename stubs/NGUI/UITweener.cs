@@ -48,12 +48,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
 	protected virtual void Start() { Update(); }
 
 	protected virtual void OnDisable() { mStarted = false; }
@@ -143,13 +137,6 @@ public abstract class UITweener : MonoBehaviour
 		mStarted = false;
 		mFactor = amountPerDelta < 0f ? 1f : 0f;
 		Sample(mFactor, false);
-	}
-
-	public void Toggle()
-	{
-		if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-		else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		enabled = true;
 	}
 
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener

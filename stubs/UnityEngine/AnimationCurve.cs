@@ -11,8 +11,6 @@ namespace UnityEngine
 	{
 		Keyframe[] keys_;
 
-		public AnimationCurve() { keys_ = new Keyframe[0]; }
-
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			keys_ = keys == null ? new Keyframe[0] : (Keyframe[])keys.Clone();

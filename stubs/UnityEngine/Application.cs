@@ -14,11 +14,6 @@ namespace UnityEngine
 			EngineLoop.RequestLoad(index);
 		}
 
-		public static void LoadLevel(string name)
-		{
-			EngineLoop.RequestLoad(name);
-		}
-
 		public static string persistentDataPath { get { return RunFolder("persistent"); } }
 		public static string dataPath { get { return RunFolder("data"); } }
 
@@ -32,8 +27,6 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 
 		public static void Quit()
 		{

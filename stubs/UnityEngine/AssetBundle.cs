@@ -10,8 +10,6 @@ namespace UnityEngine
 		bool mainLoaded_;
 		Object mainAsset_;
 
-		public AssetBundle() { resourcePath_ = string.Empty; extension_ = string.Empty; }
-
 		internal AssetBundle(string url)
 		{
 			string path = url ?? string.Empty;

@@ -16,16 +16,12 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public readonly Type requiredComponent;
-
-		public RequireComponent(Type requiredComponent) { this.requiredComponent = requiredComponent; }
+		public RequireComponent(Type requiredComponent) { }
 	}
 }

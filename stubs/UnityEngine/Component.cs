@@ -1,6 +1,4 @@
 // Stands in for UnityEngine.Component and UnityEngine.Behaviour (replacement: forwards to the GameObject; enabled fires OnEnable/OnDisable).
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -16,18 +14,8 @@ namespace UnityEngine
 			set { if (gameObject_ == null) base.name = value; else gameObject_.name = value; }
 		}
 
-		public string tag
-		{
-			get { return gameObject_.tag; }
-			set { gameObject_.tag = value; }
-		}
-
 		public T GetComponent<T>() { return gameObject_.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return gameObject_.GetComponent(type); }
-		public Component GetComponent(string type) { return gameObject_.GetComponent(type); }
-		public T[] GetComponents<T>() { return gameObject_.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject_.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return gameObject_.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObject_.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject_.GetComponentsInChildren<T>(includeInactive); }
 
@@ -35,16 +23,11 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		public void SendMessage(string methodName) { gameObject_.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject_.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObject_.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject_.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { gameObject_.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { gameObject_.BroadcastMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component

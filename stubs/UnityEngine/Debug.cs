@@ -7,21 +7,14 @@ namespace UnityEngine
 	{
 		public static bool Quiet;
 
-		public static bool isDebugBuild { get { return false; } }
-
 		static void Write(string prefix, object message)
 		{
 			if (!Quiet) Console.WriteLine(prefix + (message == null ? "Null" : message.ToString()));
 		}
 
 		public static void Log(object message) { Write("[Log] ", message); }
-		public static void Log(object message, Object context) { Write("[Log] ", message); }
 		public static void LogWarning(object message) { Write("[Warning] ", message); }
-		public static void LogWarning(object message, Object context) { Write("[Warning] ", message); }
 		public static void LogError(object message) { Write("[Error] ", message); }
-		public static void LogError(object message, Object context) { Write("[Error] ", message); }
 		public static void LogException(Exception exception) { Write("[Exception] ", exception); }
-		public static void LogException(Exception exception, Object context) { Write("[Exception] ", exception); }
-		public static void Break() { Write("[Break] ", "Debug.Break"); }
 	}
 }

@@ -416,19 +416,6 @@ namespace UnityEngine
 			pendingLevel_ = index;
 		}
 
-		internal static void RequestLoad(string name)
-		{
-			foreach (KeyValuePair<int, KeyValuePair<string, Action>> s in scenes)
-			{
-				if (s.Value.Key == name)
-				{
-					pendingLevel_ = s.Key;
-					return;
-				}
-			}
-			Debug.LogError("Level '" + name + "' is not in the scene table");
-		}
-
 		static void LoadPending()
 		{
 			if (pendingLevel_ < 0) return;

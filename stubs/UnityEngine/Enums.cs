@@ -20,20 +20,17 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2
 	}
 
 	[System.Flags]
 	public enum HideFlags
 	{
-		None = 0,
 		DontSave = 4
 	}
 
 	public enum SendMessageOptions
 	{
-		RequireReceiver = 0,
 		DontRequireReceiver = 1
 	}
 

@@ -1,4 +1,4 @@
-// Stands in for UnityEngine.Input, Touch, TouchPhase and KeyCode (replacement: nothing is pressed unless a test or the example sets it).
+// Stands in for UnityEngine.Input, Touch, TouchPhase and KeyCode (plain stand-in: nothing is pressed).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,13 +8,11 @@ namespace UnityEngine
 		Began = 0,
 		Moved = 1,
 		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
+		Ended = 3
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		D = 100
 	}
@@ -38,29 +36,5 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key) { return keysDown_.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return keysUp_.Contains(key); }
-
-		// Setters for a test or the example; each call replaces what was set before.
-		public static void SetTouches(params Touch[] touches) { touches_ = touches == null ? new Touch[0] : (Touch[])touches.Clone(); }
-
-		public static void SetMousePosition(Vector3 position) { mousePosition_ = position; }
-
-		public static void SetKeysDown(params KeyCode[] keys) { Replace(keysDown_, keys); }
-
-		public static void SetKeysUp(params KeyCode[] keys) { Replace(keysUp_, keys); }
-
-		// Releases everything (no touches, no keys, mouse at the origin).
-		public static void Clear()
-		{
-			touches_ = new Touch[0];
-			mousePosition_ = Vector3.zero;
-			keysDown_.Clear();
-			keysUp_.Clear();
-		}
-
-		static void Replace(HashSet<KeyCode> set, KeyCode[] keys)
-		{
-			set.Clear();
-			if (keys != null) set.UnionWith(keys);
-		}
 	}
 }

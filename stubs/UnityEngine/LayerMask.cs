@@ -3,8 +3,6 @@ namespace UnityEngine
 {
 	public struct LayerMask
 	{
-		public int value;
-
 		// Unity's built-in layers keep their numbers; any other name gets a stable number in 8..31.
 		public static int NameToLayer(string layerName)
 		{

@@ -30,11 +30,6 @@ namespace UnityEngine
 			EngineLoop.StopCoroutines(this, c => c.methodName_ == methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			EngineLoop.StopCoroutines(this, c => c.root_ == routine);
-		}
-
 		public void StopAllCoroutines()
 		{
 			EngineLoop.StopCoroutines(this, c => true);

@@ -18,11 +18,6 @@ namespace UnityEngine
 
 		public HideFlags hideFlags { get; set; }
 
-		public int GetInstanceID()
-		{
-			return id_;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";

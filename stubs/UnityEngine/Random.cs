@@ -6,11 +6,6 @@ namespace UnityEngine
 		static System.Random rng_ = new System.Random();
 		static readonly object lock_ = new object();
 
-		public static int seed
-		{
-			set { lock (lock_) { rng_ = new System.Random(value); } }
-		}
-
 		// max is excluded; min is returned when max <= min.
 		public static int Range(int min, int max)
 		{

@@ -3,10 +3,7 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		bool enabled_ = true;
 		string sortingLayerName_ = "Default";
-
-		public bool enabled { get { return enabled_; } set { enabled_ = value; } }
 
 		public string sortingLayerName
 		{

@@ -24,11 +24,6 @@ namespace UnityEngine
 			return new Sprite(texture, rect, pivot, 100f);
 		}
 
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-		{
-			return new Sprite(texture, rect, pivot, pixelsPerUnit);
-		}
-
 		public Texture2D texture { get { return texture_; } }
 		public Rect rect { get { return rect_; } }
 		public Rect textureRect { get { return rect_; } }

@@ -20,11 +20,6 @@ namespace UnityEngine
 			fields_.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
 		}
 
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
-		}
-
 		// The body of a form without binary fields: application/x-www-form-urlencoded, UTF-8.
 		public byte[] data
 		{
