@@ -8,29 +8,31 @@ public class Define
 	/// <summary>
 	/// Build index of each scene; the opening scene is 0 and is never named.
 	/// </summary>
+	// Build indices: the code tests 3 (lobby), 4 (battle), 5 (team edit), 7 (combine), 9 (battle result)
+	// and 10 (gacha shop) by number; the other scenes take the numbers left.
 	public enum SceneIndex
 	{
 		TITLE_SCENE = 1,
-		ENTRY_SCENE,
-		LOBBY_SCENE,
-		NOTICE_SCENE,
-		BATTLE_LOBBY_SCENE,
-		BATTLE_LOADING_SCENE,
-		BATTLE_SCENE,
-		BATTLE_RESULT_SCENE,
-		RAID_SCENE,
-		EVENT_STAGE_SCENE,
-		ENDLESS_BATTLE_LOBBY_SCENE,
-		PVP_BATTLE_LOBBY_SCENE,
-		COMBINE_UNIT_SCENE,
-		GACHA_RESULT_SCENE,
+		ENTRY_SCENE = 2,
+		LOBBY_SCENE = 3,
+		BATTLE_SCENE = 4,
+		TEAM_EDIT_SCENE = 5,
+		NOTICE_SCENE = 6,
+		COMBINE_UNIT_SCENE = 7,
+		BATTLE_LOBBY_SCENE = 8,
+		BATTLE_RESULT_SCENE = 9,
 		// Screens that SceneMoveButton / LobbyGameStartButton reach by an index set in the scene.
-		GACHA_SHOP_SCENE,
-		FRIEND_SCENE,
-		UPGRADE_SCENE,
-		COLLECTION_SCENE,
-		TREASURE_SCENE,
-		TEAM_EDIT_SCENE,
+		GACHA_SHOP_SCENE = 10,
+		BATTLE_LOADING_SCENE = 11,
+		RAID_SCENE = 12,
+		EVENT_STAGE_SCENE = 13,
+		ENDLESS_BATTLE_LOBBY_SCENE = 14,
+		PVP_BATTLE_LOBBY_SCENE = 15,
+		GACHA_RESULT_SCENE = 16,
+		FRIEND_SCENE = 17,
+		UPGRADE_SCENE = 18,
+		COLLECTION_SCENE = 19,
+		TREASURE_SCENE = 20,
 	}
 
 	public enum BattleType

@@ -5,7 +5,8 @@
 //   a prefab:  {"name": "...", "active": true, "tag": "...", "layer": 0,
 //               "components": [{"type": "DefaultOk", ...its fields}], "children": [{same form}, ...]}
 // A field whose type is a UnityEngine.Object (GameObject, a Component, an asset) holds a STRING:
-//   inside a prefab, a child path ("Mask", "Panel/Label"; "" is the prefab's root object);
+//   inside a prefab, a child path ("Mask", "Panel/Label"; "" is the prefab's root object), where "Panel#OptionDlg"
+//   picks that component of the object (a button's onClick target: {"target": "#OptionDlg", "methodName": "OnBack"});
 //   with the prefix "res:", another resource path ("res:Dialog/DefaultOk") - an asset field may omit the prefix.
 // Arrays and lists of such fields are arrays of strings. Other fields (numbers, strings, enums by name or number,
 // nested [Serializable] classes, arrays) are filled as plain JSON; a script's own field named "type" or "name" is
@@ -384,12 +385,15 @@ namespace UnityEngine
 			bool resource = s.StartsWith("res:");
 			if (!resource && root != null && (type == typeof(Object) || IsSceneType(type)))
 			{
-				Transform t = s.Length == 0 ? root.transform : root.transform.Find(s);
+				int hash = s.IndexOf('#');
+				string child = hash < 0 ? s : s.Substring(0, hash);
+				Transform t = child.Length == 0 ? root.transform : root.transform.Find(child);
 				if (t == null)
 				{
 					Debug.LogWarning("Resources: no child '" + s + "' in prefab " + root.name);
 					return null;
 				}
+				if (hash >= 0) return t.gameObject.GetComponent(EngineTypes.Find(s.Substring(hash + 1)));
 				if (type == typeof(Object) || type == typeof(GameObject)) return t.gameObject;
 				return t.gameObject.GetComponent(type);
 			}
