@@ -71,6 +71,7 @@ public class GCMManager : Singleton<GCMManager> {
 			// Only the first entry is read. Regist uses it both to register and to compare with
 			// the saved number.
 			projectNumber_ = res.field[0].project_number;
+			Regist();
 		}
 	}
 

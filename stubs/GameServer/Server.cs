@@ -33,6 +33,9 @@ namespace GameServer
 		public int DaysAhead;
 		// buy_seal accepts a receipt only while a test sets AcceptReceipts (cleared by Reset).
 		public bool AcceptReceipts;
+		// For tests: the bundle files served since Reset, by path.
+		readonly List<string> bundlesServed_ = new List<string>();
+		public string[] BundlesServed { get { lock (lock_) { return bundlesServed_.ToArray(); } } }
 		public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
 
 		public static string DataFolder { get { return Path.Combine(AppContext.BaseDirectory, "GameServerData"); } }
@@ -57,12 +60,22 @@ namespace GameServer
 				Destination = null;
 				DaysAhead = 0;
 				AcceptReceipts = false;
+				bundlesServed_.Clear();
 				random_ = new Random(1);
 				// The data file gives these times as seconds from now.
 				player_["booster_end"] = Now + (long)player_["booster_end"];
 				player_["monthly_ticket_end"] = Now + (long)player_["monthly_ticket_end"];
 				foreach (JObject raid in player_["raids"]) { raid["end"] = Now + (long)raid["end"]; raid["rejoin_end"] = Now + (long)raid["rejoin_end"]; }
 				foreach (JObject gift in player_["gifts"]) { gift["receive_date"] = Now + (long)gift["receive_date"]; }
+			}
+		}
+
+		/// <summary>Gives a bundle of assetbundle_all a new version, as the operators would ship one.</summary>
+		public void SetBundleVersion(string path, int version)
+		{
+			lock (lock_)
+			{
+				foreach (JObject bundle in master_["assetbundle_all"]) { if ((string)bundle["path"] == path) { bundle["version"] = version; } }
 			}
 		}
 
@@ -130,6 +143,7 @@ namespace GameServer
 			if (ctx.Request.HttpMethod == "GET")
 			{
 				body = ResourceFile(path);
+				if (path.EndsWith(".unity3d")) { lock (lock_) { bundlesServed_.Add(path); } }
 				ctx.Response.ContentType = path.EndsWith(".png") || path.EndsWith(".jpg") ? "image/png" : "application/octet-stream";
 			}
 			else

@@ -1,4 +1,5 @@
-// Stands in for Prime31's Google Cloud Messaging plug-in (push); plain stand-in: registration always fails, push registers nothing.
+// Stands in for Prime31's Google Cloud Messaging plug-in (push); plain stand-in: a device without push, registration fails
+// unless a test gives the device a registration id.
 using System;
 using System.Collections.Generic;
 
@@ -6,9 +7,17 @@ namespace Prime31
 {
 	public class GoogleCloudMessaging
 	{
+		// For tests only: the id that registration answers with; null (the default) is a device without push.
+		public static string TestRegistrationId;
+
 		public static void register(string senderId)
 		{
-			GoogleCloudMessagingManager.RaiseRegistrationFailed("push is not available");
+			if (TestRegistrationId == null)
+			{
+				GoogleCloudMessagingManager.RaiseRegistrationFailed("push is not available");
+				return;
+			}
+			GoogleCloudMessagingManager.RaiseRegistrationSucceeded(TestRegistrationId);
 		}
 	}
 
@@ -25,8 +34,7 @@ namespace Prime31
 			if (registrationFailedEvent != null) registrationFailedEvent(error);
 		}
 
-		// For tests only; nothing in the program calls it.
-		public static void TestRaiseRegistrationSucceeded(string registrationId)
+		internal static void RaiseRegistrationSucceeded(string registrationId)
 		{
 			if (registrationSucceededEvent != null) registrationSucceededEvent(registrationId);
 		}

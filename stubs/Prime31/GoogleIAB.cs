@@ -1,6 +1,6 @@
 // Stands in for Prime31's Google In-App Billing plug-in (GoogleIAB); plain stand-in: billing answers unpaid.
 // The billing service is there and lists the asked products, but the licence key is a placeholder, so no purchase
-// succeeds unless a test pays for it.
+// succeeds unless a test pays for it; the paid purchases it holds unconsumed are answered with the inventory.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -31,7 +31,7 @@ public class GoogleIAB
 			info.description = sku;
 			infos.Add(info);
 		}
-		GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), infos);
+		GoogleIABManager.RaiseQueryInventorySucceeded(held_.FindAll(p => System.Array.IndexOf(skus, p.productId) >= 0), infos);
 	}
 
 	public static void purchaseProduct(string sku)
@@ -65,5 +65,11 @@ public class GoogleIAB
 	public static void TestPayNextPurchase(GooglePurchase purchase)
 	{
 		testPaid_ = purchase;
+	}
+
+	// For tests only: the store holds this purchase paid and unconsumed, as when the app stopped before the server took it.
+	public static void TestHoldPaidPurchase(GooglePurchase purchase)
+	{
+		held_.Add(purchase);
 	}
 }

@@ -1,11 +1,14 @@
-// Stands in for UnityEngine.Caching (replacement: remembers in memory which bundle url and version were downloaded).
+// Stands in for UnityEngine.Caching (replacement: remembers which bundle url and version were downloaded, in a JSON file
+// under Application.persistentDataPath, so that the cache lasts between starts as the engine's does).
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
 	public static class Caching
 	{
-		static readonly Dictionary<string, int> cached_ = new Dictionary<string, int>();
+		const string FileName = "Caching.json";
+		static readonly object lock_ = new object();
 
 		public static bool ready { get { return true; } }
 
@@ -13,21 +16,29 @@ namespace UnityEngine
 
 		public static bool IsVersionCached(string url, int version)
 		{
-			lock (cached_) {
+			lock (lock_) {
 				int v;
-				return cached_.TryGetValue(Key(url), out v) && v == version;
+				return Table().TryGetValue(Key(url), out v) && v == version;
 			}
 		}
 
 		internal static void MarkCached(string url, int version)
 		{
-			lock (cached_) { cached_[Key(url)] = version; }
+			lock (lock_) {
+				Dictionary<string, int> table = Table();
+				table[Key(url)] = version;
+				File.WriteAllText(FilePath, Newtonsoft.Json.JsonConvert.SerializeObject(table, Newtonsoft.Json.Formatting.Indented));
+			}
 		}
 
-		// The cache is kept in memory only, so a fresh start of the host begins with none.
-		internal static void Clear()
+		static string FilePath { get { return Path.Combine(Application.persistentDataPath, FileName); } }
+
+		// Read from the file each time, so a start sees what an earlier start of the host kept.
+		static Dictionary<string, int> Table()
 		{
-			lock (cached_) { cached_.Clear(); }
+			string path = FilePath;
+			Dictionary<string, int> read = File.Exists(path) ? Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(path)) : null;
+			return read ?? new Dictionary<string, int>();
 		}
 
 		// The query string is not part of the key, so "path?3" and "path" are one entry.

@@ -510,7 +510,6 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			EngineAssets.Clear();
 			PlayerPrefs.ResetForHost();
-			Caching.Clear();
 		}
 	}
 }

@@ -70,7 +70,7 @@ public class EntryTests
 	}
 
 	[Fact]
-	public void ListedBundlesAreLoadedAndTheWorldPathsSet()
+	public void ListedBundlesAreLoadedAndOnlyAChangedOneIsFetchedAgain()
 	{
 		Host.PlayTo(Define.SceneIndex.NOTICE_SCENE);
 
@@ -84,6 +84,37 @@ public class EntryTests
 		{
 			Assert.Equal("world" + (i + 1), worlds[i].GetComponent<iTweenPath>().pathName);
 		}
+
+		string stage = "Assets/ABResource/_Resources/AB/Prefab/Etc/Stage.prefab";
+		Host.Server.SetBundleVersion(stage, 2);
+		int served = Host.Server.BundlesServed.Length;
+		Restart();
+		Assert.True(RunTo(Define.SceneIndex.NOTICE_SCENE));
+		Assert.Equal(new[] { "android/" + stage + ".unity3d" }, Host.Server.BundlesServed.Skip(served));
+		Assert.True(AssetBundleManager.IsLoadedCacahe(stage + ".unity3d", 2));
+	}
+
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void HeldPaidPurchaseIsSentAtEntryAndConsumed(bool accepted)
+	{
+		Host.Fresh();
+		Host.Server.AcceptReceipts = accepted;
+		GooglePurchase held = new GooglePurchase();
+		held.productId = "seal_100";
+		held.originalJson = "{\"orderId\":\"T-2\",\"productId\":\"seal_100\"}";
+		held.signature = "signed";
+		GoogleIAB.TestHoldPaidPurchase(held);
+		EngineHost.LoadFirstScene();
+
+		Assert.True(RunTo(Define.SceneIndex.NOTICE_SCENE));
+		Assert.Empty(Singleton<PurchaseManager>.Instance.GetNotCompetedPurchaseInfo());
+		// A refused receipt is consumed all the same: the next start does not send it again.
+		Host.Server.AcceptReceipts = true;
+		Restart();
+		Assert.True(RunTo(Define.SceneIndex.NOTICE_SCENE));
+		Assert.Equal((int)Data()["player"]["android_seal"] + (accepted ? 100 : 0), Singleton<UserInfoManager>.Instance.Seal);
 	}
 
 	/// <summary>Starts a battle log the way a battle start does, uses an item or not, then the app is killed mid-battle.</summary>

@@ -43,6 +43,13 @@ static class Host
 		NetworkSetting.Data.resUrl_ = Server.BaseUrl;
 		((System.Collections.IDictionary)typeof(NetworkProcesser).GetField("sendInfoList_", Any).GetValue(null)).Clear();
 		Server.Reset();
+		// A fresh device: no push, no held purchase, and no handler of an earlier start on the plug-ins' static events.
+		Prime31.GoogleCloudMessaging.TestRegistrationId = null;
+		((System.Collections.IList)typeof(GoogleIAB).GetField("held_", Any).GetValue(null)).Clear();
+		foreach (Type plugin in new[] { typeof(GoogleIABManager), typeof(Prime31.GoogleCloudMessagingManager) })
+		{
+			foreach (FieldInfo f in plugin.GetFields(Any)) { if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null); }
+		}
 		SceneTable.Register();
 	}
 

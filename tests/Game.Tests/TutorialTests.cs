@@ -1,4 +1,3 @@
-using System.Reflection;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -6,8 +5,6 @@ using Xunit;
 /// <summary>What the first scene keeps for the whole run: the tutorial, push registration, crash reports.</summary>
 public class TutorialTests
 {
-	const BindingFlags Any = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-
 	static string Line(TutorialManager tutorial)
 	{
 		return tutorial.transform.FindChild("dialogueLabel_").GetComponent<UILabel>().text;
@@ -51,17 +48,12 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void PushRegistrationSendsTheIdWhenTheRegistrationEventComes()
+	public void PushRegistrationSendsTheIdAndSavesTheProjectNumber()
 	{
-		// Handlers of earlier runs' managers stay on the plug-in's static event; only this run's manager should answer.
-		typeof(GoogleCloudMessagingManager).GetField("registrationSucceededEvent", Any).SetValue(null, null);
 		Host.Fresh();
+		GoogleCloudMessaging.TestRegistrationId = "device-1";
 		EngineHost.LoadFirstScene();
-		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
 		FENVAVEL saved = new FENVAVEL("GCM");
-		Assert.False(saved.CheckDataFileExists());
-
-		GoogleCloudMessagingManager.TestRaiseRegistrationSucceeded("device-1");
 		Assert.True(EngineHost.RunUntil(() => saved.CheckDataFileExists(), 300));
 		string number;
 		saved.Load();
