@@ -36,7 +36,7 @@ public static class Player
 		GameObject notice = GameObject.Find("NoticePanel");
 		if (notice != null)
 		{
-			notice.GetComponent<NoticePanel>().OnClose();
+			notice.transform.FindChild("CloseButton").gameObject.SendMessage("OnClick");
 		}
 	}
 

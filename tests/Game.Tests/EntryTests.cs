@@ -168,7 +168,7 @@ public class EntryTests
 		Assert.False(GameObject.Find("StartButton").GetComponent<UIButton>().isEnabled);
 
 		Host.Server.RawBody = null;
-		Singleton<DialogManager>.Instance.GetDialog<NetworkErrorDlg>("NetworkErrorDlg").OnRetry();
+		Assert.True(Player.Press("NetworkErrorDlg", "BasePanel/Retry"));
 		Assert.True(EngineHost.RunUntil(() => GameObject.Find("StartButton").GetComponent<UIButton>().isEnabled, 2000));
 		Assert.Equal(0, NetworkProcesser.GetSendInfoCount());
 	}

@@ -88,18 +88,18 @@ public class LobbyTests
 		UILabel sec = dlg.transform.FindChild("Active/Sec").GetComponent<UILabel>();
 		int seal = Singleton<UserInfoManager>.Instance.TotalSeal;
 
-		item.OnBuyButton();
+		item.transform.FindChild("BuyButton").gameObject.SendMessage("OnClick");
 		Assert.True(WaitDialog("DefaultYesNo"));
 		Player.Press("DefaultYesNo", "Yes");
 		Assert.True(EngineHost.RunUntil(() => Singleton<UserInfoManager>.Instance.BoosterSec > 0, 300));
 		Assert.Equal(seal - 10, Singleton<UserInfoManager>.Instance.TotalSeal);
 		Assert.False(item.transform.FindChild("BuyButton").collider2D.enabled);
 
-		// A second booster while one runs is refused (MAX_ACTIVE_BOOSTER) and costs nothing.
-		item.OnBuyButton();
-		Assert.True(WaitDialog("DefaultYesNo"));
-		Player.Press("DefaultYesNo", "Yes");
+		// While one runs, the buy button takes no tap and a second booster costs nothing.
+		EngineHost.RunFrames(30);
+		item.transform.FindChild("BuyButton").gameObject.SendMessage("OnClick");
 		EngineHost.RunFrames(60);
+		Assert.Null(Singleton<DialogManager>.Instance.GetDialog("DefaultYesNo"));
 		Assert.Equal(seal - 10, Singleton<UserInfoManager>.Instance.TotalSeal);
 
 		// 100 seconds later the label shows the time left; after the hour the booster ends and can be bought again.
@@ -119,7 +119,7 @@ public class LobbyTests
 		GameObject.Find("LobbyOptionPopupButton").SendMessage("OnClick");
 		Assert.True(WaitDialog("OptionDlg"));
 		OptionDlg option = Singleton<DialogManager>.Instance.GetDialog<OptionDlg>("OptionDlg");
-		option.OnSerialCode();
+		Player.Press("OptionDlg", "BaseMenu/SerialCode");
 		PromotionCodePanel panel = option.GetComponentInChildren<PromotionCodePanel>();
 		Assert.True(panel.gameObject.activeSelf);
 
@@ -134,7 +134,7 @@ public class LobbyTests
 		foreach (string[] c in cases)
 		{
 			panel.transform.FindChild("CodeInput").GetComponent<UIInput>().value = c[0];
-			panel.OnSendInput();
+			Player.Press("OptionDlg", "PromotionCode/Send");
 			Assert.True(WaitDialog("DefaultOk"), c[0]);
 			Assert.Equal(c[1], DialogText("DefaultOk"));
 			Player.Press("DefaultOk", "Ok");
@@ -146,6 +146,52 @@ public class LobbyTests
 		Assert.True(EngineHost.RunUntil(() => Singleton<NewMarkManager>.Instance.GetNewInfo(NewMarkManager.Kind.GIFT).List.Count > gifts, 600));
 		EngineHost.RunFrames(60);
 		Assert.Equal(gifts + 1, Singleton<NewMarkManager>.Instance.GetNewInfo(NewMarkManager.Kind.GIFT).List.Count);
+	}
+
+	/// <summary>Closes the web page on top by its close button and gives its address.</summary>
+	static string ClosePage()
+	{
+		WebView page = Find<WebView>();
+		page.transform.FindChild("CloseButton").gameObject.SendMessage("OnClick");
+		EngineHost.Frame();
+		return page.Url;
+	}
+
+	[Fact]
+	public void OptionPagesOpenTheirPanelsWebPagesAndTransferDialogs()
+	{
+		Lobby();
+		GameObject.Find("LobbyOptionPopupButton").SendMessage("OnClick");
+		Assert.True(WaitDialog("OptionDlg"));
+		Transform option = Singleton<DialogManager>.Instance.GetDialog("OptionDlg").transform;
+
+		Player.Press("OptionDlg", "BaseMenu/SupportFaq");
+		Assert.False(option.FindChild("BaseMenu").gameObject.activeSelf);
+		Player.Press("OptionDlg", "SupportFaq/Help");
+		Assert.EndsWith("/app/faq/", ClosePage());
+		Player.Press("OptionDlg", "SupportFaq/Back");
+		Player.Press("OptionDlg", "BaseMenu/Terms");
+		Player.Press("OptionDlg", "Terms/TermsView");
+		Assert.EndsWith("/mobile_agreement.aspx", ClosePage());
+		Player.Press("OptionDlg", "Terms/PrivacyPolicy");
+		Assert.EndsWith("/privacypolicy.aspx", ClosePage());
+
+		// The currency report shows the paid and free amounts that the lobby's button gave the dialog.
+		Player.Press("OptionDlg", "Terms/CurrencyReport");
+		Assert.Equal(Singleton<UserInfoManager>.Instance.FreeCoin + "個", option.FindChild("CurrencyReport/FreeCoin").GetComponent<UILabel>().text);
+		Player.Press("OptionDlg", "CurrencyReport/Back");
+		Player.Press("OptionDlg", "BaseMenu/BuyInfo");
+		Assert.True(option.FindChild("CurrencyReport").gameObject.activeSelf);
+		Player.Press("OptionDlg", "CurrencyReport/Back");
+
+		Player.Press("OptionDlg", "BaseMenu/MainMenu/Migration");
+		Player.Press("OptionDlg", "SupportIdCreate/MigrationGet");
+		Assert.True(WaitDialog("MigrationGetDlg"));
+		UILabel id = Singleton<DialogManager>.Instance.GetDialog("MigrationGetDlg").transform.FindChild("IdLabel").GetComponent<UILabel>();
+		Assert.True(EngineHost.RunUntil(() => id.text == "1000-2000-3000-4000", 300));
+		Player.Press("MigrationGetDlg", "Close");
+		Player.Press("OptionDlg", "SupportIdCreate/MigrationInput");
+		Assert.True(WaitDialog("MigrationInputDlg"));
 	}
 
 	[Fact]
@@ -240,11 +286,11 @@ public class LobbyTests
 		UIToggle se = option.transform.FindChild("BaseMenu/SeToggle").GetComponent<UIToggle>();
 		Assert.True(bgm.value && se.value);
 
-		bgm.value = false;
-		option.BgmCheck();
+		EngineHost.Frame();
+		bgm.gameObject.SendMessage("OnClick");
 		Assert.True(Singleton<SoundManager>.Instance.IsBgmMute);
 		Assert.False(Singleton<SoundManager>.Instance.IsSeMute);
-		option.Close();
+		Player.Press("OptionDlg", "Close");
 		EngineHost.RunFrames(5);
 
 		GameObject.Find("LobbyOptionPopupButton").SendMessage("OnClick");

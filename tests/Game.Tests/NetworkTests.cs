@@ -63,10 +63,16 @@ public class NetworkTests
 
 		Assert.Equal(new[] { 12, 12, 12, (int)ResponseCode.FAILURE }, results);
 		Assert.Equal(new[] { false, false, false, true }, dialogShown);
+
+		// Cancel closes the dialog and sends nothing again.
+		Assert.True(Player.Press("NetworkErrorDlg", "BasePanel/Cancel"));
+		EngineHost.RunFrames(20);
+		Assert.Null(Dialog("NetworkErrorDlg"));
+		Assert.Equal(4, results.Count);
 	}
 
 	[Fact]
-	public void MaintenanceShowsItsDialogAndBlocksLaterSendsButSupportId()
+	public void MaintenanceShowsItsDialogAndBlocksLaterSendsButSupportIdAndItsOkQuits()
 	{
 		Host.Server.Maintenance = true;
 		APIRemainMinigameCoinRes res = Send<APIRemainMinigameCoinRes>("remain_minigame_coin/", new APIRemainMinigameCoinReq());
@@ -79,10 +85,29 @@ public class NetworkTests
 		NetworkProcesser.SendProcess("remain_minigame_coin/", new APIRemainMinigameCoinReq(), www => answered = true);
 		Assert.False(EngineHost.RunUntil(() => answered, 100));
 
-		dialog.OnInquiry();
-		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(WebView)) != null, 2000));
-		WebView page = (WebView)UnityEngine.Object.FindObjectOfType(typeof(WebView));
-		Assert.EndsWith("?id=1000-2000-3000-4000", page.Url);
+		Func<WebView> page = () => (WebView)UnityEngine.Object.FindObjectOfType(typeof(WebView));
+		Player.Press("MaintenanceDlg", "Notice");
+		Assert.EndsWith("/notice/", page().Url);
+		page().transform.FindChild("CloseButton").gameObject.SendMessage("OnClick");
+		EngineHost.Frame();
+		Assert.Null(page());
+		Player.Press("MaintenanceDlg", "Inquiry");
+		Assert.True(EngineHost.RunUntil(() => page() != null, 2000));
+		Assert.EndsWith("?id=1000-2000-3000-4000", page().Url);
+
+		// The game's log shows the quit that the dialog's OK asks for.
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			Player.Press("MaintenanceDlg", "Ok");
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		Assert.Contains("[Application] Quit", log.ToString());
 	}
 
 	[Theory]
@@ -117,7 +142,7 @@ public class NetworkTests
 		Assert.NotNull(dialog);
 
 		Send<APIPlayerRegistRes>("player_regist/", new APIPlayerRegistReq { nickname = "Tester" });
-		dialog.OnRetry();
+		Player.Press("NetworkErrorDlg", "BasePanel/Retry");
 		Assert.True(EngineHost.RunUntil(() => answers.Count == 2, 2000));
 		Assert.Equal((int)ResponseCode.SUCCESS, answers[1].result);
 		Assert.Equal("Tester", answers[1].field[0].nick);

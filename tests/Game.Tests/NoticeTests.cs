@@ -61,10 +61,17 @@ public class NoticeTests
 	{
 		Host.PlayTo(Define.SceneIndex.NOTICE_SCENE);
 		Assert.True(TapUntil(() => GameObject.Find("NoticePanel") != null));
-		NoticePanel panel = GameObject.Find("NoticePanel").GetComponent<NoticePanel>();
-		Assert.NotNull(panel.transform.FindChild("Image").GetComponent<UITexture>().mainTexture);
-		panel.transform.FindChild("NoSee").GetComponent<UIToggle>().value = noSee;
-		panel.OnClose();
+		Transform panel = GameObject.Find("NoticePanel").transform;
+		Assert.NotNull(panel.FindChild("Image").GetComponent<UITexture>().mainTexture);
+		// Go opens the notice's page and shows the same notice again.
+		panel.FindChild("GoButton").gameObject.SendMessage("OnClick");
+		Assert.True(panel.gameObject.activeSelf);
+		Assert.Equal(1, Singleton<NoticeManager>.Instance.GetNoticeCount());
+		if (noSee)
+		{
+			panel.FindChild("NoSee").gameObject.SendMessage("OnClick");
+		}
+		panel.FindChild("CloseButton").gameObject.SendMessage("OnClick");
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE, 2000));
 
 		EntryTests.Restart();
@@ -92,14 +99,14 @@ public class NoticeTests
 
 		GiftBoxItem first = Rows(box).First(r => r.GiftType == "COIN");
 		int firstCount = (int)sent.First(g => (string)g["type"] == "COIN")["count"];
-		first.OnAccept();
+		first.transform.FindChild("ReceiveButton").gameObject.SendMessage("OnClick");
 		Assert.True(EngineHost.RunUntil(() => Dialog("RecvRewardDlg") != null, 2000));
 		Assert.Equal(firstCount + " コインを獲得したゾ", Comment("RecvRewardDlg"));
 		Assert.Equal(freeCoin + firstCount, Singleton<UserInfoManager>.Instance.FreeCoin);
 		CloseDialog("RecvRewardDlg");
 		Assert.Equal(sent.Count - 1, Rows(box).Count);
 
-		box.OnReceiveAllGift();
+		box.transform.FindChild("ReceiveAllButton").gameObject.SendMessage("OnClick");
 		Assert.True(EngineHost.RunUntil(() => Dialog("DefaultOk") != null, 2000));
 		Assert.Equal("プレゼントをまとめて受け取ったゾ", Comment("DefaultOk"));
 		Assert.Equal(freeCoin + coins, Singleton<UserInfoManager>.Instance.FreeCoin);
@@ -115,7 +122,7 @@ public class NoticeTests
 		Host.Server.SendGift("HEART", 0, (int)EntryTests.Data()["master"]["limits"]["max_heart"] - heart + 1, "Crayons");
 
 		GiftBoxPopupPanel box = OpenGiftBox();
-		Rows(box).First(r => r.GiftType == "HEART").OnAccept();
+		Rows(box).First(r => r.GiftType == "HEART").transform.FindChild("ReceiveButton").gameObject.SendMessage("OnClick");
 		Assert.True(EngineHost.RunUntil(() => Dialog("DefaultOk") != null, 2000));
 		Assert.Equal("これ以上持てないゾ", Comment("DefaultOk"));
 		Assert.Equal(heart, Singleton<UserInfoManager>.Instance.Heart);
@@ -130,16 +137,16 @@ public class NoticeTests
 		JToken mail = EntryTests.Data()["player"]["gifts"].First(g => (string)g["type"] == "MAIL");
 
 		GiftBoxPopupPanel box = OpenGiftBox();
-		Rows(box).First(r => r.GiftType == "MAIL").OnAccept();
+		Rows(box).First(r => r.GiftType == "MAIL").transform.FindChild("MailButton").gameObject.SendMessage("OnClick");
 		MailDlg dlg = Singleton<DialogManager>.Instance.GetDialog<MailDlg>("MailDlg");
 		Assert.Equal((string)mail["message"], dlg.transform.FindChild("Body").GetComponent<UILabel>().text);
-		dlg.OnDelete();
+		Assert.True(Player.Press("MailDlg", "Delete"));
 		Assert.True(Player.Press("DefaultYesNo", "Yes"));
 		Assert.True(EngineHost.RunUntil(() => Dialog("MailDlg") == null, 2000));
 		EngineHost.RunFrames(2);
 		Assert.DoesNotContain(Rows(box), r => r.GiftType == "MAIL");
 
-		box.Close(false);
+		Assert.True(Player.Press("GiftBoxPopupPanel", "Close"));
 		EngineHost.RunFrames(2);
 		Assert.DoesNotContain(Rows(OpenGiftBox()), r => r.GiftType == "MAIL");
 	}

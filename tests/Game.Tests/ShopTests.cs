@@ -39,6 +39,12 @@ public class ShopTests : IDisposable
 		return shop;
 	}
 
+	/// <summary>Taps the named child of a dialog or row, as a player would.</summary>
+	static void Tap(Component owner, string button)
+	{
+		owner.transform.FindChild(button).gameObject.SendMessage("OnClick");
+	}
+
 	static void Answer(string dialog, string button)
 	{
 		Assert.True(Run(() => Dlg(dialog) != null), dialog + " not shown");
@@ -69,7 +75,7 @@ public class ShopTests : IDisposable
 		GachaResultMainPanel result = Find<GachaResultMainPanel>();
 		Assert.True(Run(() => result.detailPanel.gameObject.activeSelf));
 		Assert.Equal(Singleton<UnitInfoManager>.Instance.GetUnitInfo(drawn.UnitId).name, result.detailPanel.name.text);
-		result.OnTouchScreen();
+		GameObject.Find("GachaResultMainPanel/TouchPanel").SendMessage("OnClick");
 		Assert.True(Run(() => Application.loadedLevel == (int)Define.SceneIndex.GACHA_SHOP_SCENE));
 	}
 
@@ -80,11 +86,15 @@ public class ShopTests : IDisposable
 		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.GACHA_SHOP_SCENE);
 		Assert.True(Run(() => GameObject.Find("rare_gacha_button_0") != null));
 
-		GameObject.Find("rare_gacha_button_0").GetComponent<GachaBuyButton>().OnGachaProbabilityInfo();
+		Tap(GameObject.Find("rare_gacha_button_0").transform.parent, "RateButton");
 		Assert.True(Run(() => Dlg("GashapongRateDlg") != null));
 
 		GashapongRateItem[] rows = Dlg("GashapongRateDlg").GetComponentsInChildren<GashapongRateItem>();
 		Assert.Equal(new[] { "60.00%", "30.00%", "10.00%" }, Array.ConvertAll(rows, r => r.probablityLabel_.text));
+
+		// The shop's own gacha information page.
+		GameObject.Find("GachaShopMainPanel/WebButtons/GachaRateButton").SendMessage("OnClick");
+		Assert.EndsWith("detail.aspx?no=40", Find<WebView>().Url);
 	}
 
 	[Fact]
@@ -96,7 +106,7 @@ public class ShopTests : IDisposable
 		int coin = User.TotalCoin;
 		int seal = User.TotalSeal;
 
-		coins.OnBuyButton();
+		Tap(coins, "BuyButton");
 		Answer("DefaultYesNo", "Yes");
 		Assert.True(Run(() => User.TotalCoin == coin + 1000));
 		Assert.Equal(seal - 10, User.TotalSeal);
@@ -105,7 +115,7 @@ public class ShopTests : IDisposable
 		ShopHeartItem hearts = shop.GetComponentInChildren<ShopHeartItem>();
 		Assert.True(Run(() => hearts.OnBuyButton_ != null));
 		int heart = User.Heart;
-		hearts.OnBuyButton();
+		Tap(hearts, "BuyButton");
 		Answer("DefaultYesNo", "Yes");
 		Assert.True(Run(() => User.Heart == heart + 5));
 		Assert.Equal(seal - 15, User.TotalSeal);
@@ -120,12 +130,12 @@ public class ShopTests : IDisposable
 		Assert.True(Run(() => items[0].OnBuyButton_ != null));
 		int coin = User.TotalCoin;
 
-		items[(int)Define.SkillItemIndex.SLOW - 1].OnBuyButton();
+		Tap(items[(int)Define.SkillItemIndex.SLOW - 1], "BuyButton");
 		Answer("DefaultYesNo", "Yes");
 		Assert.True(Run(() => User.GetItemCount(Define.SkillItemIndex.SLOW) == 5));
 		Assert.Equal(coin - 300, User.TotalCoin);
 
-		items[(int)Define.SkillItemIndex.TORNADO - 1].OnBuyButton();
+		Tap(items[(int)Define.SkillItemIndex.TORNADO - 1], "BuyButton");
 		Answer("DefaultYesNo", "Yes");
 		Assert.True(Run(() => Dlg("DefaultOk") != null));
 		Assert.Equal("これ以上持てないゾ", Comment("DefaultOk"));
@@ -141,22 +151,21 @@ public class ShopTests : IDisposable
 	}
 
 	/// <summary>Presses the diamond or monthly ticket buy button once the store's listing has enabled it; the age check opens.</summary>
-	static CheckAgeDlg PressBuy(ShopDlg shop, ShopDlg.Tab tab)
+	static void PressBuy(ShopDlg shop, ShopDlg.Tab tab)
 	{
 		if (tab == ShopDlg.Tab.SEAL)
 		{
 			Func<ShopSealItem> item = () => shop.GetComponentInChildren<ShopSealItem>();
 			Assert.True(Run(() => item() != null && item().transform.FindChild("BuyButton").collider2D.enabled));
-			item().OnBuyButton();
+			Tap(item(), "BuyButton");
 		}
 		else
 		{
 			Func<ShopMonthlyTicketItem> item = () => shop.GetComponentInChildren<ShopMonthlyTicketItem>();
 			Assert.True(Run(() => item() != null && item().transform.FindChild("BuyButton").GetComponent<UIButton>().enabled));
-			item().OnBuy();
+			Tap(item(), "BuyButton");
 		}
 		Assert.True(Run(() => Dlg("CheckAgeDlg") != null));
-		return Dlg("CheckAgeDlg").GetComponent<CheckAgeDlg>();
 	}
 
 	[Theory]
@@ -167,13 +176,18 @@ public class ShopTests : IDisposable
 		ShopDlg shop = OpenShop(tab);
 		int seal = User.TotalSeal;
 
-		PressBuy(shop, tab).OnCheck20Click();
+		// An answer of No at the under-19 question goes back to the ages.
+		PressBuy(shop, tab);
+		Answer("CheckAgeDlg", "Base/Check19");
+		Answer("CheckAgeDlg", "Check19/No");
+		Assert.True(Dlg("CheckAgeDlg").transform.FindChild("Base").gameObject.activeSelf);
+		Answer("CheckAgeDlg", "Base/Check20");
 		Answer("DefaultYesNo", "No");
 		EngineHost.RunFrames(30);
 		Assert.Null(Singleton<PurchaseManager>.Instance.GetLastError());
 		Assert.Null(Dlg("DefaultOk"));
 
-		Dlg("CheckAgeDlg").GetComponent<CheckAgeDlg>().OnCheck20Click();
+		Answer("CheckAgeDlg", "Base/Check20");
 		Answer("DefaultYesNo", "Yes");
 		Assert.True(Run(() => Dlg("DefaultOk") != null));
 		Assert.Equal("アイテムの購入に失敗したゾ", Comment("DefaultOk"));
@@ -196,8 +210,9 @@ public class ShopTests : IDisposable
 		purchase.signature = "signed";
 		GoogleIAB.TestPayNextPurchase(purchase);
 
-		PressBuy(shop, ShopDlg.Tab.SEAL).OnCheck16Click();
-		Dlg("CheckAgeDlg").GetComponent<CheckAgeDlg>().OnAgeCheckYes();
+		PressBuy(shop, ShopDlg.Tab.SEAL);
+		Answer("CheckAgeDlg", "Base/Check16");
+		Answer("CheckAgeDlg", "Check16/Yes");
 		Answer("DefaultYesNo", "Yes");
 		Assert.True(Run(() => Dlg("DefaultOk") != null));
 
@@ -220,7 +235,7 @@ public class ShopTests : IDisposable
 		Assert.True(Run(() => shop.GetComponentInChildren<ShopSealItemAd>() != null));
 		ShopSealItemAd ad = shop.GetComponentInChildren<ShopSealItemAd>();
 
-		ad.OnAdClick();
+		Tap(ad, "AdButton");
 		EngineHost.RunFrames(30);
 		Assert.Null(Dlg("DefaultOk"));
 

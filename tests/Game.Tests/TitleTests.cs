@@ -26,6 +26,18 @@ public class TitleTests
 		return button != null && button.collider.enabled;
 	}
 
+	static string PageUrl()
+	{
+		WebView page = Object.FindObjectOfType(typeof(WebView)) as WebView;
+		return page == null ? null : page.Url;
+	}
+
+	/// <summary>Taps a button of the title's information dialog.</summary>
+	static void Info(string button)
+	{
+		GameObject.Find("TitleSceneInfomationDlg/" + button).SendMessage("OnClick");
+	}
+
 	static void LoadTitle()
 	{
 		EngineHost.LoadFirstScene();
@@ -73,6 +85,9 @@ public class TitleTests
 		Host.Fresh();
 		LoadTitle();
 		Assert.True(EngineHost.RunUntil(() => Dialog("ConfirmTermsDlg") != null, 2000));
+		Player.Press("ConfirmTermsDlg", "ShowTerms");
+		Assert.EndsWith("/mobile_agreement.aspx", PageUrl());
+		Assert.NotNull(Dialog("ConfirmTermsDlg"));
 		Player.Press("ConfirmTermsDlg", "Yes");
 		Assert.True(EngineHost.RunUntil(() => Dialog("IsNewUserDlg") != null, 2000));
 
@@ -93,7 +108,7 @@ public class TitleTests
 	{
 		LoggedInAtTitle();
 		TitleSceneMainPanel title = Title();
-		title.OnFacebookLogin();
+		GameObject.Find("TitleSceneMainPanel/FacebookLoginButton").SendMessage("OnClick");
 		EngineHost.RunFrames(30);
 
 		Assert.False(Field(title, "networkLoadingOb_").activeSelf);
@@ -102,17 +117,21 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void SupportIdOpensTheInquiryFormAndMigrationGetShowsIdAndPassword()
+	public void SupportIdOpensTheInquiryFormAndSupportInfoShowsIdAndPasswordToCopy()
 	{
 		LoggedInAtTitle();
-		Title().OnInquiry();
-		Assert.True(EngineHost.RunUntil(() => Object.FindObjectOfType(typeof(WebView)) != null, 2000));
-		Assert.EndsWith("?id=1000-2000-3000-4000", ((WebView)Object.FindObjectOfType(typeof(WebView))).Url);
+		GameObject.Find("TitleSceneMainPanel/InquiryButton").SendMessage("OnClick");
+		Assert.True(EngineHost.RunUntil(() => PageUrl() != null, 2000));
+		Assert.EndsWith("?id=1000-2000-3000-4000", PageUrl());
 
-		SupportInfoPanel panel = Singleton<DialogManager>.Instance.AddDialog<SupportInfoPanel>("MigrationGetDlg");
-		UILabel id = panel.transform.FindChild("IdLabel").GetComponent<UILabel>();
+		Info("MainMenuPanel/SupportButton");
+		UILabel id = GameObject.Find("TitleSceneInfomationDlg/SupportInfoPanel/IdLabel").GetComponent<UILabel>();
 		Assert.True(EngineHost.RunUntil(() => id.text == "1000-2000-3000-4000", 2000));
-		Assert.Equal("pw100001", panel.transform.FindChild("PwLabel").GetComponent<UILabel>().text);
+		Assert.Null(GameObject.Find("TitleSceneInfomationDlg/MainMenuPanel"));
+		Info("SupportInfoPanel/IdCopyButton");
+		Assert.Equal("1000-2000-3000-4000", UniClipboard.value);
+		Info("SupportInfoPanel/PwCopyButton");
+		Assert.Equal("pw100001", UniClipboard.value);
 	}
 
 	[Fact]
@@ -129,14 +148,14 @@ public class TitleTests
 
 		id.value = "5000-6000-7000-8000";
 		pw.value = "wrong";
-		dialog.GetComponent<MigrationInputPanel>().OnOk();
+		Player.Press("MigrationInputDlg", "Ok");
 		Assert.True(EngineHost.RunUntil(() => Dialog("ErrorDlg") != null, 2000));
 		Assert.Equal("情報が見つからないゾ", Dialog("ErrorDlg").transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
 		Player.Press("ErrorDlg", "Ok");
 
 		TitleSceneMainPanel first = Title();
 		pw.value = "pw500001";
-		dialog.GetComponent<MigrationInputPanel>().OnOk();
+		Player.Press("MigrationInputDlg", "Ok");
 		Assert.True(EngineHost.RunUntil(() => Dialog("DefaultYesNo") != null, 2000));
 		Assert.StartsWith("Lv.7 OldPhone\n\nダイヤ：50\nコイン：5000", Dialog("DefaultYesNo").transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
 		Player.Press("DefaultYesNo", "Yes");
@@ -147,6 +166,13 @@ public class TitleTests
 		Assert.Equal("P00009", Singleton<UserInfoManager>.Instance.PlayerId);
 		Assert.Equal("OldPhone", Singleton<UserInfoManager>.Instance.Nickname);
 		Assert.Equal(7, Singleton<UserInfoManager>.Instance.Level);
+
+		// The new title's information dialog offers the transfer again and shows the taken-over account's support id.
+		Info("MainMenuPanel/MigrationButton");
+		Info("MigrationMenuPanel/InputButton");
+		Assert.NotNull(Dialog("MigrationInputDlg"));
+		Info("MigrationMenuPanel/SupportInfoButton");
+		Assert.True(EngineHost.RunUntil(() => GameObject.Find("TitleSceneInfomationDlg/SupportInfoPanel/IdLabel").GetComponent<UILabel>().text == "5000-6000-7000-8000", 2000));
 	}
 
 	[Fact]
