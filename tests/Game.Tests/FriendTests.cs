@@ -11,7 +11,7 @@ public class FriendTests
 		// The lobby's own requests are answered before the player leaves it.
 		EngineHost.Frame();
 		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.FRIEND_SCENE);
+		GameObject.Find("FriendButton").SendMessage("OnClick");
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.FRIEND_SCENE, 300));
 		// The request count stays "0/0" until the received requests are answered.
 		UILabel requests = Find<FriendMainPanel>().requestCountLabel_;

@@ -27,9 +27,24 @@ public class LobbyTests
 
 	static void Tap(string name, Define.SceneIndex scene)
 	{
+		// The upgrade, collection and treasure buttons are in the menu that the menu button opens.
+		if (GameObject.Find(name) == null)
+		{
+			GameObject.Find("LobbyMenuButton").SendMessage("OnClick");
+		}
 		GameObject.Find(name).SendMessage("OnClick");
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)scene, 300), "did not reach " + scene);
 		EngineHost.RunFrames(5);
+	}
+
+	/// <summary>The screen's back button, back to the lobby once its requests are answered.</summary>
+	static LobbyMainPanel Back()
+	{
+		GameObject.Find("BackButton").SendMessage("OnClick");
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE && Find<LobbyMainPanel>() != null, 300), "did not return to the lobby");
+		EngineHost.Frame();
+		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 600), "the lobby's chain did not end");
+		return Find<LobbyMainPanel>();
 	}
 
 	static string DialogText(string dialog)
@@ -68,12 +83,12 @@ public class LobbyTests
 		Assert.Equal(ScCommValuse.lastStage_, Singleton<StagesMapManager>.Instance.transform.childCount);
 		Assert.True(Singleton<StagesMapManager>.Instance.GetStageMap(1).GetComponent<StageIconController>().isUnLocked_);
 
-		// Gifts once seen (in the gift box) are not new again when the lobby asks the same list.
-		gifts.IdentifyDataAll();
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.LOBBY_SCENE);
-		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE && Find<LobbyMainPanel>() != lobby, 300));
-		WaitChain(Find<LobbyMainPanel>());
-		Assert.False(Find<LobbyMainPanel>().giftButtnNewMark_.activeSelf);
+		// Gifts once seen in the gift box are not new again when the lobby asks the same list.
+		GameObject.Find("LobbyGiftBoxPopupButton").SendMessage("OnClick");
+		Assert.False(lobby.giftButtnNewMark_.activeSelf);
+		Assert.True(EngineHost.RunUntil(() => !gifts.IsNew(), 300));
+		Tap("CollectionButton", Define.SceneIndex.COLLECTION_SCENE);
+		Assert.False(Back().giftButtnNewMark_.activeSelf);
 	}
 
 	[Fact]
@@ -142,9 +157,8 @@ public class LobbyTests
 		}
 
 		// The one accepted code put one gift in the box, which the lobby's next chain marks new.
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.LOBBY_SCENE);
-		Assert.True(EngineHost.RunUntil(() => Singleton<NewMarkManager>.Instance.GetNewInfo(NewMarkManager.Kind.GIFT).List.Count > gifts, 600));
-		EngineHost.RunFrames(60);
+		Tap("CollectionButton", Define.SceneIndex.COLLECTION_SCENE);
+		Back();
 		Assert.Equal(gifts + 1, Singleton<NewMarkManager>.Instance.GetNewInfo(NewMarkManager.Kind.GIFT).List.Count);
 	}
 
@@ -194,9 +208,7 @@ public class LobbyTests
 		Player.Press("RecvRewardDlg", "Ok");
 
 		// Back on the screen the set shows as claimed, and the server gives nothing a second time.
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.LOBBY_SCENE);
-		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE && Find<LobbyMainPanel>() != null, 300));
-		WaitChain(Find<LobbyMainPanel>());
+		Back();
 		Tap("CollectionButton", Define.SceneIndex.COLLECTION_SCENE);
 		starter = Array.Find(Find<CollectionPanel>().collectionPackageGrid_.GetComponentsInChildren<CollectionScrollItem>(true), i => i.CollectionId == 1);
 		Assert.False(starter.transform.FindChild("RewardButton").gameObject.activeSelf);
@@ -257,5 +269,61 @@ public class LobbyTests
 		int saved;
 		setup.GetData("bgm", out saved, 1);
 		Assert.Equal(0, saved);
+	}
+
+	[Fact]
+	public void EachScreenOfTheLobbyIsEnteredByItsButtonAndLeftByItsBackButton()
+	{
+		Lobby();
+		(string, Define.SceneIndex)[] screens =
+		{
+			("TeamEditButton", Define.SceneIndex.TEAM_EDIT_SCENE), ("GachaButton", Define.SceneIndex.GACHA_SHOP_SCENE), ("FriendButton", Define.SceneIndex.FRIEND_SCENE),
+			("UpgradeButton", Define.SceneIndex.UPGRADE_SCENE), ("CollectionButton", Define.SceneIndex.COLLECTION_SCENE), ("TreasureButton", Define.SceneIndex.TREASURE_SCENE),
+			("LobbyInfinityButton", Define.SceneIndex.ENDLESS_BATTLE_LOBBY_SCENE), ("LobbyPvpButton", Define.SceneIndex.PVP_BATTLE_LOBBY_SCENE),
+		};
+		foreach ((string button, Define.SceneIndex scene) in screens)
+		{
+			Tap(button, scene);
+			Back();
+		}
+	}
+
+	[Fact]
+	public void ProfileLivesAndTheFriendsOnAStageOpenFromTheLobby()
+	{
+		Lobby();
+		GameObject.Find("UserLevelDisplayButton").SendMessage("OnClick");
+		Assert.True(WaitDialog("MyProfileDlg"));
+		MyProfileDlg profile = Singleton<DialogManager>.Instance.GetDialog<MyProfileDlg>("MyProfileDlg");
+		EngineHost.RunFrames(2);
+		Assert.Equal(new[] { "Player1", "Lv.1", "1/20" }, new[] { profile.nickLabel.text, profile.levelLabel.text, profile.friendCountLabel.text });
+		Player.Press("MyProfileDlg", "Close");
+		GameObject.Find("LivesButton").SendMessage("OnClick");
+		Assert.True(WaitDialog("LivesPanel"));
+		Player.Press("LivesPanel", "Close");
+
+		// A friend's photo on the map lists the friends on that stage; a row's button shows the friend's team.
+		PhotoFrame photo = Array.Find(Find<PhotoFrameManager>().GetComponentsInChildren<PhotoFrame>(), f => !f.transform.FindChild("arrow").gameObject.activeSelf);
+		photo.SendMessage("OnMouseUpAsButton");
+		Assert.True(WaitDialog("FriendListInStageDlg"));
+		GameObject list = Singleton<DialogManager>.Instance.GetDialog("FriendListInStageDlg");
+		Assert.Equal("Stage 4", DialogText("FriendListInStageDlg"));
+		Transform row = list.GetComponentInChildren<FriendInfoItemInStageDlg>().transform;
+		Assert.Equal(new[] { "Friend", "Lv.5" }, new[] { row.FindChild("Name").GetComponent<UILabel>().text, row.FindChild("Lv").GetComponent<UILabel>().text });
+		row.FindChild("InfoButton").gameObject.SendMessage("OnClick");
+		Assert.True(WaitDialog("FriendTeamInfoDlg"));
+	}
+
+	[Fact]
+	public void ADayThatChangesInAnotherScreenSendsTheGameBackToTheTitleWhenTheLobbyOpens()
+	{
+		Lobby();
+		Tap("GachaButton", Define.SceneIndex.GACHA_SHOP_SCENE);
+		Host.Server.DaysAhead = 1;
+		GameObject.Find("BackButton").SendMessage("OnClick");
+		Assert.True(EngineHost.RunUntil(() => DialogText("DefaultOk") == "タイトル画面に戻るゾ", 600));
+		Assert.Equal((int)Define.SceneIndex.LOBBY_SCENE, Application.loadedLevel);
+		Player.Press("DefaultOk", "Ok");
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.TITLE_SCENE, 300));
 	}
 }

@@ -33,9 +33,10 @@ public class ModesTests
 		return (JObject)typeof(GameServer.Server).GetField(field, Private).GetValue(Host.Server);
 	}
 
-	static T Button<T>() where T : Component
+	/// <summary>Taps a button that the lobby holds, by name.</summary>
+	static void Tap(string name)
 	{
-		return EngineHost.AddSceneObject(typeof(T)).GetComponent<T>();
+		GameObject.Find(name).SendMessage("OnClick");
 	}
 
 	static string DialogText(string name)
@@ -70,7 +71,7 @@ public class ModesTests
 	static RaidListPopupItem[] RaidList()
 	{
 		Lobby();
-		Singleton<DialogManager>.Instance.AddDialog("RaidPopupPanel", "");
+		Tap("LobbyRaidPopupButton");
 		return Wait<RaidListPopupItem>("RaidPopupPanel", 2);
 	}
 
@@ -158,23 +159,20 @@ public class ModesTests
 		bool closed = Singleton<UserInfoManager>.Instance.Level < minLevel;
 		string message = minLevel + "レベルにならないと解放されないゾ。ガンバレ！";
 
-		LobbyRaidPopupButton raid = Button<LobbyRaidPopupButton>();
-		LobbyInfinityButton endless = Button<LobbyInfinityButton>();
-		LobbyPvpButton pvp = Button<LobbyPvpButton>();
-		EngineHost.RunFrames(2);
-		foreach (Component button in new Component[] { raid, endless, pvp })
+		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0 && GameObject.Find("LobbyRaidPopupButton") != null, 300));
+		foreach (string button in new[] { "LobbyRaidPopupButton", "LobbyInfinityButton", "LobbyPvpButton" })
 		{
-			Assert.Equal(closed, ((UISprite)button.GetType().GetField("lockMark_", Private).GetValue(button)).gameObject.activeSelf);
+			Assert.Equal(closed, GameObject.Find(button).transform.FindChild("LockMark").gameObject.activeSelf);
 		}
 
-		raid.SendMessage("OnClick");
+		Tap("LobbyRaidPopupButton");
 		EngineHost.RunFrames(5);
 		Assert.Equal(closed, DialogText("DefaultOk") == message);
 		Assert.Equal(!closed, Singleton<DialogManager>.Instance.GetDialog("RaidPopupPanel") != null);
 		Singleton<DialogManager>.Instance.CloseAll(false);
 		EngineHost.RunFrames(5);
 
-		endless.SendMessage("OnClick");
+		Tap("LobbyInfinityButton");
 		Assert.Equal(!closed, Reach(Define.SceneIndex.ENDLESS_BATTLE_LOBBY_SCENE, 120));
 		Assert.Equal(closed, DialogText("DefaultOk") == message);
 	}
@@ -183,7 +181,7 @@ public class ModesTests
 	public void EventStageStepChosenIsFoughtAndItsEndSent()
 	{
 		Lobby();
-		Button<LobbyEventStageButton>().SendMessage("OnClick");
+		Tap("EventStageButton");
 		Wait<EventStagePopupItem>("EventStagePopupDlg")[0].OnDetail();
 		Assert.True(Reach(Define.SceneIndex.EVENT_STAGE_SCENE));
 		EventStageScrollItem[] steps = Wait<EventStageScrollItem>("EventStageMainPanel", 2);
@@ -209,7 +207,7 @@ public class ModesTests
 	public void EndlessRankingsShowTheScoreSentAtTheBattlesEnd()
 	{
 		Lobby();
-		Button<LobbyInfinityButton>().SendMessage("OnClick");
+		Tap("LobbyInfinityButton");
 		Assert.True(Reach(Define.SceneIndex.ENDLESS_BATTLE_LOBBY_SCENE));
 		RankingPlayerItem[] rows = Wait<RankingPlayerItem>("EndlessBattleLobbyMain", 2);
 		Assert.Equal(new[] { "Friend", "Player1" }, rows.Select(r => r.nameLabel_.text));
@@ -235,7 +233,7 @@ public class ModesTests
 	public void PvpBattleAgainstAFriendsTeamIsFoughtAndItsEndSent()
 	{
 		Lobby();
-		Button<LobbyPvpButton>().SendMessage("OnClick");
+		Tap("LobbyPvpButton");
 		Assert.True(Reach(Define.SceneIndex.PVP_BATTLE_LOBBY_SCENE));
 		PvpFriendItem friend = Wait<PvpFriendItem>("PvpBattleTeamScrollPanel")[0];
 		Assert.Equal("Friend", friend.nameLabel_.text);

@@ -33,10 +33,20 @@ public class ShopTests : IDisposable
 	static ShopDlg OpenShop(ShopDlg.Tab tab)
 	{
 		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		ShopDlg shop = Singleton<DialogManager>.Instance.AddDialog<ShopDlg>("ShopDlg", null, null, Dialog.Option.BLACK_MASK);
+		GameObject.Find("LobbyShopButton").SendMessage("OnClick");
+		// The shop opens on its diamond tab; the store's listing for it is in before another tab is chosen.
+		ShopDlg shop = Singleton<DialogManager>.Instance.GetDialog<ShopDlg>("ShopDlg");
+		Assert.True(Run(() => shop.GetComponentInChildren<ShopSealItem>() != null && shop.GetComponentInChildren<ShopSealItem>().transform.FindChild("BuyButton").collider2D.enabled));
 		shop.OpenTab(tab);
 		EngineHost.RunFrames(2);
 		return shop;
+	}
+
+	static void OpenGachaShop()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		GameObject.Find("GachaButton").SendMessage("OnClick");
+		Assert.True(Run(() => GameObject.Find("rare_gacha_button_0") != null));
 	}
 
 	static void Answer(string dialog, string button)
@@ -54,9 +64,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void GachaDrawAddsTheUnitAndShowsItInTheResultScene()
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.GACHA_SHOP_SCENE);
-		Assert.True(Run(() => GameObject.Find("rare_gacha_button_0") != null));
+		OpenGachaShop();
 		List<long> before = User.GetAllUnitList().Keys.ToList();
 		int seals = User.TotalSeal;
 
@@ -71,14 +79,17 @@ public class ShopTests : IDisposable
 		Assert.Equal(Singleton<UnitInfoManager>.Instance.GetUnitInfo(drawn.UnitId).name, result.detailPanel.name.text);
 		result.OnTouchScreen();
 		Assert.True(Run(() => Application.loadedLevel == (int)Define.SceneIndex.GACHA_SHOP_SCENE));
+
+		// The shop's currency bar offers the diamond shop.
+		Assert.True(Run(() => GameObject.Find("Anchors").GetComponentInChildren<SealDisplay>() != null));
+		GameObject.Find("Anchors").GetComponentInChildren<SealDisplay>().SendMessage("OnClick");
+		Assert.True(Run(() => Dlg("ShopDlg").transform.FindChild("SealPanel").gameObject.activeSelf));
 	}
 
 	[Fact]
 	public void OddsDialogListsTheRatesOfTheDraw()
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.GACHA_SHOP_SCENE);
-		Assert.True(Run(() => GameObject.Find("rare_gacha_button_0") != null));
+		OpenGachaShop();
 
 		GameObject.Find("rare_gacha_button_0").GetComponent<GachaBuyButton>().OnGachaProbabilityInfo();
 		Assert.True(Run(() => Dlg("GashapongRateDlg") != null));
