@@ -33,7 +33,10 @@ public class ShopTests : IDisposable
 	static ShopDlg OpenShop(ShopDlg.Tab tab)
 	{
 		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		ShopDlg shop = Singleton<DialogManager>.Instance.AddDialog<ShopDlg>("ShopDlg", null, null, Dialog.Option.BLACK_MASK);
+		GameObject.Find("LobbyShopButton").SendMessage("OnClick");
+		// The shop opens on its diamond tab; the store's listing for it is in before another tab is chosen.
+		ShopDlg shop = Singleton<DialogManager>.Instance.GetDialog<ShopDlg>("ShopDlg");
+		Assert.True(Run(() => shop.GetComponentInChildren<ShopSealItem>() != null && shop.GetComponentInChildren<ShopSealItem>().transform.FindChild("BuyButton").collider2D.enabled));
 		shop.OpenTab(tab);
 		EngineHost.RunFrames(2);
 		return shop;
@@ -43,6 +46,13 @@ public class ShopTests : IDisposable
 	static void Tap(Component owner, string button)
 	{
 		owner.transform.FindChild(button).gameObject.SendMessage("OnClick");
+	}
+
+	static void OpenGachaShop()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		GameObject.Find("GachaButton").SendMessage("OnClick");
+		Assert.True(Run(() => GameObject.Find("rare_gacha_button_0") != null));
 	}
 
 	static void Answer(string dialog, string button)
@@ -60,9 +70,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void GachaDrawAddsTheUnitAndShowsItInTheResultScene()
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.GACHA_SHOP_SCENE);
-		Assert.True(Run(() => GameObject.Find("rare_gacha_button_0") != null));
+		OpenGachaShop();
 		List<long> before = User.GetAllUnitList().Keys.ToList();
 		int seals = User.TotalSeal;
 
@@ -77,14 +85,17 @@ public class ShopTests : IDisposable
 		Assert.Equal(Singleton<UnitInfoManager>.Instance.GetUnitInfo(drawn.UnitId).name, result.detailPanel.name.text);
 		GameObject.Find("GachaResultMainPanel/TouchPanel").SendMessage("OnClick");
 		Assert.True(Run(() => Application.loadedLevel == (int)Define.SceneIndex.GACHA_SHOP_SCENE));
+
+		// The shop's currency bar offers the diamond shop.
+		Assert.True(Run(() => GameObject.Find("Anchors").GetComponentInChildren<SealDisplay>() != null));
+		GameObject.Find("Anchors").GetComponentInChildren<SealDisplay>().SendMessage("OnClick");
+		Assert.True(Run(() => Dlg("ShopDlg").transform.FindChild("SealPanel").gameObject.activeSelf));
 	}
 
 	[Fact]
 	public void OddsDialogListsTheRatesOfTheDraw()
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.GACHA_SHOP_SCENE);
-		Assert.True(Run(() => GameObject.Find("rare_gacha_button_0") != null));
+		OpenGachaShop();
 
 		Tap(GameObject.Find("rare_gacha_button_0").transform.parent, "RateButton");
 		Assert.True(Run(() => Dlg("GashapongRateDlg") != null));
