@@ -12,7 +12,7 @@ public static class SceneTable
 {
 	static readonly Dictionary<string, string[]> scripts_ = new Dictionary<string, string[]>
 	{
-		{ "Opening", new[] { "OpenningSceneMain", "TutorialManager touchFocus_=SceneViews/Tutorial/TouchFocus arrowSprite_=SceneViews/Tutorial/TouchFocus touchMask_=SceneViews/Tutorial/TouchMask", "GCMManager", "SmartBeat.SmartBeatBehaviour",
+		{ "Opening", new[] { "OpenningSceneMain", "view:SceneViews/Tutorial/TutorialManager", "GCMManager", "SmartBeat.SmartBeatBehaviour",
 			"PropertyManager coinDisplayOb_=prefab:SceneViews/Opening/CoinDisplay sealDisplayOb_=prefab:SceneViews/Opening/SealDisplay heartDisplayOb_=prefab:SceneViews/Opening/HeartDisplay"
 			+ " raidHeartDisplayOb_=prefab:SceneViews/Opening/HeartDisplay clearTicketDisplayOb_=prefab:SceneViews/Opening/ClearTicketDisplay" } },
 		{ "TITLE_SCENE", new[] { "view:SceneViews/Title/TitleSceneMainPanel", "view:Dialog/TitleSceneInfomationDlg", "ServerTimeChecker" } },

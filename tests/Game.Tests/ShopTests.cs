@@ -104,7 +104,7 @@ public class ShopTests : IDisposable
 		Assert.Equal(new[] { "60.00%", "30.00%", "10.00%" }, Array.ConvertAll(rows, r => r.probablityLabel_.text));
 
 		// The shop's own gacha information page.
-		GameObject.Find("GachaShopMainPanel/WebButtons/GachaRateButton").SendMessage("OnClick");
+		GameObject.Find("MainPanel/WebButtons/GachaRateButton").SendMessage("OnClick");
 		Assert.EndsWith("detail.aspx?no=40", Find<WebView>().Url);
 	}
 

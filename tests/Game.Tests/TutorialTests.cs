@@ -7,7 +7,7 @@ public class TutorialTests
 {
 	static string Line(TutorialManager tutorial)
 	{
-		return tutorial.transform.FindChild("dialogueLabel_").GetComponent<UILabel>().text;
+		return tutorial.transform.FindChild("TutorialSpeech/Label").GetComponent<UILabel>().text;
 	}
 
 	static bool Shown(TutorialManager tutorial, string ui)
@@ -31,7 +31,7 @@ public class TutorialTests
 		tutorial.OnSpeechTouch();
 		Assert.Equal("Use it to get new friends.", Line(tutorial));
 		tutorial.OnSpeechTouch();
-		Assert.True(Shown(tutorial, "recvRewardUI_"));
+		Assert.True(Shown(tutorial, "RecvRewardUI"));
 
 		int seals = Singleton<UserInfoManager>.Instance.FreeSeal;
 		tutorial.OnRewardOk();
@@ -44,7 +44,7 @@ public class TutorialTests
 		tutorial.OnRewardOk();
 		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
 		Assert.Equal(seals + 5, Singleton<UserInfoManager>.Instance.FreeSeal);
-		Assert.True(Shown(tutorial, "recvRewardUI_"));
+		Assert.True(Shown(tutorial, "RecvRewardUI"));
 	}
 
 	[Fact]
