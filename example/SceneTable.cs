@@ -12,7 +12,7 @@ public static class SceneTable
 {
 	static readonly Dictionary<string, string[]> scripts_ = new Dictionary<string, string[]>
 	{
-		{ "Opening", new[] { "OpenningSceneMain", "TutorialManager touchFocus_=SceneViews/Tutorial/TouchFocus arrowSprite_=SceneViews/Tutorial/TouchFocus touchMask_=SceneViews/Tutorial/TouchMask", "GCMManager", "SmartBeat.SmartBeatBehaviour",
+		{ "Opening", new[] { "OpenningSceneMain", "view:SceneViews/Tutorial/TutorialManager", "GCMManager", "SmartBeat.SmartBeatBehaviour",
 			"PropertyManager coinDisplayOb_=prefab:SceneViews/Opening/CoinDisplay sealDisplayOb_=prefab:SceneViews/Opening/SealDisplay heartDisplayOb_=prefab:SceneViews/Opening/HeartDisplay"
 			+ " raidHeartDisplayOb_=prefab:SceneViews/Opening/HeartDisplay clearTicketDisplayOb_=prefab:SceneViews/Opening/ClearTicketDisplay" } },
 		{ "TITLE_SCENE", new[] { "TitleSceneMainPanel screenButton_=SceneViews/Title/ScreenButton webViewerUIOrin_=Prefabs/WebViewUI", "ServerTimeChecker" } },
@@ -29,14 +29,13 @@ public static class SceneTable
 		{ "BATTLE_RESULT_SCENE", new[] { "view:SceneViews/BattleResult/BattleResultPanel" } },
 		{ "COMBINE_UNIT_SCENE", new[] { "CombineUnitSceneManager mainPanel=SceneViews/CombineUnit/Main combineUnitContainer=SceneViews/CombineUnit/Main combineResultPanel=SceneViews/CombineUnit/Main combineAnimationController=SceneViews/CombineUnit/Main" } },
 		{ "GACHA_RESULT_SCENE", new[] { "GachaResultMainPanel gachaAnimation=SceneViews/Gacha/Animation detailPanel=SceneViews/Gacha/DetailPanel unitTexture=SceneViews/Gacha/UnitTexture" } },
-		{ "RAID_SCENE", new[] { "RaidMainPanel raidRankItemPrefab_=SceneViews/Raid/RankItem raidBossGuageBar_=SceneViews/Raid/BossGauge bossIconHelper_=SceneViews/Raid/BossIcon"
-			+ " joinButton_=SceneViews/Raid/JoinButton challengerPanel_=SceneViews/Raid/ChallengerPanel rewardInfoList=SceneViews/Raid/Rewards remainTimeLabel=SceneViews/Raid/RemainTime" } },
+		{ "RAID_SCENE", new[] { "view:SceneViews/Raid/RaidMainPanel" } },
 		{ "EVENT_STAGE_SCENE", new[] { "EventStageMainPanel stepItemOrigin_=SceneViews/EventStage/StepItem stepItemGridOb_=SceneViews/EventStage/StepGrid" } },
 		{ "ENDLESS_BATTLE_LOBBY_SCENE", new[] { "EndlessBattleLobbySceneManager helperPanel=SceneViews/BattleLobby/HelperPanel battleStartButton=SceneViews/Endless/StartButton",
-			"EndlessBattleLobbyMain rankItemPrefab_=SceneViews/Endless/RankItem uiGrid_=SceneViews/ScrollGrid" } },
-		{ "PVP_BATTLE_LOBBY_SCENE", new[] { "PvpBattleLobbySceneManager", "PvpBattleTeamScrollPanel pvpBattleItemPrefab_=SceneViews/Pvp/FriendItem uiGrid_=SceneViews/ScrollGrid" } },
+			"view:SceneViews/Endless/EndlessBattleLobbyMain" } },
+		{ "PVP_BATTLE_LOBBY_SCENE", new[] { "view:SceneViews/Pvp/PvpBattleLobbySceneManager", "PvpBattleTeamScrollPanel pvpBattleItemPrefab_=SceneViews/Pvp/FriendItem uiGrid_=SceneViews/ScrollGrid" } },
 		{ "GACHA_SHOP_SCENE", new[] { "GachaShopMainPanel gachaItemPrefab_=SceneViews/Gacha/GachaItem gachaRareItemPrefab_=SceneViews/Gacha/GachaItem" } },
-		{ "FRIEND_SCENE", new[] { "FriendMainPanel friendScrollViewPanel_=SceneViews/Friend/FriendPanel", "FriendInviteMessagePanel mainPanel_=scene:FriendMainPanel inviteScrollItem_=prefab:SceneViews/Friend/RequestFriendScrollItem", "FriendCodePanel", "FacebookFriendInvitePanel" } },
+		{ "FRIEND_SCENE", new[] { "FriendMainPanel friendScrollViewPanel_=SceneViews/Friend/FriendPanel", "FriendInviteMessagePanel mainPanel_=scene:FriendMainPanel inviteScrollItem_=prefab:SceneViews/Friend/RequestFriendScrollItem", "view:SceneViews/Friend/FriendCodePanel", "view:SceneViews/Friend/FacebookFriendInvitePanel" } },
 		{ "UPGRADE_SCENE", new[] { "view:SceneViews/Upgrade/Property", "view:SceneViews/Upgrade/UpgradeSceneMainPanel" } },
 		{ "COLLECTION_SCENE", new[] { "CollectionPanel collectUnitItemPrefab_=SceneViews/Collection/UnitItem collectScrollItemPrefab_=SceneViews/Collection/ScrollItem collectionPackageGrid_=SceneViews/Collection/PackageGrid" } },
 		{ "TREASURE_SCENE", new[] { "TreasureMainPanel bigTreasureItemPrefab_=SceneViews/Treasure/BigTreasureItem itemGrid_=SceneViews/Treasure/ItemGrid" } },

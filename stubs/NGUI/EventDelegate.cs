@@ -1,4 +1,4 @@
-// NGUI replacement: EventDelegate, a stored call (a callback, or a target and a method name) run by Execute (replacement).
+// NGUI replacement: EventDelegate, a stored call (a callback, or a target, a method name and its stored arguments) run by Execute (replacement).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -9,8 +9,16 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
+	// An argument stored with the call, as the inspector sets it (e.g. the button object itself).
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+	}
+
 	[SerializeField] private MonoBehaviour mTarget;
 	[SerializeField] private string mMethodName;
+	[SerializeField] private Parameter[] mParameters;
 
 	public bool oneShot = false;
 
@@ -45,20 +53,23 @@ public class EventDelegate
 	{
 		if (mTarget != null && !string.IsNullOrEmpty(mMethodName)
 			&& (mCachedCallback == null || !ReferenceEquals(mCachedCallback.Target, mTarget)))
-			mCachedCallback = Find(mTarget, mMethodName);
+			mCachedCallback = Find(mTarget, mMethodName, mParameters);
 		if (mCachedCallback == null) return false;
 		mCachedCallback();
 		return true;
 	}
 
-	private static Callback Find(MonoBehaviour target, string name)
+	private static Callback Find(MonoBehaviour target, string name, Parameter[] parameters)
 	{
+		int count = parameters == null ? 0 : parameters.Length;
 		for (Type t = target.GetType(); t != null; t = t.BaseType)
 		{
-			MethodInfo mi = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			MethodInfo mi = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+				m => m.Name == name && m.GetParameters().Length == count);
 			if (mi == null) continue;
-			if (mi.ReturnType == typeof(void)) return (Callback)Delegate.CreateDelegate(typeof(Callback), target, mi);
-			return delegate { mi.Invoke(target, null); };
+			if (count == 0 && mi.ReturnType == typeof(void)) return (Callback)Delegate.CreateDelegate(typeof(Callback), target, mi);
+			object[] args = count == 0 ? null : Array.ConvertAll(parameters, p => (object)p.obj);
+			return delegate { mi.Invoke(target, args); };
 		}
 		Debug.LogError("EventDelegate: no method " + name + " on " + target.GetType().Name);
 		return null;

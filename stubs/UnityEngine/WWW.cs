@@ -20,6 +20,7 @@ namespace UnityEngine
 		float progress_;
 		AssetBundle assetBundle_;
 		Action onSuccess_;
+		int readyFrame_;
 
 		public WWW(string url)
 		{
@@ -64,12 +65,14 @@ namespace UnityEngine
 			Start(request, headers);
 		}
 
-		// A bundle that needs no download: it is read at once from Resources.
+		// A bundle that needs no download: it is read from Resources, done from the next frame on, as a load
+		// in Unity never ends in the frame that starts it.
 		WWW(string url, bool done)
 		{
 			url_ = url;
 			progress_ = 1f;
 			isDone_ = done;
+			readyFrame_ = Time.frameCount + 1;
 		}
 
 		// A bundle download that is remembered by Caching when it succeeds.
@@ -131,7 +134,7 @@ namespace UnityEngine
 		}
 
 		public string url { get { return url_; } }
-		public bool isDone { get { return isDone_; } }
+		public bool isDone { get { return isDone_ && Time.frameCount >= readyFrame_; } }
 		public string error { get { return error_; } }
 		public float progress { get { return progress_; } }
 

@@ -28,6 +28,12 @@ public class FriendTests
 		return owner.transform.FindChild(name).GetComponent<UILabel>();
 	}
 
+	// Taps the named button of a panel or list row.
+	static void TapIn(Component owner, string button)
+	{
+		owner.transform.FindChild(button).gameObject.SendMessage("OnClick");
+	}
+
 	// Waits for the dialog the answer opens and returns its text, then closes it.
 	static string DialogText(string dialog, string button)
 	{
@@ -54,19 +60,19 @@ public class FriendTests
 		Assert.Equal("2000 0001", Child(panel, "myCodeLabel_").text);
 
 		input.value = "20000003";
-		panel.SendInputCode();
+		TapIn(panel, "SendButton");
 		Assert.Equal("Visitorにフレンドリクエストを送ったゾ", DialogText("DefaultOk", "Ok"));
 
 		input.value = "29999999";
-		panel.SendInputCode();
+		TapIn(panel, "SendButton");
 		Assert.Equal("このコードだと見つからないゾ　もう一度確認してみてね", DialogText("DefaultOk", "Ok"));
 
 		input.value = "20000002";
-		panel.SendInputCode();
+		TapIn(panel, "SendButton");
 		Assert.Equal("既にフレンドだゾ", DialogText("DefaultOk", "Ok"));
 
 		input.value = "2000 0002";
-		panel.SendInputCode();
+		TapIn(panel, "SendButton");
 		Assert.Equal("コードは８文字だゾ", DialogText("DefaultOk", "Ok"));
 	}
 
@@ -79,16 +85,26 @@ public class FriendTests
 
 		RequestFriendScrollItem request = Find<RequestFriendScrollItem>();
 		Assert.Equal("Visitor", request.nameLabel_.text);
-		request.SendAccept();
+		TapIn(request, "AcceptButton");
 		Assert.True(EngineHost.RunUntil(() => ListedFriends().Length == 2, 300));
 		Assert.Equal(new[] { "P00002", "P00003" }, ListedFriends());
 		Assert.Null(Find<RequestFriendScrollItem>());
 
 		FriendSceneFriendScrollItem row = Find<FriendScrollViewPanel>().uiGrid_.GetComponentsInChildren<FriendSceneFriendScrollItem>()
 			.First(i => i.GetFriendInfo().friendId_ == "P00003");
-		row.OnWakareruClick();
+		TapIn(row, "wakareruButton");
 		Player.Press("DefaultYesNo", "Yes");
 		Assert.True(EngineHost.RunUntil(() => ListedFriends().Length == 1, 300));
+		Assert.Equal(new[] { "P00002" }, ListedFriends());
+		Assert.DoesNotContain(Singleton<UserInfoManager>.Instance.GetFriendList(), f => f.friendId_ == "P00003");
+	}
+
+	[Fact]
+	public void RejectedRequestLeavesTheListAndMakesNoFriend()
+	{
+		OpenFriendScene();
+		TapIn(Find<RequestFriendScrollItem>(), "RejectButton");
+		Assert.True(EngineHost.RunUntil(() => Find<RequestFriendScrollItem>() == null, 300));
 		Assert.Equal(new[] { "P00002" }, ListedFriends());
 		Assert.DoesNotContain(Singleton<UserInfoManager>.Instance.GetFriendList(), f => f.friendId_ == "P00003");
 	}
@@ -97,7 +113,7 @@ public class FriendTests
 	public void FriendsTeamIsShownFromTheServerAndTheDialogCanEndTheFriendship()
 	{
 		OpenFriendScene();
-		Find<FriendSceneFriendScrollItem>().OnShowInfo();
+		TapIn(Find<FriendSceneFriendScrollItem>(), "InfoButton");
 		FriendTeamInfoPanel dlg = Singleton<DialogManager>.Instance.GetDialog("FriendTeamInfoDlg").GetComponent<FriendTeamInfoPanel>();
 		Assert.True(EngineHost.RunUntil(() => dlg.uiGrid_.transform.childCount == 3, 300));
 
@@ -106,7 +122,7 @@ public class FriendTests
 		FriendTeamInfoUnitItem[] units = dlg.uiGrid_.GetComponentsInChildren<FriendTeamInfoUnitItem>();
 		Assert.Equal(new[] { "Lv.8", "Lv.6", "Lv.5" }, units.Select(u => u.levelLabel_.text).ToArray());
 
-		dlg.OnDeleteFriend();
+		Player.Press("FriendTeamInfoDlg", "Delete");
 		Player.Press("DefaultYesNo", "Yes");
 		Assert.True(EngineHost.RunUntil(() => ListedFriends().Length == 0, 300));
 		Assert.Empty(Singleton<UserInfoManager>.Instance.GetFriendList());
@@ -121,7 +137,7 @@ public class FriendTests
 		GameObject loading = panel.transform.FindChild("networkLoadingOb_").gameObject;
 		Assert.True(loginButton.activeSelf);
 
-		panel.FacebookLogin();
+		loginButton.SendMessage("OnClick");
 		EngineHost.RunFrames(5);
 
 		Assert.True(loginButton.activeSelf);

@@ -186,7 +186,7 @@ public class LobbyTests
 		Assert.True(starter.transform.FindChild("RewardButton").collider2D.enabled);
 		int seal = Singleton<UserInfoManager>.Instance.TotalSeal;
 
-		starter.OnRewardButtonClick();
+		starter.transform.FindChild("RewardButton").gameObject.SendMessage("OnClick");
 		Assert.True(WaitDialog("RecvRewardDlg"));
 		Assert.Equal("ダイヤ 10個を獲得したゾ", DialogText("RecvRewardDlg"));
 		Assert.Equal(seal + 10, Singleton<UserInfoManager>.Instance.TotalSeal);
@@ -200,10 +200,41 @@ public class LobbyTests
 		Tap("CollectionButton", Define.SceneIndex.COLLECTION_SCENE);
 		starter = Array.Find(Find<CollectionPanel>().collectionPackageGrid_.GetComponentsInChildren<CollectionScrollItem>(true), i => i.CollectionId == 1);
 		Assert.False(starter.transform.FindChild("RewardButton").gameObject.activeSelf);
-		starter.OnRewardButtonClick();
+		starter.transform.FindChild("RewardButton").gameObject.SendMessage("OnClick");
 		EngineHost.RunFrames(60);
 		Assert.Equal(seal + 10, Singleton<UserInfoManager>.Instance.TotalSeal);
 		Assert.Null(Singleton<DialogManager>.Instance.GetDialog("RecvRewardDlg"));
+	}
+
+	[Fact]
+	public void CollectionUnitOpensItsInfoWithoutTheOwnersButtons()
+	{
+		Lobby();
+		Tap("CollectionButton", Define.SceneIndex.COLLECTION_SCENE);
+		CollectionUnitItem unit = Find<CollectionPanel>().collectionUnitGrid_.GetComponentInChildren<CollectionUnitItem>();
+		unit.transform.FindChild("InfoButton").gameObject.SendMessage("OnClick");
+		Assert.True(WaitDialog("UnitInfoPanelDlg"));
+		UnitInfoPanel info = Singleton<DialogManager>.Instance.GetDialog("UnitInfoPanelDlg").GetComponent<UnitInfoPanel>();
+		Assert.Equal(unit.nameLabel_.text, info.name.text);
+		Assert.False(info.transform.FindChild("LevelupButton").gameObject.activeSelf);
+		Assert.False(info.owakareButton_.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TreasureTabsShowEachDifficultysTreasure()
+	{
+		Lobby();
+		Tap("TreasureButton", Define.SceneIndex.TREASURE_SCENE);
+		BigTreasureItem item = Find<BigTreasureItem>();
+		Assert.Contains("[fcfb03]10[", item.funcLabel_.text);
+
+		GameObject.Find("Tab2").SendMessage("OnClick");
+		Assert.Contains("[fcfb03]20[", item.funcLabel_.text);
+		Assert.True(item.tapList_[1].transform.FindChild("on").gameObject.activeSelf);
+		Assert.False(item.tapList_[0].transform.FindChild("on").gameObject.activeSelf);
+		GameObject.Find("Tab3").SendMessage("OnClick");
+		Assert.Contains("[fcfb03]30[", item.funcLabel_.text);
+		Assert.True(item.tapList_[2].transform.FindChild("on").gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -218,12 +249,12 @@ public class LobbyTests
 		Assert.Equal("ステージ　1~3", items[0].dropStageLabel_.text);
 
 		// A drop stage behind an uncleared stage is refused; the owned treasure's stage opens the battle lobby.
-		items[1].OnMoveStage();
+		items[1].transform.FindChild("MoveButton").gameObject.SendMessage("OnClick");
 		Assert.True(WaitDialog("DefaultOk"));
 		Assert.Equal("このステージはまだクリアしてないゾ", DialogText("DefaultOk"));
 		Player.Press("DefaultOk", "Ok");
 		Singleton<GlobalSceneDataManager>.Instance.selectStage = 0;
-		items[0].OnMoveStage();
+		items[0].transform.FindChild("MoveButton").gameObject.SendMessage("OnClick");
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.BATTLE_LOBBY_SCENE, 300));
 		Assert.Equal(1, Singleton<GlobalSceneDataManager>.Instance.selectStage);
 		Assert.Equal(1, Singleton<GlobalSceneDataManager>.Instance.selectDifficulty);

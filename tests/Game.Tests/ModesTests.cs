@@ -44,6 +44,12 @@ public class ModesTests
 		return dialog == null ? null : dialog.GetComponentInChildren<UILabel>(true).text;
 	}
 
+	// Taps the named button of a list row or panel.
+	static void TapIn(Component owner, string button)
+	{
+		owner.transform.FindChild(button).gameObject.SendMessage("OnClick");
+	}
+
 	static void Ok(string name)
 	{
 		Singleton<DialogManager>.Instance.GetDialog(name).transform.FindChild("OkButton").gameObject.SendMessage("OnClick");
@@ -86,7 +92,7 @@ public class ModesTests
 		Assert.Equal(new[] { "Lv.3", "Lv.5" }, list.Select(i => i.raidBossLevelLabel_.text));
 		Assert.Equal("Friend", list[1].discoverNameLabel_.text);
 
-		list[1].OnRaidDetailButtonClick();
+		TapIn(list[1], "DetailButton");
 		Assert.True(Reach(Define.SceneIndex.RAID_SCENE));
 		RaidRankPlayerScrollItem[] ranks = Wait<RaidRankPlayerScrollItem>("RaidMainPanel");
 		RaidMainPanel raid = (RaidMainPanel)Object.FindObjectOfType(typeof(RaidMainPanel));
@@ -99,16 +105,21 @@ public class ModesTests
 		Assert.Equal("x10", rewards[0].transform.FindChild("count").GetComponent<UILabel>().text);
 		Assert.Equal("coin", rewards[1].transform.FindChild("itemicon").GetComponent<UISprite>().spriteName);
 		Assert.Equal("x1000", rewards[1].transform.FindChild("count").GetComponent<UILabel>().text);
+
+		// The screen's join button takes the player to the raid's battle lobby.
+		GameObject.Find("JoinButton").SendMessage("OnClick");
+		Assert.True(Reach(Define.SceneIndex.BATTLE_LOBBY_SCENE));
+		Assert.Equal(Define.BattleType.RAID, Singleton<GlobalSceneDataManager>.Instance.currentBattleType);
 	}
 
 	[Fact]
 	public void RaidJoinedFromTheListFightsTheBossAndLowersItsHp()
 	{
-		Raid("Lv.5").OnJoinButtonClick();
+		TapIn(Raid("Lv.5"), "ChallengeButton");
 		Assert.True(Reach(Define.SceneIndex.BATTLE_LOBBY_SCENE));
 		EngineHost.RunFrames(30);
 		int raidHearts = Singleton<UserInfoManager>.Instance.RaidHeart;
-		Singleton<BattleLobbySceneManager>.Instance.StartGame();
+		((BattleStartButton)Object.FindObjectOfType(typeof(BattleStartButton))).SendMessage("OnClick");
 		Fight();
 
 		APIRaidBattleEndRes.Field end = Singleton<GlobalSceneDataManager>.Instance.raidBattleResultData;
@@ -130,10 +141,10 @@ public class ModesTests
 	public void RaidOnCoolDownIsRefusedWithItsMessage()
 	{
 		// The list offers the raid; the server refuses it and the player goes back to the raid screen, which shows the wait.
-		Raid("Lv.3").OnJoinButtonClick();
+		TapIn(Raid("Lv.3"), "ChallengeButton");
 		Assert.True(Reach(Define.SceneIndex.BATTLE_LOBBY_SCENE));
 		EngineHost.RunFrames(30);
-		Singleton<BattleLobbySceneManager>.Instance.StartGame();
+		((BattleStartButton)Object.FindObjectOfType(typeof(BattleStartButton))).SendMessage("OnClick");
 		Assert.True(EngineHost.RunUntil(() => DialogText("DefaultOk") != null, 300));
 		Assert.Equal("しばらくたってから挑戦してください。", DialogText("DefaultOk"));
 		Ok("DefaultOk");
@@ -184,19 +195,19 @@ public class ModesTests
 	{
 		Lobby();
 		Button<LobbyEventStageButton>().SendMessage("OnClick");
-		Wait<EventStagePopupItem>("EventStagePopupDlg")[0].OnDetail();
+		TapIn(Wait<EventStagePopupItem>("EventStagePopupDlg")[0], "DetailButton");
 		Assert.True(Reach(Define.SceneIndex.EVENT_STAGE_SCENE));
 		EventStageScrollItem[] steps = Wait<EventStageScrollItem>("EventStageMainPanel", 2);
 		Assert.Equal(new[] { "ステージ1", "ステージ2" }, steps.Select(s => s.transform.FindChild("Label").GetComponent<UILabel>().text));
 
-		steps[1].OnMove();
+		TapIn(steps[1], "MoveButton");
 		Assert.True(Reach(Define.SceneIndex.BATTLE_LOBBY_SCENE));
 		Assert.Equal(Define.BattleType.EVENT, Singleton<GlobalSceneDataManager>.Instance.currentBattleType);
 		Assert.Equal(2, Singleton<GlobalSceneDataManager>.Instance.selectEventStep_);
 		EngineHost.RunFrames(30);
 		int hearts = Singleton<UserInfoManager>.Instance.Heart;
 		Singleton<GlobalSceneDataManager>.Instance.battleResultData = null;
-		Singleton<BattleLobbySceneManager>.Instance.StartGame();
+		((BattleStartButton)Object.FindObjectOfType(typeof(BattleStartButton))).SendMessage("OnClick");
 		Fight();
 
 		// The event's end came back with the heart the start spent.
@@ -215,7 +226,7 @@ public class ModesTests
 		Assert.Equal(new[] { "Friend", "Player1" }, rows.Select(r => r.nameLabel_.text));
 		Assert.Equal("12,000", rows[0].scoreLabel_.text);
 
-		((EndlessBattleLobbyMain)Object.FindObjectOfType(typeof(EndlessBattleLobbyMain))).InitGlobalScrollView();
+		GameObject.Find("GlobalTab").SendMessage("OnClick");
 		EngineHost.RunFrames(2);
 		rows = Under<RankingPlayerItem>("EndlessBattleLobbyMain");
 		Assert.Equal(new[] { "Helper", "Friend", "Visitor", "Loner", "Player1" }, rows.Select(r => r.nameLabel_.text));
@@ -240,17 +251,15 @@ public class ModesTests
 		PvpFriendItem friend = Wait<PvpFriendItem>("PvpBattleTeamScrollPanel")[0];
 		Assert.Equal("Friend", friend.nameLabel_.text);
 
-		PvpBattleLobbySceneManager.Instance.StartGame();
+		GameObject.Find("PvpStartButton").SendMessage("OnClick");
 		EngineHost.RunFrames(5);
 		Assert.Equal("フレンドを選んでね", DialogText("DefaultOk"));
 		Ok("DefaultOk");
 
-		UIToggle toggle = friend.transform.FindChild("checkbox").GetComponent<UIToggle>();
-		toggle.value = true;
-		friend.OnCheckBoxClick();
+		TapIn(friend, "checkbox");
 		int raidHearts = Singleton<UserInfoManager>.Instance.RaidHeart;
 		Singleton<GlobalSceneDataManager>.Instance.battleResultData = null;
-		PvpBattleLobbySceneManager.Instance.StartGame();
+		GameObject.Find("PvpStartButton").SendMessage("OnClick");
 		Fight();
 		Assert.Equal(Define.BattleType.FRIEND_BATTLE, Singleton<BattleDataController>.Instance.GetBattleType());
 		Assert.Equal(new[] { 1004, 1001, 1003 }, Singleton<BattleDataController>.Instance.GetFriendBattleUnitData().Where(u => u != null).Select(u => u.UnitId));

@@ -40,8 +40,10 @@ public class TeamTests
 		Assert.True(EngineHost.RunUntil(() => manager.teamEditmainPanel.GetCurrentSelectTeamItem() != null, 300));
 
 		TeamSettingPanel panel = manager.teamSettingPanel;
-		panel.OpenPanel(true);
+		GameObject.Find("TeamEditButton").SendMessage("OnClick");
 		EngineHost.RunFrames(30);
+		// While the panel is open the team cards under it take no touches.
+		Assert.False(manager.teamEditmainPanel.teamGrid.GetChild(0).GetComponent<BoxCollider>().enabled);
 		TeamEditUnitItemForAllEdit[] slots = panel.teamEditUnitItemListForAllEdit;
 		slots[3].OnCharacterClick();
 		Item<TeamEditInventoryUnitItem>(panel, i => i.GetUnitData() != null && i.GetUnitData().UniqueID == 5).OnCheckBoxClick();
@@ -50,12 +52,12 @@ public class TeamTests
 
 		// The new member is made leader from its info dialog.
 		slots[3].OnInfoButtonClick();
-		Singleton<DialogManager>.Instance.GetDialog("UnitInfoPanelDlg").GetComponent<UnitInfoPanel>().OnLeaderClick();
+		Player.Press("UnitInfoPanelDlg", "Leader");
 		Assert.True(slots[3].IsLeader());
-		panel.ClosePanel();
+		panel.closeButton.SendMessage("OnClick");
 		EngineHost.RunFrames(60);
 
-		manager.teamEditmainPanel.TeamSaveAndGotoLobby();
+		GameObject.Find("TeamSaveButton").SendMessage("OnClick");
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE, 600));
 
 		Assert.Equal(new long[] { 1, 2, 3, 5, 0 }, User.GetMyTeam().myTeamUnitListByUniqueId);
@@ -80,7 +82,8 @@ public class TeamTests
 	{
 		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
 		int coins = User.TotalCoin;
-		OpenUnitInfo(1).CombineUnit();
+		OpenUnitInfo(1);
+		Player.Press("UnitInfoPanelDlg", "Levelup");
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.COMBINE_UNIT_SCENE, 600));
 		CombineUnitSceneManager manager = Singleton<CombineUnitSceneManager>.Instance;
 		Assert.True(EngineHost.RunUntil(() => manager.GetCombineEventRate() == 50 && Item<InventoryUnitForCombine>(manager.mainPanel, i => true) != null, 300));
@@ -91,8 +94,11 @@ public class TeamTests
 		Item<InventoryUnitForCombine>(manager.mainPanel, i => i.GetUnitDataMain().UniqueID == 4).OnClick();
 		Assert.Equal(4, manager.combineUnitContainer.GetCombineUnitDataList().Single().UniqueID);
 
-		manager.mainPanel.Combine();
-		Assert.True(EngineHost.RunUntil(() => manager.combineResultPanel.gameObject.activeSelf, 1200));
+		manager.mainPanel.combineButton.SendMessage("OnClick");
+		// A touch on the fusion's animation skips to the result.
+		Assert.True(EngineHost.RunUntil(() => manager.combineAnimationController.gameObject.activeSelf, 300));
+		manager.combineAnimationController.SendMessage("OnClick");
+		Assert.True(manager.combineResultPanel.gameObject.activeSelf);
 
 		// Rare 1 gives 50, half the material's 80 exp adds 40, the combine event adds 50%: 135 exp, level 3, one special compose.
 		PlayerUnitData unit = User.GetMyInventoryUnit(1);
@@ -102,6 +108,13 @@ public class TeamTests
 		Assert.Equal(135, (int)ServerUnit(1)["exp"]);
 		Assert.Equal(coins - 300, User.TotalCoin);
 		Assert.Equal("Unit1001", manager.combineResultPanel.nameLabel.text);
+
+		// The first touch on the result ends its count-up, the next closes it and the animation.
+		manager.combineResultPanel.SendMessage("OnClick");
+		Assert.True(manager.combineResultPanel.gameObject.activeSelf);
+		manager.combineResultPanel.SendMessage("OnClick");
+		Assert.False(manager.combineResultPanel.gameObject.activeSelf);
+		Assert.False(manager.combineAnimationController.gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -113,7 +126,8 @@ public class TeamTests
 		Assert.False(OpenUnitInfo(1).owakareButton_.collider2D.enabled);
 		Singleton<DialogManager>.Instance.CloseAll();
 
-		OpenUnitInfo(5).OnOwakareButtonClick();
+		OpenUnitInfo(5);
+		Player.Press("UnitInfoPanelDlg", "Owakare");
 		GameObject owakare = Singleton<DialogManager>.Instance.GetDialog("OwakarePanel");
 		Assert.Equal("220", owakare.transform.FindChild("PriceLabel").GetComponent<UILabel>().text);
 		owakare.transform.FindChild("YesButton").gameObject.SendMessage("OnClick");
@@ -134,20 +148,58 @@ public class TeamTests
 	{
 		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
 		GameObject button = GameObject.Find("LobbyGroupButton");
-		button.GetComponent<LobbyGroupButton>().OnClick();
+		button.SendMessage("OnClick");
 		EngineHost.RunFrames(10);
 		TeamSettingPanel panel = button.GetComponentInChildren<TeamSettingPanel>();
 
 		// By level (exp), highest first, then by unit id.
 		Assert.Equal(new long[] { 4, 1, 2, 3, 5 }, InventoryOrder(panel));
 
-		// By rarity, with only the attack (type 1) and range (type 4) units shown.
-		panel.sortPanel.sortToggleList_[(int)TeamSettingPanel.INVENTORY_SORT_TYPE.RARE].value = true;
-		foreach (UIToggle toggle in panel.sortPanel.filterToggleList_) { toggle.value = false; }
-		panel.sortPanel.filterToggleList_[0].value = true;
-		panel.sortPanel.filterToggleList_[3].value = true;
-		panel.sortPanel.OnSortApplyClick();
+		// The rarity sort applies at its tap, highest first; the sort button applies the filters (attack and range types only) and turns the order.
+		Transform popup = panel.sortPanel.transform.FindChild("SortPopup");
+		foreach (string toggle in new[] { "Sort0", "Filter1", "Filter2", "Filter4", "Filter5", "sortbutton" })
+		{
+			popup.FindChild(toggle).gameObject.SendMessage("OnClick");
+		}
 		EngineHost.RunFrames(10);
-		Assert.Equal(new long[] { 3, 1, 4 }, InventoryOrder(panel));
+		Assert.Equal(new long[] { 1, 4, 3 }, InventoryOrder(panel));
+
+		// All filters on again: every unit is listed, highest rarity first again.
+		popup.FindChild("FilterAllButton").gameObject.SendMessage("OnClick");
+		popup.FindChild("sortbutton").gameObject.SendMessage("OnClick");
+		EngineHost.RunFrames(10);
+		Assert.Equal(new long[] { 3, 5, 1, 4, 2 }, InventoryOrder(panel));
+	}
+
+	[Fact]
+	public void GroupButtonShowsTheNextGroupWhichCoinsUnlock()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		LoadScene(Define.SceneIndex.TEAM_EDIT_SCENE);
+		TeamEditMainPanel main = Singleton<TeamEditSceneManager>.Instance.teamEditmainPanel;
+		Assert.True(EngineHost.RunUntil(() => main.GetCurrentSelectTeamItem() != null, 300));
+		int coins = User.TotalCoin;
+
+		main.groupSelectButtonGrid.transform.FindChild("2").gameObject.SendMessage("OnClick");
+		EngineHost.RunFrames(2);
+		Assert.Equal(1, main.GetCurrentSelectTeamItem().teamIndex);
+		GameObject.Find("UnlockButton").SendMessage("OnClick");
+		Player.Press("DefaultYesNo", "Yes");
+		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
+		Assert.Equal(coins - ScCommValuse.newTeamPrice_, User.TotalCoin);
+		Assert.Equal(2, User.TeamCapacity);
+		Assert.Equal(2, ServerPlayer["teams"].Count());
+	}
+
+	[Fact]
+	public void UnitInfoFrameTapPlaysTheUnitsNextMotion()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		UnitInfoPanel info = OpenUnitInfo(5);
+		Assert.True(EngineHost.RunUntil(() => info.unitParentTrans.GetComponentInChildren<AnimationController>() != null, 300));
+		AnimationController unit = info.unitParentTrans.GetComponentInChildren<AnimationController>();
+
+		info.charaBox_.SendMessage("OnClick");
+		Assert.Equal(AnimationController.AnimationCharacter.run, unit.animationCharacter);
 	}
 }

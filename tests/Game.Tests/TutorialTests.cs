@@ -18,33 +18,41 @@ public class TutorialTests
 		return tutorial.transform.FindChild(ui).gameObject.activeSelf;
 	}
 
+	static void Tap(TutorialManager tutorial, string button)
+	{
+		tutorial.transform.FindChild(button).gameObject.SendMessage("OnClick");
+	}
+
 	[Fact]
 	public void TutorialShowsItsLinesAndReportsItsMilestoneOnce()
 	{
 		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
 		TutorialManager tutorial = Singleton<TutorialManager>.Instance;
 		Assert.True(EngineHost.RunUntil(() => Line(tutorial) == "Welcome to the base!", 30));
-		tutorial.OnSpeechTouch();
+		Tap(tutorial, "speechUI_");
+		Assert.Equal("Let's go out on the first stage.", Line(tutorial));
+		// The skip button's handler is empty in this version: the tutorial stays where it is.
+		Tap(tutorial, "skipButton_");
 		Assert.Equal("Let's go out on the first stage.", Line(tutorial));
 
 		// A player who has passed step 62 meets the gift part when the lobby opens.
 		Singleton<UserInfoManager>.Instance.TutorialStep = 62;
 		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.LOBBY_SCENE);
 		Assert.True(EngineHost.RunUntil(() => Line(tutorial) == "Here is a present for you!", 300));
-		tutorial.OnSpeechTouch();
+		Tap(tutorial, "speechUI_");
 		Assert.Equal("Use it to get new friends.", Line(tutorial));
-		tutorial.OnSpeechTouch();
+		Tap(tutorial, "speechUI_");
 		Assert.True(Shown(tutorial, "recvRewardUI_"));
 
 		int seals = Singleton<UserInfoManager>.Instance.FreeSeal;
-		tutorial.OnRewardOk();
+		Tap(tutorial, "recvRewardUI_/OkButton");
 		Assert.True(EngineHost.RunUntil(() => Singleton<UserInfoManager>.Instance.TutorialStep == 64, 300));
 		Assert.Equal(seals + 5, Singleton<UserInfoManager>.Instance.FreeSeal);
 		Assert.Equal("Let's visit the gacha shop.", Line(tutorial));
 
 		// The same milestone again is refused by the server and the tutorial stays where it is.
 		tutorial.StartToStep(64);
-		tutorial.OnRewardOk();
+		Tap(tutorial, "recvRewardUI_/OkButton");
 		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
 		Assert.Equal(seals + 5, Singleton<UserInfoManager>.Instance.FreeSeal);
 		Assert.True(Shown(tutorial, "recvRewardUI_"));
