@@ -12,7 +12,7 @@ public static class SceneTable
 {
 	static readonly Dictionary<string, string[]> scripts_ = new Dictionary<string, string[]>
 	{
-		{ "Opening", new[] { "OpenningSceneMain", "TutorialManager touchFocus_=SceneViews/Tutorial/TouchFocus arrowSprite_=SceneViews/Tutorial/TouchFocus touchMask_=SceneViews/Tutorial/TouchMask", "GCMManager", "SmartBeat.SmartBeatBehaviour",
+		{ "Opening", new[] { "OpenningSceneMain", "view:SceneViews/Tutorial/TutorialManager", "GCMManager", "SmartBeat.SmartBeatBehaviour",
 			"PropertyManager coinDisplayOb_=prefab:SceneViews/Opening/CoinDisplay sealDisplayOb_=prefab:SceneViews/Opening/SealDisplay heartDisplayOb_=prefab:SceneViews/Opening/HeartDisplay"
 			+ " raidHeartDisplayOb_=prefab:SceneViews/Opening/HeartDisplay clearTicketDisplayOb_=prefab:SceneViews/Opening/ClearTicketDisplay" } },
 		{ "TITLE_SCENE", new[] { "view:SceneViews/Title/TitleSceneMainPanel", "view:Dialog/TitleSceneInfomationDlg", "ServerTimeChecker" } },
@@ -28,14 +28,13 @@ public static class SceneTable
 		{ "BATTLE_RESULT_SCENE", new[] { "view:SceneViews/BattleResult/BattleResultPanel" } },
 		{ "COMBINE_UNIT_SCENE", new[] { "CombineUnitSceneManager mainPanel=SceneViews/CombineUnit/Main combineUnitContainer=SceneViews/CombineUnit/Main combineResultPanel=SceneViews/CombineUnit/Main combineAnimationController=SceneViews/CombineUnit/Main", "view:SceneViews/CombineUnit/Property", "view:SceneViews/BackButton" } },
 		{ "GACHA_RESULT_SCENE", new[] { "view:SceneViews/Gacha/ResultMainPanel" } },
-		{ "RAID_SCENE", new[] { "RaidMainPanel raidRankItemPrefab_=SceneViews/Raid/RankItem raidBossGuageBar_=SceneViews/Raid/BossGauge bossIconHelper_=SceneViews/Raid/BossIcon"
-			+ " joinButton_=SceneViews/Raid/JoinButton challengerPanel_=SceneViews/Raid/ChallengerPanel rewardInfoList=SceneViews/Raid/Rewards remainTimeLabel=SceneViews/Raid/RemainTime", "view:SceneViews/BackButton" } },
+		{ "RAID_SCENE", new[] { "view:SceneViews/Raid/RaidMainPanel", "view:SceneViews/BackButton" } },
 		{ "EVENT_STAGE_SCENE", new[] { "EventStageMainPanel stepItemOrigin_=SceneViews/EventStage/StepItem stepItemGridOb_=SceneViews/EventStage/StepGrid", "view:SceneViews/BackButton" } },
 		{ "ENDLESS_BATTLE_LOBBY_SCENE", new[] { "EndlessBattleLobbySceneManager helperPanel=SceneViews/BattleLobby/HelperPanel battleStartButton=SceneViews/Endless/StartButton",
-			"EndlessBattleLobbyMain rankItemPrefab_=SceneViews/Endless/RankItem uiGrid_=SceneViews/ScrollGrid", "view:SceneViews/Endless/Property", "view:SceneViews/BackButton" } },
-		{ "PVP_BATTLE_LOBBY_SCENE", new[] { "PvpBattleLobbySceneManager", "PvpBattleTeamScrollPanel pvpBattleItemPrefab_=SceneViews/Pvp/FriendItem uiGrid_=SceneViews/ScrollGrid", "view:SceneViews/Pvp/Property", "view:SceneViews/BackButton" } },
+			"view:SceneViews/Endless/EndlessBattleLobbyMain", "view:SceneViews/Endless/Property", "view:SceneViews/BackButton" } },
+		{ "PVP_BATTLE_LOBBY_SCENE", new[] { "view:SceneViews/Pvp/PvpBattleLobbySceneManager", "PvpBattleTeamScrollPanel pvpBattleItemPrefab_=SceneViews/Pvp/FriendItem uiGrid_=SceneViews/ScrollGrid", "view:SceneViews/Pvp/Property", "view:SceneViews/BackButton" } },
 		{ "GACHA_SHOP_SCENE", new[] { "view:SceneViews/Gacha/MainPanel", "view:SceneViews/Gacha/Property", "view:SceneViews/BackButton" } },
-		{ "FRIEND_SCENE", new[] { "FriendMainPanel friendScrollViewPanel_=SceneViews/Friend/FriendPanel", "FriendInviteMessagePanel mainPanel_=scene:FriendMainPanel inviteScrollItem_=prefab:SceneViews/Friend/RequestFriendScrollItem", "FriendCodePanel", "FacebookFriendInvitePanel", "view:SceneViews/BackButton" } },
+		{ "FRIEND_SCENE", new[] { "FriendMainPanel friendScrollViewPanel_=SceneViews/Friend/FriendPanel", "FriendInviteMessagePanel mainPanel_=scene:FriendMainPanel inviteScrollItem_=prefab:SceneViews/Friend/RequestFriendScrollItem", "view:SceneViews/Friend/FriendCodePanel", "view:SceneViews/Friend/FacebookFriendInvitePanel", "view:SceneViews/BackButton" } },
 		{ "UPGRADE_SCENE", new[] { "view:SceneViews/Upgrade/Property", "view:SceneViews/Upgrade/UpgradeSceneMainPanel", "view:SceneViews/BackButton" } },
 		{ "COLLECTION_SCENE", new[] { "CollectionPanel collectUnitItemPrefab_=SceneViews/Collection/UnitItem collectScrollItemPrefab_=SceneViews/Collection/ScrollItem collectionPackageGrid_=SceneViews/Collection/PackageGrid", "view:SceneViews/BackButton" } },
 		{ "TREASURE_SCENE", new[] { "TreasureMainPanel bigTreasureItemPrefab_=SceneViews/Treasure/BigTreasureItem itemGrid_=SceneViews/Treasure/ItemGrid", "view:SceneViews/BackButton" } },
