@@ -1,7 +1,8 @@
-// NGUI replacement: EventDelegate, a stored call (a callback, or a target and a method name) run by Execute (replacement).
+// NGUI replacement: EventDelegate, a stored call (a callback, or a target, a method name and its arguments) run by Execute (replacement).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using UnityEngine;
 
 [Serializable]
@@ -11,6 +12,14 @@ public class EventDelegate
 
 	[SerializeField] private MonoBehaviour mTarget;
 	[SerializeField] private string mMethodName;
+	[SerializeField] private Parameter[] mParameters;
+
+	// An argument of the stored call, as a view sets it: the object passed (a button passing itself).
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+	}
 
 	public bool oneShot = false;
 
@@ -43,12 +52,31 @@ public class EventDelegate
 	// A copied object's delegate keeps the target and name; the method is found again on the new target.
 	public bool Execute()
 	{
+		if (mTarget != null && mParameters != null && mParameters.Length > 0) return Invoke();
 		if (mTarget != null && !string.IsNullOrEmpty(mMethodName)
 			&& (mCachedCallback == null || !ReferenceEquals(mCachedCallback.Target, mTarget)))
 			mCachedCallback = Find(mTarget, mMethodName);
 		if (mCachedCallback == null) return false;
 		mCachedCallback();
 		return true;
+	}
+
+	private bool Invoke()
+	{
+		object[] args = new object[mParameters.Length];
+		for (int i = 0; i < args.Length; i++) args[i] = mParameters[i] == null ? null : mParameters[i].obj;
+		for (Type t = mTarget.GetType(); t != null; t = t.BaseType)
+		{
+			foreach (MethodInfo mi in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (mi.Name != mMethodName || mi.GetParameters().Length != args.Length) continue;
+				try { mi.Invoke(mTarget, args); }
+				catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+				return true;
+			}
+		}
+		Debug.LogError("EventDelegate: no method " + mMethodName + " with " + args.Length + " arguments on " + mTarget.GetType().Name);
+		return false;
 	}
 
 	private static Callback Find(MonoBehaviour target, string name)

@@ -26,7 +26,8 @@ public class BattleRulesTests
 		Assert.Equal(60, Player1.GetMaxSigen());
 		int cost = sigen.GetSigenUpgradeCost();
 		Assert.Equal(20, cost);
-		Assert.False(Player1.SigenUpgrade());
+		Assert.True(Player.Tap("SigenUpgradeButton"));
+		Assert.Equal(1, Player1.GetCurrentSigenLevel());
 
 		// 12 a second at upgrade level 1, less a third: 8 a second, up to the grade's max.
 		Seconds(3);
@@ -34,7 +35,7 @@ public class BattleRulesTests
 		Seconds(10);
 		Assert.Equal(60, Player1.GetCurrentSigen());
 
-		Assert.True(Player1.SigenUpgrade());
+		Assert.True(Player.Tap("SigenUpgradeButton"));
 		Assert.Equal(60 - cost, Player1.GetCurrentSigen());
 		Assert.Equal(2, Player1.GetCurrentSigenLevel());
 		Assert.True(Player1.GetMaxSigen() > 60);
@@ -46,44 +47,50 @@ public class BattleRulesTests
 	{
 		InBattle();
 		UnitInfoForBattle first = Player1.GetUnitInfoBySlotIndex(0);
+		UnitManager mine = BattleTests.Game.GetPlayerUnitManager();
 		// Not enough sigen yet: nothing spawns and nothing is spent.
-		Assert.False(Player1.SpawnUnit(0));
-		Seconds(8);
-		while (Player1.SigenUpgrade()) { Seconds(6); }
+		Assert.True(Player.Tap("slot0"));
+		Assert.Empty(mine.GetMoveableUnitList());
+		while (!Player1.IsMaxSigenLevel())
+		{
+			Seconds(6);
+			Player.Tap("SigenUpgradeButton");
+		}
 		Seconds(20);
 		int before = Player1.GetCurrentSigen();
 		Assert.True(before >= 2 * first.GetSigen());
 
-		Assert.True(Player1.SpawnUnit(0));
-		Assert.False(Player1.SpawnUnit(0));
+		Player.Tap("slot0");
+		Player.Tap("slot0");
 		Assert.Equal(before - first.GetSigen(), Player1.GetCurrentSigen());
-		Assert.Single(BattleTests.Game.GetPlayerUnitManager().GetMoveableUnitList());
+		Assert.Single(mine.GetMoveableUnitList());
 		Assert.True(Player1.GetSlotCoolTime(0) < 1f);
 
 		Seconds((float)first.GetCoolTime() + 0.1f);
 		Assert.Equal(1f, Player1.GetSlotCoolTime(0));
-		Assert.True(Player1.SpawnUnit(0));
+		Player.Tap("slot0");
+		Assert.True(Player1.GetSlotCoolTime(0) < 1f);
 	}
 
 	[Fact]
 	public void ASkillItemIsUsedOnceAndLoggedForTheBattleReport()
 	{
 		InBattle();
-		GameObject freeze = GameObject.Find("skill3");
-		int count = Singleton<UserInfoManager>.Instance.GetItemCount(Define.SkillItemIndex.FREEZE);
-		freeze.SendMessage("OnClick");
+		GameObject slow = GameObject.Find("skill1");
+		int count = Singleton<UserInfoManager>.Instance.GetItemCount(Define.SkillItemIndex.SLOW);
+		slow.SendMessage("OnClick");
 
-		Assert.Equal(count - 1, Singleton<UserInfoManager>.Instance.GetItemCount(Define.SkillItemIndex.FREEZE));
-		Assert.Equal(new[] { (int)Define.SkillItemIndex.FREEZE }, Singleton<BattleDataController>.Instance.GetCurrentBattleLog().GetUsedItemList());
-		Assert.False(freeze.GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal(count - 1, Singleton<UserInfoManager>.Instance.GetItemCount(Define.SkillItemIndex.SLOW));
+		Assert.Equal(new[] { (int)Define.SkillItemIndex.SLOW }, Singleton<BattleDataController>.Instance.GetCurrentBattleLog().GetUsedItemList());
+		Assert.False(slow.GetComponent<BoxCollider2D>().enabled);
 
-		// The skill holds the battle until its panel is tapped, then freezes the enemy's units.
+		// The skill holds the battle until its panel is tapped, then slows the enemy's units.
 		EngineHost.RunFrames(2);
 		Assert.Equal(0f, Time.timeScale);
-		GameObject.Find("PauseAnimationPanel(Clone)").SendMessage("OnClick");
+		Assert.True(Player.Tap("PauseAnimationPanel(Clone)"));
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(EngineHost.RunUntil(() => BattleTests.Game.GetEnemyUnitManager().GetMoveableUnitList().Count > 0, 900));
-		Assert.True(BattleTests.Game.GetEnemyUnitManager().GetMoveableUnitList()[0].IsFreezeState());
+		Assert.True(BattleTests.Game.GetEnemyUnitManager().GetMoveableUnitList()[0].GetComponentInChildren<AnimationController>().slowRate < 1f);
 	}
 
 	[Fact]
@@ -119,12 +126,16 @@ public class BattleRulesTests
 	{
 		InBattle();
 		int exp = Singleton<UserInfoManager>.Instance.Exp;
-		BattleTests.Game.Pause();
-		Assert.Equal(0f, Time.timeScale);
 		BattlePauseDlg pause = BattleTests.Game.pauseDlg_.GetComponent<BattlePauseDlg>();
+		Assert.True(Player.Tap("PauseButton"));
+		Assert.Equal(0f, Time.timeScale);
 		Assert.True(pause.gameObject.activeSelf);
+		Assert.True(Player.Tap("resumeButton"));
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(pause.gameObject.activeSelf);
 
-		pause.OnRetireClick();
+		Assert.True(Player.Tap("PauseButton"));
+		Assert.True(Player.Tap("retireButton"));
 		Player.Press("DefaultYesNo", "Yes");
 		Assert.Equal(1f, Time.timeScale);
 		// The server answers a retire with battle_result 2: back to the lobby, no rewards.

@@ -1,3 +1,5 @@
+using System.Reflection;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,10 +11,17 @@ public class BattleTests
 		return Application.loadedLevel == (int)scene;
 	}
 
-	/// <summary>A player past the tutorial, in the battle lobby of stage 1, opened by a tap on its icon on the map.</summary>
-	public static void ToBattleLobby()
+	/// <summary>A player past the tutorial, in the battle lobby of stage 1, opened by a tap on its icon on the map; with cleared, the server has stage 1 cleared.</summary>
+	public static void ToBattleLobby(bool cleared = false)
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		Host.Fresh();
+		if (cleared)
+		{
+			JObject player = (JObject)typeof(GameServer.Server).GetField("player_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Host.Server);
+			((JArray)player["stage_clear"]).Add(new JObject { { "stage_id", 1 }, { "difficulty", 1 } });
+		}
+		EngineHost.LoadFirstScene();
+		Assert.True(Host.Play(() => In(Define.SceneIndex.LOBBY_SCENE)));
 		Singleton<UserInfoManager>.Instance.TutorialStep = 100;
 		TimeScaleController.ForceSetTimeScale(1f);
 		EngineHost.RunFrames(30);
@@ -42,22 +51,34 @@ public class BattleTests
 	/// <summary>Taps the start button and waits through loading until the battle plays.</summary>
 	public static void StartBattle()
 	{
-		((BattleStartButton)Object.FindObjectOfType(typeof(BattleStartButton))).SendMessage("OnClick");
+		Assert.True(Player.Tap("StartButton"));
 		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_SCENE) && Singleton<GameManager>.Instance.IsGamePlaying(), 600), Application.loadedLevelName);
 	}
 
 	public static GameManager Game { get { return Singleton<GameManager>.Instance; } }
 
-	/// <summary>Plays the stage on auto with the helper's team called in, until the result scene.</summary>
+	/// <summary>Taps the power upgrade and every unit slot each frame, as an eager player would, until the battle ends.</summary>
+	static bool PlayOn(int frames)
+	{
+		return EngineHost.RunUntil(() =>
+		{
+			Player.Tap("SigenUpgradeButton");
+			for (int i = 0; i < 5; i++) Player.Tap("slot" + i);
+			return !Game.IsGamePlaying();
+		}, frames);
+	}
+
+	/// <summary>Calls in the helper's team and sends units out until the enemy's tower falls, then waits for the result scene.</summary>
 	static int WinWithHelper()
 	{
 		ToBattleLobby();
 		int units = Singleton<UserInfoManager>.Instance.GetAllUnitList().Count;
 		PickHelper("Helper");
 		StartBattle();
-		Singleton<PlayerController>.Instance.AutoControl(true);
-		Singleton<PlayerController>.Instance.SpawnFriendTeam(Singleton<BattleDataController>.Instance.GetFriendTeamData());
-		Assert.True(EngineHost.RunUntil(() => !Game.IsGamePlaying(), 4000));
+		Assert.True(Player.Tap("FriendButton"));
+		Assert.False(Player.Tap("FriendButton"));
+		Assert.True(PlayOn(4000));
+		Assert.True(Singleton<PlayerController>.Instance.GetCurrentSigenLevel() > 1);
 		Assert.True(Game.GetEnemyUnitManager().GetTowerUnit().hp_ <= 0);
 		Assert.True(Game.GetPlayerUnitManager().GetTowerUnit().hp_ > 0);
 		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_RESULT_SCENE), 300));
@@ -81,24 +102,16 @@ public class BattleTests
 		Assert.Equal(4, user.Heart);
 
 		// Tapping through the result offers a friend request to the helper, which the server takes.
-		Assert.True(EngineHost.RunUntil(() =>
-		{
-			panel.OnTouchEvent();
-			return Singleton<DialogManager>.Instance.GetDialog("RequestFriendDlg") != null;
-		}, 300));
+		Assert.True(EngineHost.RunUntil(() => Player.Tap("TouchPanel") && Singleton<DialogManager>.Instance.GetDialog("RequestFriendDlg") != null, 300));
 		Player.Press("RequestFriendDlg", "Yes");
 		Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog("DefaultOk") != null, 300));
 		Assert.Contains("Helper", Singleton<DialogManager>.Instance.GetDialog("DefaultOk").transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
 		Player.Press("DefaultOk", "Ok");
-		Assert.True(EngineHost.RunUntil(() =>
-		{
-			panel.OnTouchEvent();
-			return In(Define.SceneIndex.LOBBY_SCENE);
-		}, 300));
+		Assert.True(EngineHost.RunUntil(() => !Player.Tap("TouchPanel") && In(Define.SceneIndex.LOBBY_SCENE), 300));
 	}
 
 	[Fact]
-	public void LostStageGoesOnWithSealsAndItsTowerRestored()
+	public void LostStageGoesOnWithSealsAndItsTowerRestoredUntilItIsLostAgain()
 	{
 		ToBattleLobby();
 		StartBattle();
@@ -111,27 +124,32 @@ public class BattleTests
 		Assert.False(Game.IsGamePlaying());
 		Assert.Equal(0f, Time.timeScale);
 
-		Game.resultAnimation_.OnContinueYes();
+		Assert.True(Player.Tap("ContinueYes"));
 		Assert.True(EngineHost.RunUntil(() => Game.IsGamePlaying(), 300));
 		Assert.Equal(seals - ScCommValuse.stageContinueSeal_, Singleton<UserInfoManager>.Instance.TotalSeal);
 		Assert.Equal(tower.GetMaxHp(), tower.hp_);
 		Assert.Equal(1, Game.GetContinueCount());
 		Assert.Equal(1f, Time.timeScale);
-		Assert.True(In(Define.SceneIndex.BATTLE_SCENE));
+
+		// The invincibility's cut-in holds the battle until it is tapped; once it wears off the tower falls again,
+		// and a second loss ends the battle without an offer: the result shows the loss.
+		EngineHost.RunFrames(2);
+		Assert.True(Player.Tap("PauseAnimationPanel(Clone)"));
+		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_RESULT_SCENE), 9000));
+		EngineHost.RunFrames(2);
+		Assert.NotNull(GameObject.Find("BattleResultPanel/Lose"));
+		Assert.Null(GameObject.Find("BattleResultPanel/Win"));
+		Assert.Equal(0, (int)Singleton<UserInfoManager>.Instance.GetStageClearInfo(1));
 	}
 
 	[Fact]
 	public void ClearedStageIsSkippedWithClearTickets()
 	{
-		WinWithHelper();
+		ToBattleLobby(true);
 		int tickets = Singleton<UserInfoManager>.Instance.ClearTicket;
 		int exp = Singleton<UserInfoManager>.Instance.Exp;
-		GlobalSceneDataManager.Instance.selectStage = 1;
-		SceneManager.Instance.LoadScene(Define.SceneIndex.BATTLE_LOBBY_SCENE, true, 0.3f, 0.0f);
-		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_LOBBY_SCENE), 300));
-		EngineHost.RunFrames(10);
 
-		Singleton<BattleLobbySceneManager>.Instance.OnClearTicketButton();
+		Assert.True(Player.Tap("ClearTicketButton"));
 		Player.Press("DefaultYesNo", "Yes");
 		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_RESULT_SCENE), 300));
 		EngineHost.RunFrames(2);
