@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json.Linq;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -5,54 +9,77 @@ using Xunit;
 /// <summary>What the first scene keeps for the whole run: the tutorial, push registration, crash reports.</summary>
 public class TutorialTests
 {
-	static string Line(TutorialManager tutorial)
+	static TutorialManager Tutorial { get { return Singleton<TutorialManager>.Instance; } }
+
+	static UserInfoManager User { get { return Singleton<UserInfoManager>.Instance; } }
+
+	static int Step { get { return (int)typeof(TutorialManager).GetField("step_", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Tutorial); } }
+
+	// The server stand-in's data, as it holds it in memory.
+	static T Server<T>(string field)
 	{
-		return tutorial.transform.FindChild("dialogueLabel_").GetComponent<UILabel>().text;
+		return (T)typeof(GameServer.Server).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Host.Server);
 	}
 
-	static bool Shown(TutorialManager tutorial, string ui)
+	/// <summary>
+	/// Runs frames, tapping twice a second what the tutorial shows (its line, the hole of its focus, its reward's OK);
+	/// while it shows nothing, the player plays the screen under it (power and unit buttons, result screens, an OK).
+	/// </summary>
+	static bool Play(System.Func<bool> done, HashSet<int> steps, int frames)
 	{
-		return tutorial.transform.FindChild(ui).gameObject.activeSelf;
-	}
-
-	static void Tap(TutorialManager tutorial, string button)
-	{
-		tutorial.transform.FindChild(button).gameObject.SendMessage("OnClick");
+		return EngineHost.RunUntil(() =>
+		{
+			steps.Add(Step);
+			if (Time.frameCount % 15 == 0 && !Player.Tap("TutorialManager/speechUI_") && !Player.Tap("TutorialManager/waitTouchUI_/TouchFocus") && !Player.Tap("TutorialManager/recvRewardUI_/OkButton"))
+			{
+				foreach (string name in new[] { "SigenUpgradeButton", "slot0", "slot1", "slot2", "slot3", "slot4", "TouchPanel", "ResultPanel" }) Player.Tap(name);
+				Player.Press("DefaultOk", "Ok");
+			}
+			return done();
+		}, frames);
 	}
 
 	[Fact]
-	public void TutorialShowsItsLinesAndReportsItsMilestoneOnce()
+	public void ANewPlayerPlaysTheTutorialThroughItsBattlesToItsEndAndEachMilestoneIsRewardedOnce()
 	{
 		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		TutorialManager tutorial = Singleton<TutorialManager>.Instance;
-		Assert.True(EngineHost.RunUntil(() => Line(tutorial) == "Welcome to the base!", 30));
-		Tap(tutorial, "speechUI_");
-		Assert.Equal("Let's go out on the first stage.", Line(tutorial));
+		// The helper list of the second stage holds an NPC friend, which the tutorial's friend steps call in.
+		lock (Server<object>("lock_"))
+		{
+			JObject npc = (JObject)Server<JArray>("others_")[0].DeepClone();
+			npc["player_id"] = "NPC1";
+			npc["player_type"] = (int)Define.PlayerType.NPC;
+			Server<JArray>("others_").Add(npc);
+			((JArray)Server<JObject>("player_")["friends"]).Add("NPC1");
+		}
+		Assert.True(EngineHost.RunUntil(() => Tutorial.transform.FindChild("dialogueLabel_").GetComponent<UILabel>().text == "Welcome to the base!", 30));
 		// The skip button's handler is empty in this version: the tutorial stays where it is.
-		Tap(tutorial, "skipButton_");
-		Assert.Equal("Let's go out on the first stage.", Line(tutorial));
+		Assert.True(Player.Tap("TutorialManager/skipButton_"));
+		Assert.Equal(1, Step);
 
-		// A player who has passed step 62 meets the gift part when the lobby opens.
-		Singleton<UserInfoManager>.Instance.TutorialStep = 62;
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.LOBBY_SCENE);
-		Assert.True(EngineHost.RunUntil(() => Line(tutorial) == "Here is a present for you!", 300));
-		Tap(tutorial, "speechUI_");
-		Assert.Equal("Use it to get new friends.", Line(tutorial));
-		Tap(tutorial, "speechUI_");
-		Assert.True(Shown(tutorial, "recvRewardUI_"));
+		HashSet<int> steps = new HashSet<int>();
+		int units = User.GetAllUnitList().Count;
+		Assert.True(Play(() => User.TutorialStep == 19, steps, 9000), "stopped at step " + Step);
+		// The first battle is won: the stage's first-clear unit and the milestone's unit.
+		Assert.Equal((int)Define.SceneIndex.BATTLE_RESULT_SCENE, Application.loadedLevel);
+		Assert.Equal(units + 2, User.GetAllUnitList().Count);
+		Assert.Contains(User.GetAllUnitList().Values, u => u.UnitId == 1004);
 
-		int seals = Singleton<UserInfoManager>.Instance.FreeSeal;
-		Tap(tutorial, "recvRewardUI_/OkButton");
-		Assert.True(EngineHost.RunUntil(() => Singleton<UserInfoManager>.Instance.TutorialStep == 64, 300));
-		Assert.Equal(seals + 5, Singleton<UserInfoManager>.Instance.FreeSeal);
-		Assert.Equal("Let's visit the gacha shop.", Line(tutorial));
+		// The item milestone tapped twice: the server refuses the second report and gives the meteor once.
+		int meteors = User.GetItemCount(Define.SkillItemIndex.METEO);
+		Assert.True(Play(() => User.TutorialStep == 30, steps, 3000), "stopped at step " + Step);
+		Assert.True(Player.Tap("TutorialManager/waitTouchUI_/TouchFocus"));
+		Assert.True(Play(() => Step == 31 && NetworkProcesser.GetSendInfoCount() == 0, steps, 600));
+		Assert.Equal(meteors + 1, User.GetItemCount(Define.SkillItemIndex.METEO));
 
-		// The same milestone again is refused by the server and the tutorial stays where it is.
-		tutorial.StartToStep(64);
-		Tap(tutorial, "recvRewardUI_/OkButton");
-		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
-		Assert.Equal(seals + 5, Singleton<UserInfoManager>.Instance.FreeSeal);
-		Assert.True(Shown(tutorial, "recvRewardUI_"));
+		int seals = User.FreeSeal;
+		Assert.True(Play(() => User.TutorialStep == 64, steps, 9000), "stopped at step " + Step);
+		Assert.Equal(seals + 5, User.FreeSeal);
+		Assert.Contains(User.GetAllUnitList().Values, u => u.UnitId == 1005);
+
+		Assert.True(Play(() => User.TutorialStep == 74, steps, 3000), "stopped at step " + Step);
+		Assert.Equal(Enumerable.Range(1, 74), steps.Where(s => s > 0).OrderBy(s => s));
+		Assert.Equal(new[] { 19, 30, 47, 64 }, Server<JObject>("player_")["tutorial_rewarded"].Select(s => (int)s));
 	}
 
 	[Fact]
