@@ -27,11 +27,7 @@ public static class Player
 			return;
 		}
 		Tap("ScreenButton");
-		GameObject start = GameObject.Find("StartButton");
-		if (start != null && start.GetComponent<UIButton>().isEnabled && start.collider2D.enabled)
-		{
-			(Object.FindObjectOfType(typeof(EntryMain)) as EntryMain).SendGainCoin();
-		}
+		Tap("EntryMain/StartButton");
 		Tap("DailyBonusPanel");
 		GameObject notice = GameObject.Find("NoticePanel");
 		if (notice != null)

@@ -16,7 +16,7 @@ public static class SceneTable
 			"PropertyManager coinDisplayOb_=prefab:SceneViews/Opening/CoinDisplay sealDisplayOb_=prefab:SceneViews/Opening/SealDisplay heartDisplayOb_=prefab:SceneViews/Opening/HeartDisplay"
 			+ " raidHeartDisplayOb_=prefab:SceneViews/Opening/HeartDisplay clearTicketDisplayOb_=prefab:SceneViews/Opening/ClearTicketDisplay" } },
 		{ "TITLE_SCENE", new[] { "view:SceneViews/Title/TitleSceneMainPanel", "view:Dialog/TitleSceneInfomationDlg", "ServerTimeChecker" } },
-		{ "ENTRY_SCENE", new[] { "EntryMain unitPrefab_=SceneViews/Entry/MiniGame startButtonController=SceneViews/Entry/StartButton", "Camera" } },
+		{ "ENTRY_SCENE", new[] { "view:SceneViews/Entry/EntryMain", "Camera" } },
 		{ "NOTICE_SCENE", new[] { "NoticeMain dailyBonusUI_=SceneViews/Notice/DailyBonusPanel noticeUI_=SceneViews/Notice/NoticePanel" } },
 		{ "LOBBY_SCENE", new[] { "view:SceneViews/Lobby/Property", "view:SceneViews/Lobby/LobbyMainPanel", "ServerTimeChecker", "MapPaths",
 			"MapManager cameraController=scene:CameraController", "PhotoFrameManager cameraController_=scene:CameraController photoFramePrefab_=SceneViews/Lobby/PhotoFrame",

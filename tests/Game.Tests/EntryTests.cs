@@ -175,7 +175,7 @@ public class EntryTests
 		Assert.Equal(2, game.num_coins);
 		int freeCoin = Singleton<UserInfoManager>.Instance.FreeCoin;
 
-		((EntryMain)UnityEngine.Object.FindObjectOfType(typeof(EntryMain))).SendGainCoin();
+		Assert.True(Player.Tap("EntryMain/StartButton"));
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.NOTICE_SCENE, 2000));
 		Assert.Equal(freeCoin + 2, Singleton<UserInfoManager>.Instance.FreeCoin);
 

@@ -35,14 +35,13 @@ public class FlowTests
 	}
 
 	[Fact]
-	public void RegisteredPlayerLogsInAgainAfterALogout()
+	public void RegisteredPlayerLogsInAgainOnTheNextStart()
 	{
 		Player.Nickname = "Player1";
 		Host.PlayTo(Define.SceneIndex.ENTRY_SCENE);
 		string token = Singleton<UserInfoManager>.Instance.AccessToken;
 
-		Singleton<GlobalSceneDataManager>.Instance.bLogout_ = true;
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.TITLE_SCENE);
+		EntryTests.Restart();
 		Assert.True(Host.Play(() => Application.loadedLevel == (int)Define.SceneIndex.TITLE_SCENE));
 		Assert.True(Host.Play(() => Application.loadedLevel == (int)Define.SceneIndex.ENTRY_SCENE));
 
@@ -55,7 +54,8 @@ public class FlowTests
 	{
 		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
 
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.NOTICE_SCENE);
+		// The app starts again the same day: the notice after the entry gives no second bonus.
+		EntryTests.Restart();
 		bool panelShown = false;
 		Assert.True(Host.Play(() => Application.loadedLevel == (int)Define.SceneIndex.NOTICE_SCENE));
 		Assert.True(Host.Play(() =>

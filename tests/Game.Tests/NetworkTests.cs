@@ -122,7 +122,7 @@ public class NetworkTests
 		Assert.Equal((int)code, result);
 		Assert.Equal(0, NetworkProcesser.GetSendInfoCount());
 
-		Dialog("DefaultOk").GetComponent<DefaultOk>().OnButtonClick("ok");
+		Assert.True(Player.Press("DefaultOk", "Ok"));
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.TITLE_SCENE, 200));
 	}
 

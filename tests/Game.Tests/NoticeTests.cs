@@ -17,10 +17,10 @@ public class NoticeTests
 		return Dialog(dialog).transform.FindChild("CommentLabel").GetComponent<UILabel>().text;
 	}
 
-	/// <summary>Opens the gift box as the lobby's LobbyGiftBoxPopupButton does and waits for its list.</summary>
+	/// <summary>Taps the lobby's gift box button and waits for the box's list.</summary>
 	static GiftBoxPopupPanel OpenGiftBox()
 	{
-		Singleton<DialogManager>.Instance.AddDialog("GiftBoxPopupPanel", "", null, global::Dialog.Option.BLACK_MASK);
+		GameObject.Find("LobbyGiftBoxPopupButton").SendMessage("OnClick");
 		GiftBoxPopupPanel box = Singleton<DialogManager>.Instance.GetDialog<GiftBoxPopupPanel>("GiftBoxPopupPanel");
 		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0 && Rows(box).Count > 0, 2000));
 		return box;

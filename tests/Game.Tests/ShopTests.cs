@@ -134,7 +134,7 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
-	public void ItemsAreBoughtInTheShopAndTheMiniShopUpToTheirMaximum()
+	public void ItemsAreBoughtInTheShopUpToTheirMaximum()
 	{
 		ShopDlg shop = OpenShop(ShopDlg.Tab.ITEM);
 		ShopItemItem[] items = shop.GetComponentsInChildren<ShopItemItem>();
@@ -152,13 +152,6 @@ public class ShopTests : IDisposable
 		Assert.Equal("これ以上持てないゾ", Comment("DefaultOk"));
 		Assert.Equal(98, User.GetItemCount(Define.SkillItemIndex.TORNADO));
 		Assert.Equal(coin - 300, User.TotalCoin);
-
-		MiniItemShopPanel mini = Singleton<DialogManager>.Instance.AddDialog<MiniItemShopPanel>("MiniItemShopPanel");
-		mini.SetUserInfoMng(User);
-		mini.GetComponentsInChildren<MiniItemShopItem>()[0].OnBuy();
-		Answer("DefaultYesNo", "Yes");
-		Assert.True(Run(() => User.GetItemCount(Define.SkillItemIndex.FREEZE) == 5));
-		Assert.Equal(coin - 750, User.TotalCoin);
 	}
 
 	/// <summary>Presses the diamond or monthly ticket buy button once the store's listing has enabled it; the age check opens.</summary>

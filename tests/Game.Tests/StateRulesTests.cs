@@ -36,12 +36,12 @@ public class StateRulesTests
 		Fresh();
 		// The battle pause, then a dialog that stops time over it.
 		TimeScaleController.AddTimeScale("battle_pause", 0f);
-		DialogBase dialog = Singleton<DialogManager>.Instance.AddDialog<DialogBase>("DefaultOk", "x", null, Dialog.Option.STOP_TIME_SCAIL);
+		Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "x", null, Dialog.Option.STOP_TIME_SCAIL);
 		EngineHost.RunFrames(2);
 		Assert.Equal(0f, Time.timeScale);
 
 		// Closing the dialog lifts only its own key: the pause still holds time.
-		dialog.Close();
+		Assert.True(Player.Press("DefaultOk", "Ok"));
 		EngineHost.RunFrames(1);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal(0f, TimeScaleController.GetTimeScale());
