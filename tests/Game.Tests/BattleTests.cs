@@ -34,18 +34,16 @@ public class BattleTests
 		EngineHost.RunFrames(10);
 	}
 
-	/// <summary>Picks a helper from the sidekick tab, as its check box does.</summary>
+	/// <summary>Picks a helper by tapping the sidekick tab, then the helper's check box.</summary>
 	public static void PickHelper(string nick)
 	{
-		HelperScrollPanel helpers = (HelperScrollPanel)Object.FindObjectOfType(typeof(HelperScrollPanel));
-		helpers.InitSideKickHelperScrollView();
+		Assert.True(Player.Tap("SideKickButton"));
 		EngineHost.RunFrames(2);
-		foreach (HelperScrollItem item in helpers.GetComponentsInChildren<HelperScrollItem>())
+		foreach (HelperScrollItem item in GameObject.Find("HelperPanel").GetComponentsInChildren<HelperScrollItem>())
 		{
-			if (item.nameLabel_.text != nick) continue;
-			item.transform.FindChild("checkbox_back").GetComponent<UIToggle>().value = true;
-			item.OnCheckBoxClick();
+			if (item.nameLabel_.text == nick) item.transform.FindChild("checkbox_back").gameObject.SendMessage("OnClick");
 		}
+		Assert.NotNull(Singleton<GlobalSceneDataManager>.Instance.selectHelperInfo);
 	}
 
 	/// <summary>Taps the start button and waits through loading until the battle plays.</summary>

@@ -38,6 +38,7 @@ static class Host
 		Static<NetworkProcesser>("bMaintenace_", false);
 		Static<NetworkProcesser>("retryKey_", string.Empty);
 		Static<NetworkProcesser>("retryCountForConnectionError_", 0);
+		Static<TeamEditInventoryUnitItem>("clickTermTimer_", 0f);
 		Static<NetworkSetting>("inst_", null);
 		NetworkSetting.Data.appUrl_ = Server.BaseUrl;
 		NetworkSetting.Data.resUrl_ = Server.BaseUrl;

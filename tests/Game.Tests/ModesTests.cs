@@ -64,26 +64,36 @@ public class ModesTests
 		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
 	}
 
-	/// <summary>From the loading scene into the battle, fought in the game's auto mode until the result is shown.</summary>
+	/// <summary>From the loading scene into the battle, fought by tapping the power upgrade and the unit slots until the result is shown.</summary>
 	static void Fight()
 	{
 		Assert.True(Reach(Define.SceneIndex.BATTLE_SCENE, 3000), "stopped in " + Application.loadedLevelName);
-		EngineHost.RunFrames(2);
-		Singleton<PlayerController>.Instance.AutoControl(true);
-		Assert.True(Reach(Define.SceneIndex.BATTLE_RESULT_SCENE, 20000), "stopped in " + Application.loadedLevelName);
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			Player.Tap("SigenUpgradeButton");
+			for (int i = 0; i < 5; i++) Player.Tap("slot" + i);
+			return Application.loadedLevel == (int)Define.SceneIndex.BATTLE_RESULT_SCENE;
+		}, 20000), "stopped in " + Application.loadedLevelName);
+	}
+
+	/// <summary>Taps through the battle's result until the game goes back to the lobby.</summary>
+	static void LeaveResult()
+	{
+		Assert.True(EngineHost.RunUntil(() => !Player.Tap("TouchPanel") && Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE, 600));
+		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
 	}
 
 	/// <summary>The raid list in the lobby's raid dialog.</summary>
-	static RaidListPopupItem[] RaidList()
+	static RaidListPopupItem[] RaidList(bool fresh = true)
 	{
-		Lobby();
+		if (fresh) Lobby();
 		Tap("LobbyRaidPopupButton");
 		return Wait<RaidListPopupItem>("RaidPopupPanel", 2);
 	}
 
-	static RaidListPopupItem Raid(string level)
+	static RaidListPopupItem Raid(string level, bool fresh = true)
 	{
-		return RaidList().First(i => i.raidBossLevelLabel_.text == level);
+		return RaidList(fresh).First(i => i.raidBossLevelLabel_.text == level);
 	}
 
 	[Fact]
@@ -128,8 +138,10 @@ public class ModesTests
 		Assert.Equal(5000 - end.score, end.boss_hp);
 		Assert.Equal(raidHearts - 1, Singleton<GlobalSceneDataManager>.Instance.battleResultData.player.raid_heart);
 
-		// Back on the raid screen: the boss's HP and the player's record show the damage; the player waits to rejoin.
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.RAID_SCENE, true, 0.3f, 0f);
+		// The result leads back to the lobby; on the raid's screen, opened from its list, the boss's HP and the player's record
+		// show the damage, and the player waits to rejoin.
+		LeaveResult();
+		TapIn(Raid("Lv.5", false), "DetailButton");
 		Assert.True(Reach(Define.SceneIndex.RAID_SCENE));
 		RaidRankPlayerScrollItem[] ranks = Wait<RaidRankPlayerScrollItem>("RaidMainPanel", 2);
 		RaidMainPanel raid = (RaidMainPanel)Object.FindObjectOfType(typeof(RaidMainPanel));
@@ -180,8 +192,10 @@ public class ModesTests
 		EngineHost.RunFrames(5);
 		Assert.Equal(closed, DialogText("DefaultOk") == message);
 		Assert.Equal(!closed, Singleton<DialogManager>.Instance.GetDialog("RaidPopupPanel") != null);
-		Singleton<DialogManager>.Instance.CloseAll(false);
+		Player.Press("DefaultOk", "Ok");
+		Player.Press("RaidPopupPanel", "Close");
 		EngineHost.RunFrames(5);
+		Assert.Null(Singleton<DialogManager>.Instance.GetDialog("RaidPopupPanel"));
 
 		Tap("LobbyInfinityButton");
 		Assert.Equal(!closed, Reach(Define.SceneIndex.ENDLESS_BATTLE_LOBBY_SCENE, 120));
@@ -234,7 +248,8 @@ public class ModesTests
 		Fight();
 		int score = (int)ServerData("player_")["infinity_score"];
 		Assert.True(score > 0);
-		Singleton<SceneManager>.Instance.LoadScene(Define.SceneIndex.ENDLESS_BATTLE_LOBBY_SCENE, true, 0.3f);
+		LeaveResult();
+		Tap("LobbyInfinityButton");
 		Assert.True(Reach(Define.SceneIndex.ENDLESS_BATTLE_LOBBY_SCENE));
 		rows = Wait<RankingPlayerItem>("EndlessBattleLobbyMain", 2);
 		Assert.Contains(rows, r => r.nameLabel_.text == "Player1" && r.scoreLabel_.text == score.ToString("N0"));

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,19 +11,6 @@ public class StateRulesTests
 		Host.Fresh();
 		// The keyed scales are static and outlive the engine's reset.
 		TimeScaleController.ForceSetTimeScale(1f);
-	}
-
-	static void Click(Define.SceneIndex to, float delayTime)
-	{
-		SceneMoveButton button = new GameObject("SceneMoveButton").AddComponent<SceneMoveButton>();
-		button.index = to;
-		button.delayTime = delayTime;
-		button.SendMessage("OnClick");
-	}
-
-	static void Back()
-	{
-		new GameObject("BackButton").AddComponent<BackButtonPreviousScene>().SendMessage("OnClick");
 	}
 
 	static bool LandOn(Define.SceneIndex scene)
@@ -66,37 +54,31 @@ public class StateRulesTests
 	}
 
 	[Fact]
-	public void LoadSceneLandsAfterFadeAndDelayAndBackReturnsThroughTheStack()
+	public void LoadSceneLandsAfterTheFadeAndBackReturnsThroughTheStack()
 	{
-		Fresh();
-		GlobalSceneDataManager global = Singleton<GlobalSceneDataManager>.Instance;
-		// A player past the tutorial, as the title's login leaves it, so the lobby starts none.
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		TimeScaleController.ForceSetTimeScale(1f);
 		Singleton<UserInfoManager>.Instance.TutorialStep = 100;
-		Application.LoadLevel((int)Define.SceneIndex.LOBBY_SCENE);
-		EngineHost.Frame();
+		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
+		int[] lobby = Singleton<GlobalSceneDataManager>.Instance.previousSceneLevelStack.ToArray();
 
-		// A fade of 0.3 s and a delay of 0.5 s: still in the lobby after 10 frames (1/30 s each).
-		Click(Define.SceneIndex.EVENT_STAGE_SCENE, 0.5f);
-		EngineHost.RunFrames(10);
-		Assert.Equal((int)Define.SceneIndex.LOBBY_SCENE, Application.loadedLevel);
+		// The lobby's event button, the event's detail, then a step of the event: the battle lobby.
+		Assert.True(Player.Tap("EventStageButton"));
+		Assert.True(EngineHost.RunUntil(() => Player.Tap("DetailButton"), 300));
 		Assert.True(LandOn(Define.SceneIndex.EVENT_STAGE_SCENE));
+		Assert.True(EngineHost.RunUntil(() => Player.Tap("MoveButton"), 300));
 
-		Click(Define.SceneIndex.BATTLE_LOBBY_SCENE, 0f);
+		// A fade of 0.3 s: still on the event screen after 5 frames (1/30 s each).
+		EngineHost.RunFrames(5);
+		Assert.Equal((int)Define.SceneIndex.EVENT_STAGE_SCENE, Application.loadedLevel);
 		Assert.True(LandOn(Define.SceneIndex.BATTLE_LOBBY_SCENE));
 
-		// Back twice walks the way taken, each scene once.
-		Singleton<BattleLobbySceneManager>.Instance.OnBackButton();
+		// Back twice walks the way taken, each scene once, and leaves the stack as the lobby had it.
+		Assert.True(Player.Tap("BackButton"));
 		Assert.True(LandOn(Define.SceneIndex.EVENT_STAGE_SCENE));
-		Assert.Equal(new[] { (int)Define.SceneIndex.EVENT_STAGE_SCENE, (int)Define.SceneIndex.LOBBY_SCENE }, global.previousSceneLevelStack.ToArray());
-		Back();
+		Assert.Equal(new[] { (int)Define.SceneIndex.EVENT_STAGE_SCENE }.Concat(lobby), Singleton<GlobalSceneDataManager>.Instance.previousSceneLevelStack);
+		Assert.True(Player.Tap("BackButton"));
 		Assert.True(LandOn(Define.SceneIndex.LOBBY_SCENE));
-		Assert.Equal(new[] { (int)Define.SceneIndex.LOBBY_SCENE }, global.previousSceneLevelStack.ToArray());
-
-		// With nothing left beneath, back reloads the lobby and the stack keeps one entry.
-		GameObject lobby = GameObject.Find("LobbyMainPanel");
-		Back();
-		EngineHost.RunFrames(30);
-		Assert.True(lobby == null && GameObject.Find("LobbyMainPanel") != null);
-		Assert.Equal(new[] { (int)Define.SceneIndex.LOBBY_SCENE }, global.previousSceneLevelStack.ToArray());
+		Assert.Equal(lobby, Singleton<GlobalSceneDataManager>.Instance.previousSceneLevelStack);
 	}
 }

@@ -4,7 +4,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Team edit, unit fusion and selling, driven through the panels' own methods.</summary>
+/// <summary>Team edit, unit fusion and selling, driven by taps on the panels' buttons and rows.</summary>
 public class TeamTests
 {
 	static UserInfoManager User { get { return Singleton<UserInfoManager>.Instance; } }
@@ -20,10 +20,15 @@ public class TeamTests
 		return ServerPlayer["units"].Cast<JObject>().FirstOrDefault(u => (long)u["id"] == id);
 	}
 
-	static void LoadScene(Define.SceneIndex scene)
+	/// <summary>The team edit scene, entered by the lobby's team edit button.</summary>
+	static TeamEditMainPanel TeamEdit()
 	{
-		Singleton<SceneManager>.Instance.LoadScene(scene);
-		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)scene, 600), "did not load " + scene);
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		GameObject.Find("TeamEditButton").SendMessage("OnClick");
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.TEAM_EDIT_SCENE, 600));
+		TeamEditMainPanel main = Singleton<TeamEditSceneManager>.Instance.teamEditmainPanel;
+		Assert.True(EngineHost.RunUntil(() => main.GetCurrentSelectTeamItem() != null, 300));
+		return main;
 	}
 
 	static T Item<T>(Component root, System.Func<T, bool> match) where T : Component
@@ -34,10 +39,8 @@ public class TeamTests
 	[Fact]
 	public void TeamEditSavesSlotsAndNewLeader()
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		LoadScene(Define.SceneIndex.TEAM_EDIT_SCENE);
+		TeamEdit();
 		TeamEditSceneManager manager = Singleton<TeamEditSceneManager>.Instance;
-		Assert.True(EngineHost.RunUntil(() => manager.teamEditmainPanel.GetCurrentSelectTeamItem() != null, 300));
 
 		TeamSettingPanel panel = manager.teamSettingPanel;
 		GameObject.Find("TeamEditButton").SendMessage("OnClick");
@@ -45,13 +48,14 @@ public class TeamTests
 		// While the panel is open the team cards under it take no touches.
 		Assert.False(manager.teamEditmainPanel.teamGrid.GetChild(0).GetComponent<BoxCollider>().enabled);
 		TeamEditUnitItemForAllEdit[] slots = panel.teamEditUnitItemListForAllEdit;
-		slots[3].OnCharacterClick();
-		Item<TeamEditInventoryUnitItem>(panel, i => i.GetUnitData() != null && i.GetUnitData().UniqueID == 5).OnCheckBoxClick();
+		slots[3].SendMessage("OnClick");
+		Assert.True(slots[3].selectFrame_.activeSelf);
+		Item<TeamEditInventoryUnitItem>(panel, i => i.GetUnitData() != null && i.GetUnitData().UniqueID == 5).SendMessage("OnClick");
 		EngineHost.RunFrames(90);
 		Assert.Equal(5, slots[3].GetUnitData().UniqueID);
 
 		// The new member is made leader from its info dialog.
-		slots[3].OnInfoButtonClick();
+		slots[3].transform.FindChild("Container/infoButton").gameObject.SendMessage("OnClick");
 		Player.Press("UnitInfoPanelDlg", "Leader");
 		Assert.True(slots[3].IsLeader());
 		panel.closeButton.SendMessage("OnClick");
@@ -69,29 +73,48 @@ public class TeamTests
 		Assert.Equal(1006, (int)ServerPlayer["profile_unit_id"]);
 	}
 
-	static UnitInfoPanel OpenUnitInfo(long uniqueId)
+	/// <summary>The lobby's team panel, opened by its button.</summary>
+	static TeamSettingPanel LobbyTeamPanel()
 	{
-		GameObject dialog = Singleton<DialogManager>.Instance.AddDialog("UnitInfoPanelDlg", string.Empty, null, Dialog.Option.BLACK_MASK);
-		UnitInfoPanel info = dialog.GetComponent<UnitInfoPanel>();
-		info.SetUnitData(null, null, User.GetMyInventoryUnit(uniqueId), true, null);
-		return info;
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		GameObject button = GameObject.Find("LobbyGroupButton");
+		button.SendMessage("OnClick");
+		EngineHost.RunFrames(10);
+		return button.GetComponentInChildren<TeamSettingPanel>();
+	}
+
+	/// <summary>A unit's info, opened as a player holds its row in the team panel's inventory for half a second.</summary>
+	static UnitInfoPanel HoldUnit(TeamSettingPanel panel, long uniqueId)
+	{
+		GameObject row = Item<TeamEditInventoryUnitItem>(panel, i => i.GetUnitData().UniqueID == uniqueId).gameObject;
+		row.SendMessage("OnPress", true);
+		EngineHost.RunFrames(20);
+		row.SendMessage("OnPress", false);
+		return Singleton<DialogManager>.Instance.GetDialog("UnitInfoPanelDlg").GetComponent<UnitInfoPanel>();
+	}
+
+	/// <summary>A team member's info, opened by the info button of its slot in the team panel.</summary>
+	static UnitInfoPanel SlotInfo(TeamSettingPanel panel, int slot)
+	{
+		panel.teamEditUnitItemListForAllEdit[slot].transform.FindChild("Container/infoButton").gameObject.SendMessage("OnClick");
+		return Singleton<DialogManager>.Instance.GetDialog("UnitInfoPanelDlg").GetComponent<UnitInfoPanel>();
 	}
 
 	[Fact]
 	public void FusionUsesTheMaterialAndShowsTheResult()
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		TeamSettingPanel panel = LobbyTeamPanel();
 		int coins = User.TotalCoin;
-		OpenUnitInfo(1);
+		SlotInfo(panel, 0);
 		Player.Press("UnitInfoPanelDlg", "Levelup");
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.COMBINE_UNIT_SCENE, 600));
 		CombineUnitSceneManager manager = Singleton<CombineUnitSceneManager>.Instance;
 		Assert.True(EngineHost.RunUntil(() => manager.GetCombineEventRate() == 50 && Item<InventoryUnitForCombine>(manager.mainPanel, i => true) != null, 300));
 
 		// A unit in a team is marked equipped and cannot be taken as material.
-		Item<InventoryUnitForCombine>(manager.mainPanel, i => i.GetUnitDataMain().UniqueID == 2).OnClick();
+		Item<InventoryUnitForCombine>(manager.mainPanel, i => i.GetUnitDataMain().UniqueID == 2).SendMessage("OnClick");
 		Assert.Empty(manager.combineUnitContainer.GetCombineUnitDataList());
-		Item<InventoryUnitForCombine>(manager.mainPanel, i => i.GetUnitDataMain().UniqueID == 4).OnClick();
+		Item<InventoryUnitForCombine>(manager.mainPanel, i => i.GetUnitDataMain().UniqueID == 4).SendMessage("OnClick");
 		Assert.Equal(4, manager.combineUnitContainer.GetCombineUnitDataList().Single().UniqueID);
 
 		manager.mainPanel.combineButton.SendMessage("OnClick");
@@ -120,13 +143,14 @@ public class TeamTests
 	[Fact]
 	public void SellingRemovesTheUnitAndPaysItsPrice()
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		TeamSettingPanel panel = LobbyTeamPanel();
 		int coins = User.TotalCoin;
 		// A unit in a team cannot be sold.
-		Assert.False(OpenUnitInfo(1).owakareButton_.collider2D.enabled);
-		Singleton<DialogManager>.Instance.CloseAll();
+		Assert.False(SlotInfo(panel, 0).owakareButton_.collider2D.enabled);
+		Player.Press("UnitInfoPanelDlg", "Close");
+		Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog("UnitInfoPanelDlg") == null, 120));
 
-		OpenUnitInfo(5);
+		HoldUnit(panel, 5);
 		Player.Press("UnitInfoPanelDlg", "Owakare");
 		GameObject owakare = Singleton<DialogManager>.Instance.GetDialog("OwakarePanel");
 		Assert.Equal("220", owakare.transform.FindChild("PriceLabel").GetComponent<UILabel>().text);
@@ -146,11 +170,7 @@ public class TeamTests
 	[Fact]
 	public void LobbyTeamPanelInventorySortsAndFilters()
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		GameObject button = GameObject.Find("LobbyGroupButton");
-		button.SendMessage("OnClick");
-		EngineHost.RunFrames(10);
-		TeamSettingPanel panel = button.GetComponentInChildren<TeamSettingPanel>();
+		TeamSettingPanel panel = LobbyTeamPanel();
 
 		// By level (exp), highest first, then by unit id.
 		Assert.Equal(new long[] { 4, 1, 2, 3, 5 }, InventoryOrder(panel));
@@ -174,10 +194,7 @@ public class TeamTests
 	[Fact]
 	public void GroupButtonShowsTheNextGroupWhichCoinsUnlock()
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		LoadScene(Define.SceneIndex.TEAM_EDIT_SCENE);
-		TeamEditMainPanel main = Singleton<TeamEditSceneManager>.Instance.teamEditmainPanel;
-		Assert.True(EngineHost.RunUntil(() => main.GetCurrentSelectTeamItem() != null, 300));
+		TeamEditMainPanel main = TeamEdit();
 		int coins = User.TotalCoin;
 
 		main.groupSelectButtonGrid.transform.FindChild("2").gameObject.SendMessage("OnClick");
@@ -194,8 +211,7 @@ public class TeamTests
 	[Fact]
 	public void UnitInfoFrameTapPlaysTheUnitsNextMotion()
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
-		UnitInfoPanel info = OpenUnitInfo(5);
+		UnitInfoPanel info = HoldUnit(LobbyTeamPanel(), 5);
 		Assert.True(EngineHost.RunUntil(() => info.unitParentTrans.GetComponentInChildren<AnimationController>() != null, 300));
 		AnimationController unit = info.unitParentTrans.GetComponentInChildren<AnimationController>();
 
