@@ -37,9 +37,16 @@ public class ShopTests : IDisposable
 		// The shop opens on its diamond tab; the store's listing for it is in before another tab is chosen.
 		ShopDlg shop = Singleton<DialogManager>.Instance.GetDialog<ShopDlg>("ShopDlg");
 		Assert.True(Run(() => shop.GetComponentInChildren<ShopSealItem>() != null && shop.GetComponentInChildren<ShopSealItem>().transform.FindChild("BuyButton").collider2D.enabled));
-		shop.OpenTab(tab);
-		EngineHost.RunFrames(2);
+		TapTab(shop, tab);
 		return shop;
+	}
+
+	/// <summary>Taps the shop's tab, as a player picks one.</summary>
+	static void TapTab(ShopDlg shop, ShopDlg.Tab tab)
+	{
+		string name = tab.ToString();
+		Tap(shop, "Tabs/" + name[0] + name.Substring(1).ToLower() + "Tab");
+		EngineHost.RunFrames(2);
 	}
 
 	/// <summary>Taps the named child of a dialog or row, as a player would.</summary>
@@ -122,7 +129,7 @@ public class ShopTests : IDisposable
 		Assert.True(Run(() => User.TotalCoin == coin + 1000));
 		Assert.Equal(seal - 10, User.TotalSeal);
 
-		shop.OpenTab(ShopDlg.Tab.HEART);
+		TapTab(shop, ShopDlg.Tab.HEART);
 		ShopHeartItem hearts = shop.GetComponentInChildren<ShopHeartItem>();
 		Assert.True(Run(() => hearts.OnBuyButton_ != null));
 		int heart = User.Heart;
