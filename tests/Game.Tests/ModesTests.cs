@@ -68,6 +68,7 @@ public class ModesTests
 	static void Fight()
 	{
 		Assert.True(Reach(Define.SceneIndex.BATTLE_SCENE, 3000), "stopped in " + Application.loadedLevelName);
+		Assert.True(EngineHost.RunUntil(() => Singleton<GameManager>.Instance.IsGamePlaying(), 600));
 		Assert.True(EngineHost.RunUntil(() =>
 		{
 			Player.Tap("SigenUpgradeButton");
