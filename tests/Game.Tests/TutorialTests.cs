@@ -22,15 +22,29 @@ public class TutorialTests
 	}
 
 	/// <summary>
-	/// Runs frames, tapping twice a second what the tutorial shows (its line, the hole of its focus, its reward's OK);
-	/// while it shows nothing, the player plays the screen under it (power and unit buttons, result screens, an OK).
+	/// Runs frames, tapping what the tutorial shows (its line, the hole of its focus, its reward's OK) as soon as a player can,
+	/// on the frame after it shows it, and again twice a second while it stays; while it shows nothing, the player plays the
+	/// screen under it twice a second (power and unit buttons, result screens, an OK).
 	/// </summary>
 	static bool Play(System.Func<bool> done, HashSet<int> steps, int frames)
 	{
+		string shown = null;
+		int since = 0;
 		return EngineHost.RunUntil(() =>
 		{
 			steps.Add(Step);
-			if (Time.frameCount % 15 == 0 && !Player.Tap("TutorialManager/speechUI_") && !Player.Tap("TutorialManager/waitTouchUI_/TouchFocus") && !Player.Tap("TutorialManager/recvRewardUI_/OkButton"))
+			string target = new[] { "TutorialManager/speechUI_", "TutorialManager/waitTouchUI_/TouchFocus", "TutorialManager/recvRewardUI_/OkButton" }.FirstOrDefault(n => GameObject.Find(n) != null);
+			string now = target + Step + Tutorial.transform.FindChild("dialogueLabel_").GetComponent<UILabel>().text;
+			if (now != shown)
+			{
+				shown = now;
+				since = Time.frameCount;
+			}
+			else if (target != null)
+			{
+				if ((Time.frameCount - since) % 15 == 1) Player.Tap(target);
+			}
+			else if (Time.frameCount % 15 == 0)
 			{
 				foreach (string name in new[] { "SigenUpgradeButton", "slot0", "slot1", "slot2", "slot3", "slot4", "TouchPanel", "ResultPanel" }) Player.Tap(name);
 				Player.Press("DefaultOk", "Ok");
