@@ -11,7 +11,7 @@ public class BattleTests
 		return Application.loadedLevel == (int)scene;
 	}
 
-	/// <summary>A player past the tutorial, in the battle lobby of stage 1, opened by a tap on its icon on the map; with cleared, the server has stage 1 cleared.</summary>
+	/// <summary>A player past the tutorial, in the battle lobby of stage 1, opened by a tap on its icon on the map; with cleared, the server has stage 1 cleared at Normal and Hard.</summary>
 	public static void ToBattleLobby(bool cleared = false)
 	{
 		Host.Fresh();
@@ -19,6 +19,7 @@ public class BattleTests
 		{
 			JObject player = (JObject)typeof(GameServer.Server).GetField("player_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Host.Server);
 			((JArray)player["stage_clear"]).Add(new JObject { { "stage_id", 1 }, { "difficulty", 1 } });
+			((JArray)player["stage_clear"]).Add(new JObject { { "stage_id", 1 }, { "difficulty", 2 } });
 		}
 		EngineHost.LoadFirstScene();
 		Assert.True(Host.Play(() => In(Define.SceneIndex.LOBBY_SCENE)));
@@ -141,17 +142,31 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void ClearedStageIsSkippedWithClearTickets()
+	public void ClearedStageIsSkippedAtTheTappedDifficultyWithItsClearTickets()
 	{
 		ToBattleLobby(true);
+		UILabel count = GameObject.Find("TicketLabel").GetComponent<UILabel>();
 		int tickets = Singleton<UserInfoManager>.Instance.ClearTicket;
 		int exp = Singleton<UserInfoManager>.Instance.Exp;
 
+		// Very Hard opens once Hard is cleared, but its tickets are refused while it is not cleared itself.
+		Assert.True(Player.Tap("VeryHard"));
+		Assert.Equal("x" + ScCommValuse.clearTicketVeryHardCount, count.text);
+		Assert.True(Player.Tap("ClearTicketButton"));
+		Assert.Equal("既にクリアしたステージにてのみ使用可能です。", Singleton<DialogManager>.Instance.GetDialog("DefaultOk").transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
+		Player.Press("DefaultOk", "Ok");
+
+		// Hard, one of the group, turns Very Hard off; its tickets clear the stage at Hard.
+		Assert.True(Player.Tap("Hard"));
+		Assert.False(GameObject.Find("VeryHard").GetComponent<UIToggle>().value);
+		Assert.Equal("x" + ScCommValuse.clearTicketHardCount, count.text);
 		Assert.True(Player.Tap("ClearTicketButton"));
 		Player.Press("DefaultYesNo", "Yes");
 		Assert.True(EngineHost.RunUntil(() => In(Define.SceneIndex.BATTLE_RESULT_SCENE), 300));
 		EngineHost.RunFrames(2);
-		Assert.Equal(tickets - ScCommValuse.clearTicketNormalCount, Singleton<UserInfoManager>.Instance.ClearTicket);
-		Assert.Equal(exp + 10, Singleton<UserInfoManager>.Instance.Exp);
+		JObject player = (JObject)typeof(GameServer.Server).GetField("player_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Host.Server);
+		Assert.Equal(tickets - ScCommValuse.clearTicketHardCount, (int)player["clear_ticket"]);
+		Assert.Equal(tickets - ScCommValuse.clearTicketHardCount, Singleton<UserInfoManager>.Instance.ClearTicket);
+		Assert.Equal(exp + 20, Singleton<UserInfoManager>.Instance.Exp);
 	}
 }

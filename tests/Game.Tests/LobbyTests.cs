@@ -58,6 +58,13 @@ public class LobbyTests
 		return EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog(dialog) != null, 300);
 	}
 
+	/// <summary>Taps the dialog's close button and waits until it is gone.</summary>
+	static void Close(string dialog)
+	{
+		Player.Press(dialog, "Close");
+		Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog(dialog) == null, 60), dialog + " stayed open");
+	}
+
 	[Fact]
 	public void LobbyChainSetsTheNewMarksFromTheAnswersAndBuildsTheBarAndMap()
 	{
@@ -124,6 +131,7 @@ public class LobbyTests
 		Assert.True(EngineHost.RunUntil(() => sec.text == "未使用", 30), sec.text);
 		Assert.Equal(0, Singleton<UserInfoManager>.Instance.BoosterSec);
 		Assert.True(item.transform.FindChild("BuyButton").collider2D.enabled);
+		Close("BoosterShopDlg");
 	}
 
 	[Fact]
@@ -184,6 +192,10 @@ public class LobbyTests
 		Assert.False(option.FindChild("BaseMenu").gameObject.activeSelf);
 		Player.Press("OptionDlg", "SupportFaq/Help");
 		Assert.EndsWith("/app/faq/", ClosePage());
+		// The inquiry form opens once the server has given the player's support id, written into its address.
+		Player.Press("OptionDlg", "SupportFaq/Inquiry");
+		Assert.True(EngineHost.RunUntil(() => Find<WebView>() != null, 300));
+		Assert.EndsWith("/inquiry_form.aspx?id=1000-2000-3000-4000", ClosePage());
 		Player.Press("OptionDlg", "SupportFaq/Back");
 		Player.Press("OptionDlg", "BaseMenu/Terms");
 		Player.Press("OptionDlg", "Terms/TermsView");
@@ -207,6 +219,7 @@ public class LobbyTests
 		Player.Press("MigrationGetDlg", "Close");
 		Player.Press("OptionDlg", "SupportIdCreate/MigrationInput");
 		Assert.True(WaitDialog("MigrationInputDlg"));
+		Close("MigrationInputDlg");
 	}
 
 	[Fact]
@@ -390,6 +403,8 @@ public class LobbyTests
 		Assert.Equal(new[] { "Friend", "Lv.5" }, new[] { row.FindChild("Name").GetComponent<UILabel>().text, row.FindChild("Lv").GetComponent<UILabel>().text });
 		row.FindChild("InfoButton").gameObject.SendMessage("OnClick");
 		Assert.True(WaitDialog("FriendTeamInfoDlg"));
+		Close("FriendTeamInfoDlg");
+		Assert.NotNull(Singleton<DialogManager>.Instance.GetDialog("FriendListInStageDlg"));
 	}
 
 	[Fact]

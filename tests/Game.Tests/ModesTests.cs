@@ -56,10 +56,13 @@ public class ModesTests
 		Singleton<DialogManager>.Instance.GetDialog(name).transform.FindChild("OkButton").gameObject.SendMessage("OnClick");
 	}
 
-	/// <summary>A registered player in the lobby, past every tutorial, once the lobby's requests are answered.</summary>
-	static void Lobby()
+	/// <summary>A registered player in the lobby, past every tutorial, once the lobby's requests are answered; the server may list one more friend.</summary>
+	static void Lobby(string friend = null)
 	{
-		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		Host.Fresh();
+		if (friend != null) ((JArray)ServerData("player_")["friends"]).Add(friend);
+		EngineHost.LoadFirstScene();
+		Assert.True(Host.Play(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE));
 		Singleton<UserInfoManager>.Instance.TutorialStep = 100;
 		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
 	}
@@ -207,6 +210,11 @@ public class ModesTests
 	public void EventStageStepChosenIsFoughtAndItsEndSent()
 	{
 		Lobby();
+		// The event list is left by its close button, then opened again.
+		Tap("EventStageButton");
+		Wait<EventStagePopupItem>("EventStagePopupDlg");
+		Player.Press("EventStagePopupDlg", "Close");
+		Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog("EventStagePopupDlg") == null, 60));
 		Tap("EventStageButton");
 		TapIn(Wait<EventStagePopupItem>("EventStagePopupDlg")[0], "DetailButton");
 		Assert.True(Reach(Define.SceneIndex.EVENT_STAGE_SCENE));
@@ -259,18 +267,32 @@ public class ModesTests
 	[Fact]
 	public void PvpBattleAgainstAFriendsTeamIsFoughtAndItsEndSent()
 	{
-		Lobby();
+		Lobby("P00004");
 		Tap("LobbyPvpButton");
 		Assert.True(Reach(Define.SceneIndex.PVP_BATTLE_LOBBY_SCENE));
-		PvpFriendItem friend = Wait<PvpFriendItem>("PvpBattleTeamScrollPanel")[0];
-		Assert.Equal("Friend", friend.nameLabel_.text);
+		PvpFriendItem[] rows = Wait<PvpFriendItem>("PvpBattleTeamScrollPanel", 2);
+		PvpFriendItem friend = rows.First(r => r.nameLabel_.text == "Friend");
+		PvpFriendItem helper = rows.First(r => r.nameLabel_.text == "Helper");
+
+		// A row's info button shows that friend's team; its close button leaves it.
+		TapIn(helper, "InfoButton");
+		FriendTeamInfoPanel team = Singleton<DialogManager>.Instance.GetDialog("FriendTeamInfoDlg").GetComponent<FriendTeamInfoPanel>();
+		Assert.Equal("Helper", team.usernickLabel_.text);
+		Assert.True(EngineHost.RunUntil(() => team.uiGrid_.transform.childCount > 0, 300));
+		Player.Press("FriendTeamInfoDlg", "Close");
+		Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog("FriendTeamInfoDlg") == null, 60));
 
 		GameObject.Find("PvpStartButton").SendMessage("OnClick");
 		EngineHost.RunFrames(5);
 		Assert.Equal("フレンドを選んでね", DialogText("DefaultOk"));
 		Ok("DefaultOk");
 
+		// The rows' check boxes are one group: ticking Friend unticks Helper, and Friend is the one chosen.
+		TapIn(helper, "checkbox");
 		TapIn(friend, "checkbox");
+		Assert.False(helper.transform.FindChild("checkbox").GetComponent<UIToggle>().value);
+		Assert.True(friend.transform.FindChild("checkbox").GetComponent<UIToggle>().value);
+		Assert.Equal("P00002", Singleton<PvpBattleLobbySceneManager>.Instance.GetPvpBattleTeamPlayer());
 		int raidHearts = Singleton<UserInfoManager>.Instance.RaidHeart;
 		Singleton<GlobalSceneDataManager>.Instance.battleResultData = null;
 		GameObject.Find("PvpStartButton").SendMessage("OnClick");
