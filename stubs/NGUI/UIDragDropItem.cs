@@ -1,4 +1,4 @@
-// NGUI replacement: UIDragDropItem, an item that can be dragged and dropped; the game's items override its steps (replacement, no pointer input).
+// NGUI replacement: UIDragDropItem, an item that can be dragged and dropped; the game's items override its steps. The touch's OnDragStart begins the drag, its OnDragEnd drops it on UICamera.hoveredObject (replacement).
 using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
@@ -13,6 +13,20 @@ public class UIDragDropItem : MonoBehaviour
 	protected virtual void Start()
 	{
 		mTrans = transform;
+	}
+
+	// The touch's drag began on this item.
+	protected virtual void OnDragStart()
+	{
+		StartDragging();
+	}
+
+	// The finger was lifted: the item is dropped on the object under it.
+	protected virtual void OnDragEnd()
+	{
+		if (!mDragging) return;
+		mDragging = false;
+		OnDragDropRelease(UICamera.hoveredObject);
 	}
 
 	protected virtual void StartDragging()

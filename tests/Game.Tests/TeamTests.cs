@@ -73,6 +73,72 @@ public class TeamTests
 		Assert.Equal(1006, (int)ServerPlayer["profile_unit_id"]);
 	}
 
+	/// <summary>The team edit scene's team panel, opened by its button.</summary>
+	static TeamSettingPanel TeamEditPanel()
+	{
+		TeamEdit();
+		GameObject.Find("TeamEditButton").SendMessage("OnClick");
+		EngineHost.RunFrames(30);
+		return Singleton<TeamEditSceneManager>.Instance.teamSettingPanel;
+	}
+
+	/// <summary>A finger presses the slot, drags it and lifts it over the object, the touch's messages as NGUI delivers them.</summary>
+	static void Drag(Component slot, GameObject over)
+	{
+		slot.SendMessage("OnPress", true);
+		slot.SendMessage("OnDragStart");
+		slot.gameObject.SendMessage("OnDrag", new Vector2(0f, 80f), SendMessageOptions.DontRequireReceiver);
+		UICamera.hoveredObject = over;
+		slot.SendMessage("OnDragEnd");
+		slot.SendMessage("OnPress", false);
+		EngineHost.RunFrames(30);
+	}
+
+	static long[] TeamOnScreen(TeamSettingPanel panel)
+	{
+		return panel.teamEditUnitItemListForAllEdit.Select(s => s.IsEmpty() ? 0 : s.GetUnitData().UniqueID).ToArray();
+	}
+
+	[Fact]
+	public void DraggedSlotsSwapOrLeaveTheTeam()
+	{
+		TeamSettingPanel panel = TeamEditPanel();
+		TeamEditUnitItemForAllEdit[] slots = panel.teamEditUnitItemListForAllEdit;
+
+		// The leader dropped on another slot swaps the two, and the leader goes with its unit.
+		Drag(slots[0], slots[2].gameObject);
+		Assert.Equal(new long[] { 3, 2, 1, 0, 0 }, TeamOnScreen(panel));
+		Assert.True(slots[2].IsLeader());
+		// Dropped on the panel, not on a slot, the unit leaves the team.
+		Drag(slots[1], panel.gameObject);
+		Assert.Equal(new long[] { 3, 0, 1, 0, 0 }, TeamOnScreen(panel));
+		Assert.True(slots[1].transform.FindChild("Container").gameObject.activeSelf);
+
+		panel.closeButton.SendMessage("OnClick");
+		EngineHost.RunFrames(60);
+		GameObject.Find("TeamSaveButton").SendMessage("OnClick");
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE, 600));
+		Assert.Equal(new long[] { 3, 0, 1, 0, 0 }, User.GetMyTeam().myTeamUnitListByUniqueId);
+		JObject team = (JObject)ServerPlayer["teams"][0];
+		Assert.Equal(new long[] { 3, 0, 1, 0, 0 }, Enumerable.Range(1, 5).Select(i => (long)team["slot" + i]));
+		Assert.Equal(3, (int)team["leader_slot"]);
+	}
+
+	[Fact]
+	public void TheLastUnitOfATeamCannotBeDraggedOut()
+	{
+		TeamSettingPanel panel = TeamEditPanel();
+		TeamEditUnitItemForAllEdit[] slots = panel.teamEditUnitItemListForAllEdit;
+
+		Drag(slots[1], panel.gameObject);
+		Drag(slots[2], panel.gameObject);
+		Assert.Equal(new long[] { 1, 0, 0, 0, 0 }, TeamOnScreen(panel));
+		Drag(slots[0], panel.gameObject);
+		Assert.Equal(new long[] { 1, 0, 0, 0, 0 }, TeamOnScreen(panel));
+		Assert.True(slots[0].transform.FindChild("Container").gameObject.activeSelf);
+		Assert.Null(panel.GetCurrentChangeUnitBase());
+	}
+
 	/// <summary>The lobby's team panel, opened by its button.</summary>
 	static TeamSettingPanel LobbyTeamPanel()
 	{
