@@ -465,6 +465,7 @@ namespace UnityEngine
 			frameIndex_++;
 			Pass("FixedUpdate");
 			Rigidbody2D.Step();
+			Rigidbody2D.Touch();
 			Pass("Start");
 			Pass("Update");
 			RunInvokes();

@@ -157,32 +157,25 @@ public class EntryTests
 		Host.PlayTo(Define.SceneIndex.ENTRY_SCENE);
 		int remain = (int)Data()["player"]["minigame_coin"];
 		LoadingGameController game = null;
-		Collider2D runner = null;
-		int caught = 0;
+		// The coins run to the runner and are caught there, one by one, until the server's count is reached.
 		Assert.True(EngineHost.RunUntil(() =>
 		{
 			game = game ?? (LoadingGameController)UnityEngine.Object.FindObjectOfType(typeof(LoadingGameController));
-			CoinController coin = game == null ? null : game.GetComponentInChildren<CoinController>();
-			if (coin != null && caught < 2)
-			{
-				runner = runner ?? game.gameObject.AddComponent<BoxCollider2D>();
-				coin.SendMessage("OnTriggerEnter2D", runner);
-				caught++;
-			}
-			return caught == 2 && GameObject.Find("StartButton").GetComponent<UIButton>().isEnabled;
-		}, 3000));
-		Assert.Equal(remain, game.maxCoins);
-		Assert.Equal(2, game.num_coins);
+			return game != null && game.num_coins == remain;
+		}, remain * 80));
+		EngineHost.RunFrames(300);
+		int caught = game.num_coins;
+		Assert.Equal(remain, caught);
 		int freeCoin = Singleton<UserInfoManager>.Instance.FreeCoin;
 
 		Assert.True(Player.Tap("EntryMain/StartButton"));
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.NOTICE_SCENE, 2000));
-		Assert.Equal(freeCoin + 2, Singleton<UserInfoManager>.Instance.FreeCoin);
+		Assert.Equal(freeCoin + caught, Singleton<UserInfoManager>.Instance.FreeCoin);
 
 		Restart();
 		Assert.True(RunTo(Define.SceneIndex.ENTRY_SCENE));
 		Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType(typeof(LoadingGameController)) != null, 2000));
-		Assert.Equal(remain - 2, ((LoadingGameController)UnityEngine.Object.FindObjectOfType(typeof(LoadingGameController))).maxCoins);
+		Assert.Equal(remain - caught, ((LoadingGameController)UnityEngine.Object.FindObjectOfType(typeof(LoadingGameController))).maxCoins);
 	}
 
 	[Fact]
