@@ -23,8 +23,8 @@ public class TutorialTests
 
 	/// <summary>
 	/// Runs frames, tapping what the tutorial shows (its line, the hole of its focus, its reward's OK) as soon as a player can,
-	/// on the frame after it shows it, and again twice a second while it stays; while it shows nothing, the player plays the
-	/// screen under it twice a second (power and unit buttons, result screens, an OK).
+	/// on the frame after it shows it, and again twice a second while it stays; while it shows nothing and no mask covers the
+	/// screen, the player plays the screen under it twice a second (power and unit buttons, result screens, an OK).
 	/// </summary>
 	static bool Play(System.Func<bool> done, HashSet<int> steps, int frames)
 	{
@@ -44,7 +44,7 @@ public class TutorialTests
 			{
 				if ((Time.frameCount - since) % 15 == 1) Player.Tap(target);
 			}
-			else if (Time.frameCount % 15 == 0)
+			else if (Time.frameCount % 15 == 0 && GameObject.Find("TutorialManager/standByUI_") == null)
 			{
 				foreach (string name in new[] { "SigenUpgradeButton", "slot0", "slot1", "slot2", "slot3", "slot4", "TouchPanel", "ResultPanel" }) Player.Tap(name);
 				Player.Press("DefaultOk", "Ok");
@@ -73,7 +73,10 @@ public class TutorialTests
 
 		HashSet<int> steps = new HashSet<int>();
 		int units = User.GetAllUnitList().Count;
-		Assert.True(Play(() => User.TutorialStep == 19, steps, 9000), "stopped at step " + Step);
+		int grade = 0;
+		Assert.True(Play(() => { if (Step == 11) grade = Singleton<PlayerController>.Instance.GetCurrentSigenLevel(); return User.TutorialStep == 19; }, steps, 9000), "stopped at step " + Step);
+		// The power filled untouched while the tutorial waited for it, until the step that asks for its button.
+		Assert.Equal(1, grade);
 		// The first battle is won: the stage's first-clear unit and the milestone's unit.
 		Assert.Equal((int)Define.SceneIndex.BATTLE_RESULT_SCENE, Application.loadedLevel);
 		Assert.Equal(units + 2, User.GetAllUnitList().Count);
