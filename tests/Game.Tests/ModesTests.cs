@@ -67,15 +67,15 @@ public class ModesTests
 		Assert.True(EngineHost.RunUntil(() => NetworkProcesser.GetSendInfoCount() == 0, 300));
 	}
 
-	/// <summary>From the loading scene into the battle, fought by tapping the power upgrade and the unit slots until the result is shown.</summary>
-	static void Fight()
+	/// <summary>From the loading scene into the battle, fought by tapping the power upgrade and, if the player defends, the unit slots until the result is shown.</summary>
+	static void Fight(bool defend = true)
 	{
 		Assert.True(Reach(Define.SceneIndex.BATTLE_SCENE, 3000), "stopped in " + Application.loadedLevelName);
 		Assert.True(EngineHost.RunUntil(() => Singleton<GameManager>.Instance.IsGamePlaying(), 600));
 		Assert.True(EngineHost.RunUntil(() =>
 		{
 			Player.Tap("SigenUpgradeButton");
-			for (int i = 0; i < 5; i++) Player.Tap("slot" + i);
+			for (int i = 0; defend && i < 5; i++) Player.Tap("slot" + i);
 			return Application.loadedLevel == (int)Define.SceneIndex.BATTLE_RESULT_SCENE;
 		}, 20000), "stopped in " + Application.loadedLevelName);
 	}
@@ -252,9 +252,9 @@ public class ModesTests
 		rows = Under<RankingPlayerItem>("EndlessBattleLobbyMain");
 		Assert.Equal(new[] { "Helper", "Friend", "Visitor", "Loner", "Player1" }, rows.Select(r => r.nameLabel_.text));
 
-		// The endless battle's score is sent at its end, kept by the server and shown in the rankings.
+		// The endless battle's score is sent at its end, when the undefended tower falls, kept by the server and shown in the rankings.
 		Singleton<EndlessBattleLobbySceneManager>.Instance.battleStartButton.SendMessage("OnClick");
-		Fight();
+		Fight(false);
 		int score = (int)ServerData("player_")["infinity_score"];
 		Assert.True(score > 0);
 		LeaveResult();
