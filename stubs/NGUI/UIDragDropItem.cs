@@ -1,4 +1,4 @@
-// NGUI replacement: UIDragDropItem, an item that can be dragged and dropped; the game's items override its steps. The touch's OnDragStart begins the drag, its OnDragEnd drops it on UICamera.hoveredObject (replacement).
+// NGUI replacement: UIDragDropItem, an item that can be dragged and dropped; the game's items override its steps. The touch's OnDragStart begins the drag, its OnDragEnd drops it on UICamera.hoveredObject; with cloneOnDrag the copy is dragged and gets the touch's later messages (replacement).
 using UnityEngine;
 
 public class UIDragDropItem : MonoBehaviour
@@ -9,6 +9,7 @@ public class UIDragDropItem : MonoBehaviour
 	[System.NonSerialized] protected Transform mParent;
 	[System.NonSerialized] protected bool mDragging = false;
 	[System.NonSerialized] private bool mIsClone = false;
+	[System.NonSerialized] private UIDragDropItem mClone;
 
 	protected virtual void Start()
 	{
@@ -24,6 +25,13 @@ public class UIDragDropItem : MonoBehaviour
 	// The finger was lifted: the item is dropped on the object under it.
 	protected virtual void OnDragEnd()
 	{
+		UIDragDropItem clone = mClone;
+		mClone = null;
+		if (clone != null)
+		{
+			clone.OnDragEnd();
+			return;
+		}
 		if (!mDragging) return;
 		mDragging = false;
 		OnDragDropRelease(UICamera.hoveredObject);
@@ -41,6 +49,7 @@ public class UIDragDropItem : MonoBehaviour
 			item.mIsClone = true;
 			item.mTrans = clone.transform;
 			item.mDragging = true;
+			mClone = item;
 			item.OnDragDropStart();
 		}
 		else

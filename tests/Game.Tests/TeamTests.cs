@@ -88,6 +88,7 @@ public class TeamTests
 		slot.SendMessage("OnPress", true);
 		slot.SendMessage("OnDragStart");
 		slot.gameObject.SendMessage("OnDrag", new Vector2(0f, 80f), SendMessageOptions.DontRequireReceiver);
+		EngineHost.RunFrames(5);
 		UICamera.hoveredObject = over;
 		slot.SendMessage("OnDragEnd");
 		slot.SendMessage("OnPress", false);
@@ -180,8 +181,14 @@ public class TeamTests
 		// A unit in a team is marked equipped and cannot be taken as material.
 		Item<InventoryUnitForCombine>(manager.mainPanel, i => i.GetUnitDataMain().UniqueID == 2).SendMessage("OnClick");
 		Assert.Empty(manager.combineUnitContainer.GetCombineUnitDataList());
-		Item<InventoryUnitForCombine>(manager.mainPanel, i => i.GetUnitDataMain().UniqueID == 4).SendMessage("OnClick");
+		// A row dragged onto a slot gives its unit; dragged again with none of it left, it changes nothing and stays.
+		InventoryUnitForCombine row = Item<InventoryUnitForCombine>(manager.mainPanel, i => i.GetUnitDataMain().UniqueID == 4);
+		Drag(row, manager.combineUnitContainer.combineUnitList[0].gameObject);
 		Assert.Equal(4, manager.combineUnitContainer.GetCombineUnitDataList().Single().UniqueID);
+		Drag(row, manager.combineUnitContainer.combineUnitList[2].gameObject);
+		Assert.Equal(4, manager.combineUnitContainer.GetCombineUnitDataList().Single().UniqueID);
+		Assert.True(row != null && row.selectMark.activeSelf);
+		Assert.Equal("0", row.unitCountSet.transform.FindChild("Label").GetComponent<UILabel>().text);
 
 		manager.mainPanel.combineButton.SendMessage("OnClick");
 		// A touch on the fusion's animation skips to the result.
