@@ -75,7 +75,7 @@ public class ModesTests
 		Assert.True(EngineHost.RunUntil(() =>
 		{
 			Player.Tap("SigenUpgradeButton");
-			for (int i = 0; defend && i < 5; i++) Player.Tap("slot" + i);
+			if (defend) for (int i = 0; i < 5; i++) Player.Tap("slot" + i);
 			return Application.loadedLevel == (int)Define.SceneIndex.BATTLE_RESULT_SCENE;
 		}, 20000), "stopped in " + Application.loadedLevelName);
 	}
