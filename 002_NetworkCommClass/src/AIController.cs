@@ -112,6 +112,7 @@ public class AIController : MonoBehaviour {
 				if(defaultPriorityUnitSpawnList[i].GetSigen() < mainController_.GetMaxSigen()){
 					defaultpickIndex = i;
 					b = true;
+					break;
 				}
 			}
 			if(!b){
@@ -119,6 +120,7 @@ public class AIController : MonoBehaviour {
 					if(defaultPriorityUnitSpawnList[i].GetSigen() < mainController_.GetMaxSigen()){
 						defaultpickIndex = i;
 						b = true;
+						break;
 					}
 				}
 				if(!b)
@@ -301,7 +303,7 @@ public class AIController : MonoBehaviour {
 					Debug.Log(ACTION_INDEX.ACTIVE_LEADER_SKILL);
 					mainController_.ActiveLeaderSkill();
 					return true;
-				}break;
+				}return true;
 		}
 
 		
