@@ -351,7 +351,7 @@ public class AnimationController : MonoBehaviour
         Puppet2D_GlobalControl puppetControl = this.GetComponent<Puppet2D_GlobalControl> ();
         if (puppetControl != null) 
         {
-            puppetControl.flip = !bFilpModeForPuppet2d;
+            puppetControl.flip = (dir < 0) ? !bFilpModeForPuppet2d : bFilpModeForPuppet2d;
         }
         else
         {
