@@ -254,7 +254,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager>
 	public static bool IsLoadedCacahe( string url, int version )
 	{
 		string platform = GetPlatformString();
-		string key = NetworkSetting.Data.resUrl_ + platform + url;
+		string key = NetworkSetting.Data.resUrl_ + platform + url + "?" + version;
 		bool isCached = Caching.IsVersionCached( key, version);
 		return isCached;
 	}
