@@ -239,11 +239,16 @@ public class BattleLoadingMain : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// This step has no error check; it runs on whatever output holds and always moves on to the
+	/// Like the other steps, an error stops the chain here; otherwise it moves on to the
 	/// stage images.
 	/// </summary>
 	void EffectLoadComplete( Dictionary<string,UnityEngine.Object> output ,string error)
 	{
+		if( error != string.Empty )
+		{
+			CLog.Log( "EffectLoad Fail - Error : " + error ,CLog.LEVEL.ERROR );
+			return; 
+		}
 
 		List<string > keys = new List<string>( output.Keys );
 		for( int cnt =0;cnt< keys.Count;cnt++ )
