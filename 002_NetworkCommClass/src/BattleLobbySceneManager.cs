@@ -131,10 +131,10 @@ public class BattleLobbySceneManager : Singleton<BattleLobbySceneManager>, IBatt
         {
             case Define.BattleType.STAGE:
                 stageLabel.text = Singleton<GlobalSceneDataManager>.Instance.selectStage.ToString();
-                // The STAGE case always resets the difficulty to 1 here, after OnAwake has already
-                // set difficultyStage. The shared value and the field can therefore differ until
-                // StartGame reads the level group.
-                Singleton<GlobalSceneDataManager>.Instance.selectDifficulty = 1;
+                // The STAGE case copies difficultyStage, which OnAwake has already set, into the
+                // shared value here, so the shared value and the field agree until StartGame
+                // reads the level group.
+                Singleton<GlobalSceneDataManager>.Instance.selectDifficulty = (int)difficultyStage;
                 BackgroundChangeByDifficult(Singleton<GlobalSceneDataManager>.Instance.selectDifficulty);
                 RequestStageReward();
                 foreach(GameObject go in stageObjectList)
