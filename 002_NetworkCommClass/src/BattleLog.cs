@@ -213,7 +213,7 @@ public class BattleLog : MonoBehaviour
         bool result = true;
         
         if (fenvavel_.GetData("battle_complete", out result) == false)
-            return result;
+            return true;
 
         return result;
     }
