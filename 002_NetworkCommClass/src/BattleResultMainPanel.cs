@@ -795,7 +795,7 @@ public class BattleResultMainPanel : MonoBehaviour {
     private void ResponsFriendRequest(WWW respons)
     {
         // FRIEND_REFUSE and OVER_FRIEND_REQUEST_COUNT are passed here as expected codes and come
-        // back through result. The 1613 and 1406 branches don't set COMPLETE.
+        // back through result. The 1613 and 1406 branches set COMPLETE when their dialog closes.
         APIFriendRequestRes friendRequestRes = NetworkProcesser.RecvProcess<APIFriendRequestRes>(respons
             , new ResponseCode[] {
                                     ResponseCode.FRIEND_REFUSE,
@@ -816,12 +816,12 @@ public class BattleResultMainPanel : MonoBehaviour {
         //リクエスト制限
         else if (friendRequestRes.result == 1613)
         {
-            Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "フレンド申請ができません。\n２４時間が立ったあとで申し込みしてください。", null, Dialog.Option.NONE); 
+            Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "フレンド申請ができません。\n２４時間が立ったあとで申し込みしてください。", RequestFriendMsgBoxCallback, Dialog.Option.NONE); 
         }
         //相手が申請を受け取れない
         else if (friendRequestRes.result == 1406)
         {
-            Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "相手がこれ以上申請を受け取れない状態です。",  null, Dialog.Option.NONE);
+            Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "相手がこれ以上申請を受け取れない状態です。",  RequestFriendMsgBoxCallback, Dialog.Option.NONE);
         }
     }
 
