@@ -469,7 +469,8 @@ public class CameraController : MonoBehaviour
         if (bSettingComplete)
         {
             AdjustSizeArea();
-            AdjustSizeAreaMapStage();
+            if (mapStageCamera_)
+                AdjustSizeAreaMapStage();
         }
     }
 }
