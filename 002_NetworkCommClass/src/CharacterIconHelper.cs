@@ -101,11 +101,11 @@ public class CharacterIconHelper : MonoBehaviour
         {
             if(originalWidth < uiTexture.width || originalHeight < uiTexture.height)
             {
-                int wDiff = uiTexture.width - originalWidth;
-                int hDiff = uiTexture.height - originalHeight;
-                // The side that is larger by more pixels is clamped and the other follows the
+                int wRatio = uiTexture.width * originalHeight;
+                int hRatio = uiTexture.height * originalWidth;
+                // The side that is larger by the greater ratio is clamped and the other follows the
                 // aspect ratio; e.g. 300x200 in 200x200 gives width 200.
-                if(wDiff > hDiff)
+                if(wRatio > hRatio)
                 {
                     uiTexture.keepAspectRatio = UIWidget.AspectRatioSource.BasedOnWidth;
                     uiTexture.width = originalWidth;
