@@ -262,6 +262,7 @@ public class CombineUnitMainPanel : MonoBehaviour, IUpdateInventoryPanel
         inventoryUnitLoadingQueue = new Queue<PlayerUnitData>(unitKeys);//表示させるプレイヤーユニットのデータを格納
         notEquipSlotIndex = 0;
         // The coroutine is started by name.
+        StopCoroutine("InventoryUnitLoading");
         StartCoroutine("InventoryUnitLoading");
 
         // The scroll view is reset right away, while the items are still being added over the
