@@ -52,13 +52,15 @@ public class DalvaNo
 			json.Append("\"").Append(key).Append("\"");
 			json.Append(":");
 
-			// Strings are quoted but not escaped, and other values use ToString, so a string
-			// holding a quote or a culture-formatted float changes the JSON text.
+			// Strings are quoted and escaped, null is written as null, and other values use
+			// invariant-culture formatting.
 			if(param[key] is string)
 			{
-				json.Append("\"").Append(param[key]).Append("\"");
+				json.Append("\"").Append(EscapeJson((string)param[key])).Append("\"");
+			} else if(param[key] == null) {
+				json.Append("null");
 			} else {
-				json.Append(param[key]);
+				json.Append(System.Convert.ToString(param[key], System.Globalization.CultureInfo.InvariantCulture));
 			}
 		}
 		json.Append("}");
@@ -224,5 +226,16 @@ public class DalvaNo
 		byte[] bytes = System.Text.Encoding.UTF8.GetBytes(str);
 		string result = System.Convert.ToBase64String(bytes);
 		return result;
+	}
+
+	private static string EscapeJson(string s)
+	{
+		var sb = new System.Text.StringBuilder();
+		foreach(char c in s) {
+			if(c == '"' || c == '\\') sb.Append('\\').Append(c);
+			else if(c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
+			else sb.Append(c);
+		}
+		return sb.ToString();
 	}
 }
