@@ -71,9 +71,11 @@ public class EffectParticle : EffectBase
             StopParticleResuservely(particleSystemObject.transform.GetChild(i).gameObject);
         }
 
-       // Every object in the hierarchy must carry a ParticleSystem; a child without one throws
-       // here.
-       particleSystemObject.particleSystem.Stop();
+       // Objects in the hierarchy without a ParticleSystem are skipped.
+       if (particleSystemObject.particleSystem != null)
+       {
+           particleSystemObject.particleSystem.Stop();
+       }
        
     }
 
