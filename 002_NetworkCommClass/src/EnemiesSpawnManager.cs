@@ -16,6 +16,7 @@ public class EnemiesSpawnManager : Singleton<EnemiesSpawnManager>
     string PATH;
     Unit raidBossUnit = null;
     List<EnemySpawnInfo> enemiesList;
+    HashSet<EnemySpawnInfo> watchingRules = new HashSet<EnemySpawnInfo>();
 
     void Start()
 	{
@@ -101,6 +102,7 @@ public class EnemiesSpawnManager : Singleton<EnemiesSpawnManager>
 		enemiesSpawnInfoForBattle = null;
 
 		StopAllCoroutines();
+		watchingRules.Clear();
 	}
 
     /// <summary>
@@ -162,7 +164,7 @@ public class EnemiesSpawnManager : Singleton<EnemiesSpawnManager>
         {
             StartCoroutine(DelayRule(enemySpawnInfo, isDelayTime));
         }
-        else if (enemySpawnInfo.delayReadyToSpawn_)
+        else if (enemySpawnInfo.delayReadyToSpawn_ && !watchingRules.Contains(enemySpawnInfo))
         {
             StartCoroutine(WaitForCheckingComplexRules(enemySpawnInfo));
         }
@@ -178,6 +180,7 @@ public class EnemiesSpawnManager : Singleton<EnemiesSpawnManager>
 	IEnumerator WaitForCheckingComplexRules(EnemySpawnInfo enemySpawnInfo)
 	{
         bool unitSpawned = false;
+        watchingRules.Add(enemySpawnInfo);
         while (!unitSpawned)
         {
 			if (enemySpawnInfo.CheckComplexRules () && enemySpawnInfo.readyToSpawn_)
@@ -190,6 +193,7 @@ public class EnemiesSpawnManager : Singleton<EnemiesSpawnManager>
             }
             yield return new WaitForSeconds(0.1f);
         }
+        watchingRules.Remove(enemySpawnInfo);
     }
 
 
