@@ -104,6 +104,11 @@ public class ExperienceProgressBar : MonoBehaviour {
 		
 		levelAniBefore_ = nowLevel;
 		
+		if( IsMaxLevel() ){
+			StartCoroutine("ProgressAnimation", 0f);
+			return;
+		}
+		
 		float plusValue = 0f;
 		// Sums bar movement, with each completed level adding its remaining fraction. With
 		// [0,100,250], exp 50 and add 125, the sum is 0.5 + 0.5 = 1.0: one level-up, ending at
@@ -201,7 +206,7 @@ public class ExperienceProgressBar : MonoBehaviour {
 		int nowLevel = GetLevel();
 		
 		if( maxLevel_ != 0 ){
-			if( nowLevel == maxLevel_ )
+			if( nowLevel > maxLevel_ )
 				return true;
 		}
 		else{
