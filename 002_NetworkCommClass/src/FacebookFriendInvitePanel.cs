@@ -31,7 +31,7 @@ public class FacebookFriendInvitePanel : MonoBehaviour {
 	void RequestPlayerFacebookFriendList() {
 		// With no social-network friends no request is sent, so the list stays empty and nothing
 		// is drawn.
-		if(Singleton<FacebookManager>.Instance.GetFriendInfoList().Count==0)
+		if(Singleton<FacebookManager>.Instance.GetFriendInfoList() == null || Singleton<FacebookManager>.Instance.GetFriendInfoList().Count==0)
 		{
 			return;
 		}
@@ -103,9 +103,11 @@ public class FacebookFriendInvitePanel : MonoBehaviour {
 	void FacebookMyInfoCallback(FacebookManager.FacebookUserInfo info) {
 		// Sends the player's social id to the game server using the manager's stored info; the
 		// response is only logged.
-		RegistFacebookId ();
-		// The local copy is stored no matter how registration turns out.
-		Singleton<UserInfoManager>.Instance.FacebookId = info.id_;
+		if (info != null) {
+			RegistFacebookId ();
+			// The local copy is stored no matter how registration turns out.
+			Singleton<UserInfoManager>.Instance.FacebookId = info.id_;
+		}
 		Singleton<FacebookManager>.Instance.RequestFriendInfo (); 
 	}
 
