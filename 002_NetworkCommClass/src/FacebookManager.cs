@@ -186,6 +186,8 @@ public class FacebookManager : Singleton<FacebookManager>
 	void FriendInfoCallback( FBResult result )
 	{
 		if( result.Error != null ) {
+			if( requestFriendInfoCallback_ != null )
+				requestFriendInfoCallback_(null);
 			return;
 		}
 		
