@@ -29,9 +29,9 @@ public class FriendTeamSpawnButton : MonoBehaviour {
 	{
 		Singleton<PlayerController>.Instance.SpawnFriendTeam(Singleton<BattleDataController>.Instance.GetFriendTeamData());
 
-		// FindChild returns null when there is no "Texture" child, and GetComponent on that throws
-		// before the null check runs.
-		UITexture texture = transform.FindChild("Texture").GetComponent<UITexture>();
+		// FindChild returns null when there is no "Texture" child, so that case is checked
+		// before GetComponent is called.
+		UITexture texture = transform.FindChild("Texture") != null ? transform.FindChild("Texture").GetComponent<UITexture>() : null;
 
 		if (texture != null)
 		{
