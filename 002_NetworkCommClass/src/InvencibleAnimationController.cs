@@ -25,9 +25,9 @@ public class InvencibleAnimationController : SkillAnimationController
 		Singleton<SoundManager>.Instance.PlayEffect( SoundManager.EFFECT_INDEX.MUTEKI_START_EFFECT , false);
  
 		if (!showAnimation) {
-			// GameObject.Find returns null when nothing matches, and reading .gameObject on null
-			// throws, so the null check below never runs.
-			skill5 = GameObject.Find ("skill5").gameObject;
+			// GameObject.Find returns null when nothing matches, so the result is checked
+			// before use.
+			skill5 = GameObject.Find ("skill5");
 
 			if (skill5 != null) {
 				DeactivateButtonItemSkill();
