@@ -78,9 +78,9 @@ public class LeaderSkillMeteteoInstantiations : Singleton<LeaderSkillMeteteoInst
 															  effectLightningSkill.transform.position.y,  
 															  effectLightningSkill.transform.position.z) + positionLightning;
 		yield return new WaitForSeconds(0.3f);
-		// Integer division: 100 damage over 3 strikes gives 33 per strike, so the remainder is
-		// dropped.
-		DealDamageAllEnemies(Mathf.RoundToInt(totalDamage/numLightnings));	
+		// Rounded division: 100 damage over 3 strikes gives 33 per strike, and 2 over 3 gives 1,
+		// so a small skill value still deals damage.
+		DealDamageAllEnemies(Mathf.RoundToInt((float)totalDamage/numLightnings));	
 	}
 
 	void DealDamageAllEnemies(int damage)
@@ -89,7 +89,7 @@ public class LeaderSkillMeteteoInstantiations : Singleton<LeaderSkillMeteteoInst
         for (int i = 0; i < unitList.Count; i++)
         {
             if (!unitList[i].isTower())
-                unitList[i].Damage(Mathf.RoundToInt(damage / unitList.Count));
+                unitList[i].Damage(Mathf.RoundToInt((float)damage / unitList.Count));
         }
 	}
 }
