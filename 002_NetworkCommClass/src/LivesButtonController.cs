@@ -6,8 +6,8 @@ public class LivesButtonController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        // The label shows the stored heart count minus 5.
-        label.text = ( Singleton< UserInfoManager >.Instance.Heart - 5 ).ToString();
+        // The label shows the stored heart count.
+        label.text = Singleton< UserInfoManager >.Instance.Heart.ToString();
 	}
 
 	public void UpdateLifesUI(int amount)
