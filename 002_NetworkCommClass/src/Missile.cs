@@ -292,9 +292,10 @@ public abstract class Missile:MonoBehaviour {
     private void ShowEffectPrefab(int effectId){
         Transform effectPrefab = Singleton<PrefabManager>.Instance.GetEffectPrefab(effectId);
         Transform effect = PoolManager.Pools["OtherPool"].Spawn(effectPrefab, gameObject.transform.position, effectPrefab.transform.rotation);
-        // The effect's own x scale is passed as a direction, which flips this missile and not the
-        // spawned effect.
-        CheckDirection(effect.localScale.x);
+        // The spawned effect is flipped to face the same way as the missile's direction.
+        if((direction_ < 0 && effect.localScale.x > 0) || (direction_ > 0 && effect.localScale.x < 0)){
+            effect.localScale = new Vector3(-effect.localScale.x, effect.localScale.y, effect.localScale.z);
+        }
 
         EffectParticle effectParticle = effect.GetComponent<EffectParticle>();
         if(effectParticle != null){
