@@ -75,8 +75,9 @@ public class NetworkProcesser
 		// APIPlayerLoginReq becomes APIPlayerLogin. A shorter name throws.
 		string tParamType = param.GetType().ToString();
 		tParamType = tParamType.Substring(0, tParamType.Length - 3);
-		// If a request with the same key is still waiting, the first one's info is kept, but the
-		// new one is still sent.
+		// If a request with the same key is still waiting, its info is replaced by the new one,
+		// and the new one is sent.
+		sendInfoList_.Remove(tParamType);
 		if(!sendInfoList_.ContainsKey(tParamType))
 		{
 			SendInfo tInfo = new SendInfo();
@@ -220,7 +221,7 @@ public class NetworkProcesser
 		if (sendInfoList_.ContainsKey(tParamType) && bRetry)
 		{
 			NetworkErrorDlg dialog = Singleton<DialogManager>.Instance.AddDialog<NetworkErrorDlg>("NetworkErrorDlg", null, null, Dialog.Option.BLACK_MASK);
-			dialog.SetRetryInfo(RetryFunction, tParamType, bRetryFailGoTop);
+			dialog.SetRetryInfo(() => { retryKey_ = tParamType; RetryFunction(); }, tParamType, bRetryFailGoTop);
 			retryKey_ = tParamType;
 		}
 		
