@@ -147,6 +147,7 @@ public class PhotoFrameManager : MonoBehaviour {
             if (friendCountInStage_[stageId] >= 4)
             {
                 CLog.Log("Over Same Stage : stageId : " + stageId, CLog.LEVEL.NORMAL);
+                Destroy(pfObj);
                 return null;
             }
 
