@@ -80,7 +80,7 @@ public class PrefabManager : Singleton<PrefabManager> {
 			return;
 		}
 
-		if (callbackAssetLoadedList.ContainsKey(id) && callback != null)
+		if (callbackAssetLoadedList.ContainsKey(id))
 		{
 			callbackAssetLoadedList[id].Add(callback);
 			return;
@@ -118,7 +118,7 @@ public class PrefabManager : Singleton<PrefabManager> {
 
 			id = int.Parse (keys [i].Substring ("unit_".Length, keys [i].Length - "unit_".Length));
 
-			unitPrefabList.Add (int.Parse (keys [i].Substring ("unit_".Length, keys [i].Length - "unit_".Length)), go.transform);
+			unitPrefabList[int.Parse (keys [i].Substring ("unit_".Length, keys [i].Length - "unit_".Length))] = go.transform;
 		}
 
 		// Every callback queued for this id receives the whole loaded list, and then the entry is
