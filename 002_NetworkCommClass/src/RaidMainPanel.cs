@@ -303,13 +303,13 @@ public class RaidMainPanel : MonoBehaviour
 			for(int i = 0 ; i < rankPlayerList_.Count ; i ++)
 			{
 				GameObject updateInfoItem = NGUITools.AddChild(grid_.gameObject, raidRankItemPrefab_);
-				// A player ranked beyond the reward list gets the last reward entry. An empty
-				// reward list would make that index -1.
+				// A player ranked beyond the reward list gets the last reward entry. With no
+				// rewards at all, the row is not initialised with a reward.
 				if(resData.field.Count > i)
 				{
 					updateInfoItem.GetComponent<RaidRankPlayerScrollItem>().InitItem( rank = (rank + 1), rankPlayerList_[i], resData.field[i] );
 				}
-				else
+				else if (resData.field.Count > 0)
 				{
 					updateInfoItem.GetComponent<RaidRankPlayerScrollItem>().InitItem(  rank = (rank + 1), rankPlayerList_[i], resData.field[resData.field.Count-1] );
 				}
