@@ -97,7 +97,7 @@ public class SmallTreasureItem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Requires the stage list to have at least three entries, for the logging reads below.
+	/// Logs up to the first three entries of the stage list.
 	/// </summary>
 	bool IsMoveable()
 	{
@@ -109,8 +109,8 @@ public class SmallTreasureItem : MonoBehaviour
 		}
 
 		Debug.Log(posInfo.getStageList_[0]);
-		Debug.Log(posInfo.getStageList_[1]);
-		Debug.Log(posInfo.getStageList_[2]);
+		if (posInfo.getStageList_.Count > 1) Debug.Log(posInfo.getStageList_[1]);
+		if (posInfo.getStageList_.Count > 2) Debug.Log(posInfo.getStageList_[2]);
 
 		Debug.Log(Singleton<UserInfoManager>.Instance.CurrentStage);
 
@@ -163,8 +163,8 @@ public class SmallTreasureItem : MonoBehaviour
 		}
 		
 		Debug.Log(posInfo.getStageList_[0]);
-		Debug.Log(posInfo.getStageList_[1]);
-		Debug.Log(posInfo.getStageList_[2]);
+		if (posInfo.getStageList_.Count > 1) Debug.Log(posInfo.getStageList_[1]);
+		if (posInfo.getStageList_.Count > 2) Debug.Log(posInfo.getStageList_[2]);
 
 		Debug.Log(Singleton<UserInfoManager>.Instance.CurrentStage);
 		//ひとつ前のステージをクリアしていない場合は移動できない
