@@ -62,8 +62,7 @@ public class SoundManager : Singleton<SoundManager>
 	{
 		if (!this.assetbundleBgmList_.ContainsKey(bgmId))
 		{
-			// Only one load request is tracked, so if a second id is requested before the first
-			// bundle loads, the first clip is stored under the second id.
+			// Each load request restores its own id before the completion handler runs.
 			this.requestLoadAbBgmId_ = bgmId;
 			string abPath = string.Concat(new object[]
 			{
@@ -71,7 +70,11 @@ public class SoundManager : Singleton<SoundManager>
 				bgmId,
 				".mp3.unity3d"
 			});
-			AssetBundleManager.LoadSingleAssetbundle(abPath, new AssetBundleManager.SingleAbLoadCallback(this.LoadBgmResourceComplete));
+			AssetBundleManager.LoadSingleAssetbundle(abPath, new AssetBundleManager.SingleAbLoadCallback((output, error) =>
+			{
+				this.requestLoadAbBgmId_ = bgmId;
+				this.LoadBgmResourceComplete(output, error);
+			}));
 		}
 		else if (this.playBgmId_ != bgmId && this.assetbundleBgmList_.ContainsKey(bgmId))
 		{
@@ -107,7 +110,7 @@ public class SoundManager : Singleton<SoundManager>
 		// Takes the first asset in the bundle as the clip, so each BGM bundle is expected to hold
 		// a single AudioClip.
 		AudioClip item = (AudioClip)((UnityEngine.Object)output[list[0]]);
-		this.assetbundleBgmList_.Add(this.requestLoadAbBgmId_, item);
+		this.assetbundleBgmList_[this.requestLoadAbBgmId_] = item;
 		// Calls back into PlayAssetbundleBGM, which now finds the cached clip and plays it.
 		this.PlayAssetbundleBGM(this.requestLoadAbBgmId_);
 	}
@@ -120,9 +123,9 @@ public class SoundManager : Singleton<SoundManager>
 
 	public void PauseBGM()
 	{
-		// Stops the source but keeps playBgmId_, so a later PlayBGM with the same id returns early
-		// and stays silent.
+		// Stops the source and clears playBgmId_, so a later PlayBGM with the same id plays again.
 		this.bgmAudioSource_.Stop();
+		this.playBgmId_ = -1;
 	}
 
 	public void PlayEffectLoop(int effectId)
