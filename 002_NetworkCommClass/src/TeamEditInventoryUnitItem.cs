@@ -62,7 +62,7 @@ public class TeamEditInventoryUnitItem : UIDragDropItem
 
     protected override void OnDragDropRelease(GameObject surface)
     {
-        TeamEditUnitItemForAllEdit draguititem = surface.GetComponent<TeamEditUnitItemForAllEdit>();
+        TeamEditUnitItemForAllEdit draguititem = surface != null ? surface.GetComponent<TeamEditUnitItemForAllEdit>() : null;
         if (draguititem != null && currentDragItem_ != null)
         {
             // When the drop lands on a team slot, the slot's click runs first, so that slot
