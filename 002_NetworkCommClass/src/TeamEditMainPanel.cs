@@ -344,19 +344,19 @@ public class TeamEditMainPanel : MonoBehaviour {
         if (item.teamIndex >= Singleton<UserInfoManager>.Instance.TeamCapacity)
         {
             ClearTempCreateTeam();
-            Singleton<SceneManager>.Instance.LoadScene((Define.SceneIndex)Singleton<GlobalSceneDataManager>.Instance.GetPreviousSceneLevel(), true, 0.3f, 0.0f);
-            return;
         }
         else if (item.GetTeamUnitCount() <= 0)
         {
             Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "グループを編成してね", null, Dialog.Option.NONE);
             return;
         }
-
-        // The selected team is stored before the placeholders are removed and before changed teams
-        // are copied.
-        Singleton<UserInfoManager>.Instance.SetMyTeamIndex(item.teamIndex);
-        ClearTempCreateTeam();
+        else
+        {
+            // The selected team is stored before the placeholders are removed and before changed teams
+            // are copied.
+            Singleton<UserInfoManager>.Instance.SetMyTeamIndex(item.teamIndex);
+            ClearTempCreateTeam();
+        }
 
         for (int i = 0; i < Singleton<UserInfoManager>.Instance.TeamCapacity; i++)
         {
@@ -444,7 +444,8 @@ public class TeamEditMainPanel : MonoBehaviour {
         else if( teamSaveCallback != null)
         {
             // 인사이드만 참조하기 때문에 여기서 순환참조 문제는 없을것.
-            teamSaveCallback();
+            teamSaveCallback = null;
+            callback();
         }
     }
 
@@ -559,11 +560,6 @@ public class TeamEditMainPanel : MonoBehaviour {
                 NetworkProcesser.SendProcess("player_profile_unit_id/", req, ResponseProfileUnitId, false);
             }
 
-            // The save callback runs after every successful team response, not only the last one.
-            if (teamSaveCallback != null)
-            {
-                teamSaveCallback();
-            }
         }
    }
 
@@ -573,6 +569,13 @@ public class TeamEditMainPanel : MonoBehaviour {
         if (res.result == 0)
         {
             bConnectServer = false;
+            // The save callback runs once, when the whole save has ended.
+            TeamSaveCallBack callback = teamSaveCallback;
+            teamSaveCallback = null;
+            if (callback != null)
+            {
+                callback();
+            }
             if (bSendCompeteThenLobby)
             {
                 Singleton<SceneManager>.Instance.LoadScene((Define.SceneIndex)Singleton<GlobalSceneDataManager>.Instance.GetPreviousSceneLevel(), true, 0.3f, 0.0f);
