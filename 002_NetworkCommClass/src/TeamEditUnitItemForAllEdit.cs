@@ -75,7 +75,7 @@ public class TeamEditUnitItemForAllEdit : UIDragDropItem, ILeaderChanger
             return;
         }
         currentDraggingItem_.OnCharacterClick();
-        TeamEditUnitItemForAllEdit dragTarget = surface.GetComponent<TeamEditUnitItemForAllEdit>();
+        TeamEditUnitItemForAllEdit dragTarget = surface != null ? surface.GetComponent<TeamEditUnitItemForAllEdit>() : null;
         if (dragTarget != null)
         {
             dragTarget.OnCharacterClick();
