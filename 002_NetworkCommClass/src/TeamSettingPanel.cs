@@ -483,6 +483,7 @@ public class TeamSettingPanel : MonoBehaviour , IUpdateInventoryPanel
 
 		// Columns are built across frames. The equip check and default mode calls below only reach
 		// columns that already exist; later columns get the same setup as they are created.
+		StopCoroutine ("InventoryUnitLoading");
 		StartCoroutine ("InventoryUnitLoading");
 
 		// reset position
