@@ -200,10 +200,10 @@ public class TowerController : MonoBehaviour
 
     void CheckBodyHurtSprite()
     {
-        // Looks up "body_hurt" but then assigns the "damage_effect" sprite.
+        // Looks up "body_hurt" and assigns that sprite when the sheet has it.
         if (SpriteMethods.GetIndex(spriteSheet_, "body_hurt") > -1)
         {
-            main.sprite = spriteSheet_[SpriteMethods.GetIndex(spriteSheet_, "damage_effect")];
+            main.sprite = spriteSheet_[SpriteMethods.GetIndex(spriteSheet_, "body_hurt")];
         }
     }
 
