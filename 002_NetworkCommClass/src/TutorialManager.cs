@@ -346,7 +346,7 @@ public class TutorialManager : Singleton<TutorialManager>
 	public void NextStep()
 	{
 		// Once step_ reaches the scenario count, NextStep stops the tutorial instead of
-		// incrementing, which keeps step_ inside the loaded ids as long as they run from zero
+		// incrementing, which keeps step_ inside the loaded ids as long as they run from one
 		// without gaps.
 		if(step_ >= tutorialScenarioList_.Count)
 		{
@@ -1012,6 +1012,7 @@ public class TutorialManager : Singleton<TutorialManager>
 		// the step sent to the server.
 		switch(step_)
 		{
+		case 17:
 		case 19:
 			Singleton<UserInfoManager>.Instance.AddUnit(new PlayerUnitData(reward.id, reward.unit_id, 0, reward.level, 0), true);
 			break;
