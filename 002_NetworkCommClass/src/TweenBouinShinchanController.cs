@@ -49,7 +49,7 @@ public class TweenBouinShinchanController : TweenAnimationController {
             return;
 
         // The length is recomputed every frame so the beam keeps reaching a target that moves.
-        distance = Vector3.Distance(moveableUnit.GetTargetUnit().GetPosition(), moveableUnit.GetPosition());
+        distance = Vector3.Distance(targetUnit.GetPosition(), moveableUnit.GetPosition());
         scaleValue = distance / sizeSpriteBeam;
         targetMoving.transform.localScale = Vector3.Lerp(initlocalScale, new Vector3(scaleValue, targetMoving.transform.localScale.y, targetMoving.transform.localScale.z), timeAnimation);
     }
