@@ -25,9 +25,9 @@ public class TweenKyoujinMissileController : TweenAnimationController {
     {
         if (movementGo && moveableUnit.GetTargetUnit() != null)
         {
-            // The margin uses the target's direction, not this unit's, so it stops in front of the
-            // way the target faces.
-            destPosition = new Vector3(moveableUnit.GetTargetUnit().GetPosition().x - maringDistance * moveableUnit.GetTargetUnit().direction, moveableUnit.GetTargetUnit().GetPosition().y, targetMoving.transform.position.z);
+            // The margin uses this unit's direction, so it stops in front of the target on the
+            // side the missile comes from.
+            destPosition = new Vector3(moveableUnit.GetTargetUnit().GetPosition().x - maringDistance * moveableUnit.direction, moveableUnit.GetTargetUnit().GetPosition().y, targetMoving.transform.position.z);
             targetMoving.transform.position = Vector3.Lerp(initPositionAnimation, destPosition, timeAnimation);
         }
         else
