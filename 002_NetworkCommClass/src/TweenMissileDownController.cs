@@ -28,7 +28,11 @@ public class TweenMissileDownController : TweenAnimationController
             // The destination is recomputed every frame from the live target position, stopping
             // maringDistance short along the facing direction, so the missile follows a target
             // that moves.
-            destPosition = new Vector3(moveableUnit.GetTargetUnit().GetPosition().x - maringDistance * moveableUnit.direction, moveableUnit.GetTargetUnit().GetPosition().y, moveableUnit.GetTargetUnit().GetPosition().z);
+            var currentTarget = moveableUnit.GetTargetUnit();
+            if (currentTarget != null)
+            {
+                destPosition = new Vector3(currentTarget.GetPosition().x - maringDistance * moveableUnit.direction, currentTarget.GetPosition().y, currentTarget.GetPosition().z);
+            }
             targetMoving.transform.position = Vector3.Lerp(initPositionAnimation, destPosition, timeAnimation);
         }
         else
