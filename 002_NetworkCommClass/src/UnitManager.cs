@@ -69,13 +69,13 @@ public class UnitManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only unitInfoList is cleared here. friendUnitInfoList keeps its entries, and Dictionary.Add
-	/// throws on a repeated id, so a second call with the same friend team throws. Only the
-	/// non-friend player branch skips duplicate ids.
+	/// Both unitInfoList and friendUnitInfoList are cleared here. Dictionary.Add throws on a
+	/// repeated id, so every team list skips duplicate ids.
 	/// </summary>
 	public void StartManager()
 	{
         unitInfoList.Clear();
+        friendUnitInfoList.Clear();
         ResetOrderLayers();
 
         Define.BattleType battleType = Singleton<BattleDataController>.Instance.GetBattleType();
@@ -86,7 +86,7 @@ public class UnitManager : MonoBehaviour {
 				var friendUnitData = Singleton<BattleDataController>.Instance.GetFriendBattleUnitData();
 				for(int i = 0; i < friendUnitData.Count; i++)
 				{
-					if( friendUnitData[i] == null)
+					if( friendUnitData[i] == null || unitInfoList.ContainsKey(friendUnitData[i].UnitId) == true)
 						continue;
 					unitInfoList.Add( friendUnitData[i].UnitId, MomoUtil.CreateCloneUnitInfo( friendUnitData[i].GetUnitInfo() ));
 				}
@@ -96,7 +96,7 @@ public class UnitManager : MonoBehaviour {
 				List<PlayerUnitData> myTeamData = Singleton<BattleDataController>.Instance.GetMyTeamList();
 				foreach(PlayerUnitData unitData in myTeamData)
 				{
-					if( unitData == null)
+					if( unitData == null || unitInfoList.ContainsKey(unitData.UnitId) == true)
 						continue;
 					unitInfoList.Add( unitData.UnitId, MomoUtil.CreateCloneUnitInfo( unitData.GetUnitInfo() ));
 				}
@@ -105,7 +105,7 @@ public class UnitManager : MonoBehaviour {
 					List<PlayerUnitData> friendTeamData = Singleton<BattleDataController>.Instance.GetFriendTeamData().GetTeamUnitList();
 					foreach(PlayerUnitData unitData in friendTeamData)
 					{
-						if( unitData == null)
+						if( unitData == null || friendUnitInfoList.ContainsKey(unitData.UnitId) == true)
 							continue;
 						friendUnitInfoList.Add( unitData.UnitId, MomoUtil.CreateCloneUnitInfo(unitData.GetUnitInfo()) );
 					}
@@ -128,7 +128,7 @@ public class UnitManager : MonoBehaviour {
 				    List<PlayerUnitData> friendTeamData = Singleton<BattleDataController>.Instance.GetFriendTeamData().GetTeamUnitList();
 				    foreach(PlayerUnitData unitData in friendTeamData)
 				    {
-					    if( unitData == null)
+					    if( unitData == null || friendUnitInfoList.ContainsKey(unitData.UnitId) == true)
 						    continue;
 					    friendUnitInfoList.Add( unitData.UnitId, MomoUtil.CreateCloneUnitInfo(unitData.GetUnitInfo()) );
 
