@@ -77,7 +77,7 @@ public class UnitPhotoLoader : MonoBehaviour {
 			}
 		}
         
-        if(bRounding_){
+        if(bRounding_ && texture is Texture2D){
             Texture2D roundTexture = Resources.Load<Texture2D>("Texture/roundCorner");
             texture = ImageEffecter.AlphaStamp((Texture2D)texture,roundTexture);
         }
