@@ -150,8 +150,9 @@ public class supaKamenEffectController : MonoBehaviour {
 			distanceTower = Vector3.Distance (initLaser.transform.position, towerPlayer.GetPosition ());
 		}
 
-		// The sweep starts 2 units right of the hero, at the enemy tower's height.
-		posLaserGround = new Vector3 (gameObject.transform.position.x + 2, towerEnemy.GetPosition ().y, 0f);
+		// The sweep starts 2 units in front of the hero, toward the opposing tower, at the enemy
+		// tower's height.
+		posLaserGround = new Vector3 (gameObject.transform.position.x + (playingSide == PlayingSide.RIGHT ? -2 : 2), towerEnemy.GetPosition ().y, 0f);
 		anim.SetTrigger ("shot");
 	}
 
