@@ -300,7 +300,7 @@ public class InventoryUnitForCombine : UIDragDropItem {
             return;
         }
         Debug.Log(surface);
-        CombineUnitItem item = surface.GetComponent<CombineUnitItem>();
+        CombineUnitItem item = surface != null ? surface.GetComponent<CombineUnitItem>() : null;
         if (item != null) {
 
             if (Singleton<CombineUnitSceneManager>.Instance.currentSelectInventoryUnitItem.GetCombineAbleUnitData() != null) {
