@@ -77,7 +77,7 @@ public class TweenAnimationKaeruController : TweenAnimationController {
         if (moveableUnit.IsExhibitionUnit() || targetUnit == null)
             return;
 
-        distance = Vector3.Distance(moveableUnit.GetTargetUnit().GetPosition(), moveableUnit.GetPosition());
+        distance = Vector3.Distance(targetUnit.GetPosition(), moveableUnit.GetPosition());
         scaleValue = distance / sizeSpriteTongue;
         targetMoving.transform.localScale = Vector3.Lerp(initlocalScale, new Vector3(scaleValue, targetMoving.transform.localScale.y, targetMoving.transform.localScale.z), timeAnimation);
     }
