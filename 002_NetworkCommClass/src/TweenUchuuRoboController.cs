@@ -60,7 +60,9 @@ public class TweenUchuuRoboController : TweenAnimationController
     }
     protected override void SetNextPosition()
     {
-        destPosition = moveableUnit.GetTargetUnit().GetPosition();
+        // A target cleared mid-beam leaves the last destination in place.
+        if (moveableUnit.GetTargetUnit() != null)
+            destPosition = moveableUnit.GetTargetUnit().GetPosition();
         CalculateAngle();
         tempDistance = Vector3.Distance(targetMoving.transform.position, destPosition);
         tempScale = tempDistance / sizeSprite;
