@@ -126,6 +126,26 @@ public class TeamTests
 	}
 
 	[Fact]
+	public void TeamLeftWhileALockedGroupIsShownIsStillSaved()
+	{
+		TeamSettingPanel panel = TeamEditPanel();
+		panel.teamEditUnitItemListForAllEdit[3].SendMessage("OnClick");
+		Item<TeamEditInventoryUnitItem>(panel, i => i.GetUnitData() != null && i.GetUnitData().UniqueID == 5).SendMessage("OnClick");
+		EngineHost.RunFrames(90);
+		panel.closeButton.SendMessage("OnClick");
+		EngineHost.RunFrames(60);
+
+		TeamEditMainPanel main = Singleton<TeamEditSceneManager>.Instance.teamEditmainPanel;
+		main.groupSelectButtonGrid.transform.FindChild("2").gameObject.SendMessage("OnClick");
+		EngineHost.RunFrames(2);
+		Assert.True(main.GetCurrentSelectTeamItem().teamIndex >= User.TeamCapacity);
+		GameObject.Find("TeamSaveButton").SendMessage("OnClick");
+		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE, 600));
+		Assert.Equal(5L, (long)ServerPlayer["teams"][0]["slot4"]);
+		Assert.Equal(5, User.GetMyTeam().myTeamUnitListByUniqueId[3]);
+	}
+
+	[Fact]
 	public void TheLastUnitOfATeamCannotBeDraggedOut()
 	{
 		TeamSettingPanel panel = TeamEditPanel();
