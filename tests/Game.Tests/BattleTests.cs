@@ -110,6 +110,21 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AHelperWhoRefusesFriendshipStillLetsThePlayerLeaveTheResult()
+	{
+		WinWithHelper();
+		JArray others = (JArray)typeof(GameServer.Server).GetField("others_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Host.Server);
+		foreach (JToken other in others) other["refuse"] = true;
+
+		Assert.True(EngineHost.RunUntil(() => Player.Tap("TouchPanel") && Singleton<DialogManager>.Instance.GetDialog("RequestFriendDlg") != null, 300));
+		Player.Press("RequestFriendDlg", "Yes");
+		Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog("DefaultOk") != null, 300));
+		Assert.Contains("フレンド申請ができません", Singleton<DialogManager>.Instance.GetDialog("DefaultOk").transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
+		Player.Press("DefaultOk", "Ok");
+		Assert.True(EngineHost.RunUntil(() => !Player.Tap("TouchPanel") && In(Define.SceneIndex.LOBBY_SCENE), 300));
+	}
+
+	[Fact]
 	public void LostStageGoesOnWithSealsAndItsTowerRestoredUntilItIsLostAgain()
 	{
 		ToBattleLobby();
