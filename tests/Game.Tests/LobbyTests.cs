@@ -389,6 +389,7 @@ public class LobbyTests
 		EngineHost.RunFrames(2);
 		Assert.Equal(new[] { "Player1", "Lv.1", "1/20" }, new[] { profile.nickLabel.text, profile.levelLabel.text, profile.friendCountLabel.text });
 		Player.Press("MyProfileDlg", "Close");
+		Assert.Equal(Singleton<UserInfoManager>.Instance.Heart.ToString(), GameObject.Find("LivesButton").transform.FindChild("Label").GetComponent<UILabel>().text);
 		GameObject.Find("LivesButton").SendMessage("OnClick");
 		Assert.True(WaitDialog("LivesPanel"));
 		Player.Press("LivesPanel", "Close");
