@@ -10,7 +10,7 @@ public class BattleDataController : Singleton<BattleDataController>
 	/// </summary>
 	private const int MAX_LOG_COUNT = 5;
 	BattleSettingData battleSettingData_;            //バトルデータ
-    FENVAVEL fenvavel_;
+    DataSaveManager dataSave_;
 	BattleLog currentBattleLog;
 	int currentBattleIndex = 0;
 	
@@ -24,13 +24,13 @@ public class BattleDataController : Singleton<BattleDataController>
 	{
 		base.OnAwake();
 		//--ログ管理用コード-------------------
-        fenvavel_ = new FENVAVEL("battle_control_data");
-		if(!fenvavel_.Load()){
+        dataSave_ = new DataSaveManager("battle_control_data");
+		if(!dataSave_.Load()){
 			CLog.Log("create battle control data file", CLog.LEVEL.NORMAL);
-			fenvavel_.AddData<int>("current_battle_index", currentBattleIndex);
-			fenvavel_.Save();
+			dataSave_.AddData<int>("current_battle_index", currentBattleIndex);
+			dataSave_.Save();
 		}
-		fenvavel_.GetData<int>("current_battle_index", out currentBattleIndex, 0);
+		dataSave_.GetData<int>("current_battle_index", out currentBattleIndex, 0);
 		currentBattleLog = this.gameObject.AddComponent<BattleLog>();
         currentBattleLog.LoadLog("battlelog_" +currentBattleIndex);
 		//--ログ管理用コード--ここまで--------------
@@ -49,7 +49,7 @@ public class BattleDataController : Singleton<BattleDataController>
 		currentBattleLog.BattleLogEnd();
 
 		// Saves the control data only; writing the log itself is left to BattleLog.
-		fenvavel_.Save();
+		dataSave_.Save();
 	}
 
 	/// <summary>
@@ -202,8 +202,8 @@ public class BattleDataController : Singleton<BattleDataController>
 			Destroy(currentBattleLog);
 		currentBattleLog = this.gameObject.AddComponent<BattleLog>();
         currentBattleLog.InitLog("battlelog_" + currentBattleIndex);
-		fenvavel_.AddData<int>("current_battle_index", currentBattleIndex);
-		fenvavel_.Save();
+		dataSave_.AddData<int>("current_battle_index", currentBattleIndex);
+		dataSave_.Save();
 
 		currentBattleLog.BattleLogStart();
     }

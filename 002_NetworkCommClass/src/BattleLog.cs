@@ -4,12 +4,12 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Persists the current battle's spawns, item use and elapsed time through FENVAVEL so an interrupted
+/// Persists the current battle's spawns, item use and elapsed time through DataSaveManager so an interrupted
 /// battle can be read back.
 /// </summary>
 public class BattleLog : MonoBehaviour
 {
-    private FENVAVEL fenvavel_;
+    private DataSaveManager dataSave_;
     private string battleToken;
 
     private Dictionary<string, int> spawnCountList = new Dictionary<string, int>();
@@ -29,41 +29,41 @@ public class BattleLog : MonoBehaviour
     public void InitLog(string fileName)
     {
         fileName_ = fileName;
-        fenvavel_ = new FENVAVEL(fileName_);
+        dataSave_ = new DataSaveManager(fileName_);
         CreateLogData();
     }
 
     public void LoadLog(string fileName)
     {
         fileName_ = fileName;
-        fenvavel_ = new FENVAVEL(fileName_);
+        dataSave_ = new DataSaveManager(fileName_);
         // A failed load starts a new log with empty data.
-        if (!fenvavel_.Load())
+        if (!dataSave_.Load())
         {
             CLog.Log("create log file");
             CreateLogData();
             return;
         }
 
-        Debug.Log("fenvavel load");
+        Debug.Log("dataSave load");
 
         // Battle time and spawn-complete count are not read back here, so the timer restarts at
         // zero.
-        fenvavel_.GetData("battle_token", out battleToken);
-        fenvavel_.GetData("spawn_count", out spawnCountList);
-        fenvavel_.GetData("use_item_log", out useSkillItemList);
-        fenvavel_.GetData("battle_token", out battleToken);
+        dataSave_.GetData("battle_token", out battleToken);
+        dataSave_.GetData("spawn_count", out spawnCountList);
+        dataSave_.GetData("use_item_log", out useSkillItemList);
+        dataSave_.GetData("battle_token", out battleToken);
     }
 
     private void CreateLogData()
     {
-        fenvavel_.AddData("battle_token", string.Empty);
-        fenvavel_.AddData("create_log_time_utc", DateTime.UtcNow.Ticks);
-        fenvavel_.AddData("spawn_count", spawnCountList);
-        fenvavel_.AddData("use_item_log", useSkillItemList);
-        fenvavel_.AddData("battle_time", (float)0.0f);
-        fenvavel_.AddData("previous_spawn_complete_count", 0);
-        fenvavel_.Save();
+        dataSave_.AddData("battle_token", string.Empty);
+        dataSave_.AddData("create_log_time_utc", DateTime.UtcNow.Ticks);
+        dataSave_.AddData("spawn_count", spawnCountList);
+        dataSave_.AddData("use_item_log", useSkillItemList);
+        dataSave_.AddData("battle_time", (float)0.0f);
+        dataSave_.AddData("previous_spawn_complete_count", 0);
+        dataSave_.Save();
     }
 
     /// <summary>
@@ -89,11 +89,11 @@ public class BattleLog : MonoBehaviour
 
     private void TemporarySave()
     {
-        fenvavel_.AddData("spawn_count", spawnCountList);
-        fenvavel_.AddData("use_item_log", useSkillItemList);
-        fenvavel_.AddData("battle_time", curTime);
-        fenvavel_.AddData("previous_spawn_complete_count", previousSpawnsCompletCount_);
-        fenvavel_.Save();
+        dataSave_.AddData("spawn_count", spawnCountList);
+        dataSave_.AddData("use_item_log", useSkillItemList);
+        dataSave_.AddData("battle_time", curTime);
+        dataSave_.AddData("previous_spawn_complete_count", previousSpawnsCompletCount_);
+        dataSave_.Save();
     }
 
     /// <summary>
@@ -101,12 +101,12 @@ public class BattleLog : MonoBehaviour
     /// </summary>
     public string LogString()
     {
-        fenvavel_.Load();
+        dataSave_.Load();
 
         string log = string.Empty;
 
         long createLogUTC = 0;
-        if (fenvavel_.GetData("create_log_time_utc", out createLogUTC))
+        if (dataSave_.GetData("create_log_time_utc", out createLogUTC))
         {
             DateTime utc = new DateTime(createLogUTC);
             log += string.Format("{0}:{1}\n", fileName_, utc.ToLocalTime());
@@ -114,26 +114,26 @@ public class BattleLog : MonoBehaviour
 
 
         long battlelogStartTimeUtc = 0;
-        if (fenvavel_.GetData("battle_log_start_time_utc", out battlelogStartTimeUtc))
+        if (dataSave_.GetData("battle_log_start_time_utc", out battlelogStartTimeUtc))
         {
             DateTime utc = new DateTime(battlelogStartTimeUtc);
             log += string.Format("battle starttime {0}:{1}\n", fileName_, utc.ToLocalTime());
         }
 
         long battlelogEndTimeUtc = 0;
-        if (fenvavel_.GetData("battle_log_end_time_utc", out battlelogEndTimeUtc))
+        if (dataSave_.GetData("battle_log_end_time_utc", out battlelogEndTimeUtc))
         {
             DateTime utc = new DateTime(battlelogEndTimeUtc);
             log += string.Format("battle endtime {0}:{1}\n", fileName_, utc.ToLocalTime());
         }
 
         float btTime = 0.0f;
-        if (fenvavel_.GetData("battle_time", out btTime))
+        if (dataSave_.GetData("battle_time", out btTime))
         {
             log += string.Format("battleTime:{0}\n", btTime);
         }
 
-        if (fenvavel_.GetData("spawn_count", out spawnCountList))
+        if (dataSave_.GetData("spawn_count", out spawnCountList))
         {
             foreach (string key in spawnCountList.Keys)
             {
@@ -141,7 +141,7 @@ public class BattleLog : MonoBehaviour
             }
         }
 
-        if (fenvavel_.GetData("use_item_log", out useSkillItemList))
+        if (dataSave_.GetData("use_item_log", out useSkillItemList))
         {
             foreach (string key in useSkillItemList.Keys)
             {
@@ -207,12 +207,12 @@ public class BattleLog : MonoBehaviour
     /// </summary>
     public bool IsBattleComplete()
     {
-        if (fenvavel_ == null)
+        if (dataSave_ == null)
             return true;
         
         bool result = true;
         
-        if (fenvavel_.GetData("battle_complete", out result) == false)
+        if (dataSave_.GetData("battle_complete", out result) == false)
             return true;
 
         return result;
@@ -227,21 +227,21 @@ public class BattleLog : MonoBehaviour
         Debug.Log("BattleLogStart");
         bLogStart = true;
         curTime = 0.0f;
-        fenvavel_.AddData("battle_complete", false);
-        fenvavel_.AddData("battle_log_start_time_utc", DateTime.UtcNow.Ticks);
-        fenvavel_.AddData("stage",Singleton<GlobalSceneDataManager>.Instance.selectStage);
-        fenvavel_.AddData("battle_token",Singleton<BattleDataController>.Instance.GetBattleSettingData().GetBattleToken());
+        dataSave_.AddData("battle_complete", false);
+        dataSave_.AddData("battle_log_start_time_utc", DateTime.UtcNow.Ticks);
+        dataSave_.AddData("stage",Singleton<GlobalSceneDataManager>.Instance.selectStage);
+        dataSave_.AddData("battle_token",Singleton<BattleDataController>.Instance.GetBattleSettingData().GetBattleToken());
         StartCoroutine("IntervalLog");
     }
 
     public void BattleLogEnd()
     {
-        fenvavel_.AddData("spawn_count", spawnCountList);
-        fenvavel_.AddData("use_item_log", useSkillItemList);
-        fenvavel_.AddData("battle_time", curTime);
-        fenvavel_.AddData("battle_complete", true);
-        fenvavel_.AddData("battle_log_end_time_utc", DateTime.UtcNow.Ticks);
-        fenvavel_.Save();
+        dataSave_.AddData("spawn_count", spawnCountList);
+        dataSave_.AddData("use_item_log", useSkillItemList);
+        dataSave_.AddData("battle_time", curTime);
+        dataSave_.AddData("battle_complete", true);
+        dataSave_.AddData("battle_log_end_time_utc", DateTime.UtcNow.Ticks);
+        dataSave_.Save();
         bLogStart = false;
     }
 

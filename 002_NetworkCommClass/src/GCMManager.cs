@@ -8,7 +8,7 @@ using Prime31;
 /// </summary>
 public class GCMManager : Singleton<GCMManager> {
 
-	private FENVAVEL registInfo_ = null;
+	private DataSaveManager registInfo_ = null;
 	private string registrationId_ = null;
 	private string projectNumber_ = null;
 
@@ -23,7 +23,7 @@ public class GCMManager : Singleton<GCMManager> {
 		RequestProjectNumber();
 		PushEnable ();
 
-		registInfo_ = new FENVAVEL("GCM");
+		registInfo_ = new DataSaveManager("GCM");
 	}
 
     private void notificationReceivedEvent( Dictionary<string,object> dict )

@@ -17,7 +17,7 @@ public class NewMarkManager : Singleton<NewMarkManager>
 	/// One NewInfo per Kind, indexed by the enum value. MAX_COUNT is the count, not a kind.
 	/// </summary>
 	private NewInfo[] newInfoArry_ = default(NewInfo[]);
-	private FENVAVEL newMarkFenvavel_ = default(FENVAVEL);
+	private DataSaveManager newMarkDataSave_ = default(DataSaveManager);
 	private static float SAVE_TERM = 60f;
 
 	protected override void OnAwake()
@@ -27,22 +27,22 @@ public class NewMarkManager : Singleton<NewMarkManager>
 		
 		// The file is created empty if it is missing, because Save skips writing when no file
 		// exists.
-		newMarkFenvavel_ = new FENVAVEL("NewFlag");
-		if(! newMarkFenvavel_.CheckDataFileExists())
-			newMarkFenvavel_.Save();
+		newMarkDataSave_ = new DataSaveManager("NewFlag");
+		if(! newMarkDataSave_.CheckDataFileExists())
+			newMarkDataSave_.Save();
 		
 		newInfoArry_ = new NewInfo[(int)Kind.MAX_COUNT];
 		for(int i=0; i<newInfoArry_.Length; ++i)
 			newInfoArry_[i] = new NewInfo();
 		
-		if(newMarkFenvavel_.Load())
+		if(newMarkDataSave_.Load())
 		{
 			for(int i=0; i<newInfoArry_.Length; ++i)
 			{
 				List<NewInfo.Data> list;
 				// Each list is stored under its Kind name, e.g. "UNIT", so renaming an enum member
 				// leaves its saved list unread.
-				newMarkFenvavel_.GetListTypeData<NewInfo.Data>(((Kind)i).ToString(), out list);
+				newMarkDataSave_.GetListTypeData<NewInfo.Data>(((Kind)i).ToString(), out list);
 				if(list != null)
 					newInfoArry_[i].List = list;
 			}
@@ -77,8 +77,8 @@ public class NewMarkManager : Singleton<NewMarkManager>
 	/// </summary>
 	public void DeleteAllNewMarkData()
 	{
-		if(newMarkFenvavel_.CheckDataFileExists())
-			newMarkFenvavel_.DeleteDataFile();
+		if(newMarkDataSave_.CheckDataFileExists())
+			newMarkDataSave_.DeleteDataFile();
 		
 		for(int i=0; i<newInfoArry_.Length; ++i)
 			newInfoArry_[i].ClearData();
@@ -96,12 +96,12 @@ public class NewMarkManager : Singleton<NewMarkManager>
 	
 	private void Save()
 	{
-		if(! newMarkFenvavel_.CheckDataFileExists())	return;
+		if(! newMarkDataSave_.CheckDataFileExists())	return;
 		CLog.Log("Save New Mark Info", CLog.LEVEL.NORMAL);
 		
 		for(int i=0; i<newInfoArry_.Length; ++i)
-			newMarkFenvavel_.AddData(((Kind)i).ToString(), newInfoArry_[i].List);
+			newMarkDataSave_.AddData(((Kind)i).ToString(), newInfoArry_[i].List);
 
-		newMarkFenvavel_.Save();
+		newMarkDataSave_.Save();
 	}
 }

@@ -14,7 +14,7 @@ public class NoticeManager : Singleton<NoticeManager> {
 	private DownloadCallback dlCallback_;
 
 	private List<NoticeData> noticeList_;
-	private FENVAVEL noSeeTodayFenvavel_;
+	private DataSaveManager noSeeTodayDataSave_;
 
 	/// <summary>
 	/// Kept across scenes so the downloaded notice list survives until NoticeMain reads it.
@@ -23,8 +23,8 @@ public class NoticeManager : Singleton<NoticeManager> {
 		DontDestroyOnLoad(this);
 
 		noticeList_ = new List<NoticeData>();
-		noSeeTodayFenvavel_ = new FENVAVEL("NoticeFlag");
-		noSeeTodayFenvavel_.Load();
+		noSeeTodayDataSave_ = new DataSaveManager("NoticeFlag");
+		noSeeTodayDataSave_.Load();
 	}
 
 	/// <summary>
@@ -33,7 +33,7 @@ public class NoticeManager : Singleton<NoticeManager> {
 	/// </summary>
 	public void AddNotice(int id, string imageUrl, string contentUrl){
 		SawNotice sawNotice = new SawNotice();
-		noSeeTodayFenvavel_.GetData(id + "", out sawNotice, null);
+		noSeeTodayDataSave_.GetData(id + "", out sawNotice, null);
 
 		if(sawNotice != null){
 			DateTime saveTime = DateTime.Parse(sawNotice.date_);
@@ -123,7 +123,7 @@ public class NoticeManager : Singleton<NoticeManager> {
 		SawNotice sawNotice = new SawNotice();
 		sawNotice.id_ = id;
 		sawNotice.date_ = DateTime.Today.ToString("yyyy-MM-dd");
-		noSeeTodayFenvavel_.AddData(id + "", sawNotice);
-		noSeeTodayFenvavel_.Save();
+		noSeeTodayDataSave_.AddData(id + "", sawNotice);
+		noSeeTodayDataSave_.Save();
 	}
 }

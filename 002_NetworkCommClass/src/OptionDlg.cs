@@ -112,13 +112,13 @@ public class OptionDlg : DialogBase
 	{
 		// Settings are read from the "setup" store; a missing key defaults to 0, which leaves the
 		// toggle off.
-		FENVAVEL fenvavel = new FENVAVEL( "setup" );
-		fenvavel.Load();
+		DataSaveManager dataSave = new DataSaveManager( "setup" );
+		dataSave.Load();
 
 		int bgm = 0;
 		int se = 0;
-		fenvavel.GetData<int>( "bgm", out bgm, 0 );
-		fenvavel.GetData<int>( "se", out se, 0 );
+		dataSave.GetData<int>( "bgm", out bgm, 0 );
+		dataSave.GetData<int>( "se", out se, 0 );
 
 		if(bgm == 1) {
 			bgmToggle_.value = true;
@@ -139,24 +139,24 @@ public class OptionDlg : DialogBase
 	private void Save()
 	{
 		// Loads before writing so other keys in the "setup" store are kept when it is saved again.
-		FENVAVEL fenvavel = new FENVAVEL( "setup" );
-		fenvavel.Load();
+		DataSaveManager dataSave = new DataSaveManager( "setup" );
+		dataSave.Load();
 
 		if( bgmToggle_.value ) {
-			fenvavel.AddData<int>( "bgm", 1 );
+			dataSave.AddData<int>( "bgm", 1 );
 		}
 		else {
-			fenvavel.AddData<int>( "bgm", 0 );
+			dataSave.AddData<int>( "bgm", 0 );
 		}
 
 		if( seToggle_.value ) {
-			fenvavel.AddData<int>( "se", 1 );
+			dataSave.AddData<int>( "se", 1 );
 		}
 		else {
-			fenvavel.AddData<int>( "se", 0 );
+			dataSave.AddData<int>( "se", 0 );
 		}
 
-		fenvavel.Save();
+		dataSave.Save();
 	}
 
 	/// <summary>

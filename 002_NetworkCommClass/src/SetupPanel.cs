@@ -53,24 +53,24 @@ public class SetupPanel : MonoBehaviour
 	/// </summary>
 	private void Save()
 	{
-		FENVAVEL fenvavel = new FENVAVEL( "setup" );
-		fenvavel.Load();
+		DataSaveManager dataSave = new DataSaveManager( "setup" );
+		dataSave.Load();
 
 		if( bgmToggle_.value ) {
-			fenvavel.AddData<int>( "bgm", 1 );
+			dataSave.AddData<int>( "bgm", 1 );
 		}
 		else {
-			fenvavel.AddData<int>( "bgm", 0 );
+			dataSave.AddData<int>( "bgm", 0 );
 		}
 
 		if( seToggle_.value ) {
-			fenvavel.AddData<int>( "se", 1 );
+			dataSave.AddData<int>( "se", 1 );
 		}
 		else {
-			fenvavel.AddData<int>( "se", 0 );
+			dataSave.AddData<int>( "se", 0 );
 		}
 
-		fenvavel.Save ();
+		dataSave.Save ();
 	}
 
 	/// <summary>

@@ -25,7 +25,7 @@ public class TitleSceneMainPanel : MonoBehaviour
 	private GameObject inputNicknameDlg_ = null;
 
 	// fermsファイル
-	private FENVAVEL fermsFenvavel_;
+	private DataSaveManager fermsDataSave_;
 
 	// バージョン
 	private static string version_ = string.Empty;
@@ -67,7 +67,7 @@ public class TitleSceneMainPanel : MonoBehaviour
 		Singleton<TutorialManager>.Instance.Stop();
 		
 		//systemデータ作成
-		FENVAVEL system = new FENVAVEL("setup");
+		DataSaveManager system = new DataSaveManager("setup");
 		// First run creates the settings file with sound on (1), so the loads below always find
 		// both keys.
 		if(system.CheckDataFileExists() == false)
@@ -159,12 +159,12 @@ public class TitleSceneMainPanel : MonoBehaviour
 			Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.titlegame");
 			//ストアヘジャンプ
 			//アプリケーションを落としてFermsを消す処理
-			fermsFenvavel_ = new FENVAVEL("ferms");
+			fermsDataSave_ = new DataSaveManager("ferms");
 			// Deleting the consent file makes the player accept the terms again after updating.
-			if (fermsFenvavel_.CheckDataFileExists() == true)
+			if (fermsDataSave_.CheckDataFileExists() == true)
 			{
 				//「再度使用条件と同意が必要」という動作にしたので外しここで消す。
-				fermsFenvavel_.DeleteDataFile();
+				fermsDataSave_.DeleteDataFile();
 			}
 			Application.Quit();
 		}
@@ -182,10 +182,10 @@ public class TitleSceneMainPanel : MonoBehaviour
 		}
 		
 		//ファイルチェック
-		fermsFenvavel_ = new FENVAVEL("ferms");
+		fermsDataSave_ = new DataSaveManager("ferms");
 		// A missing consent file means the terms were never accepted; the dialog's "YES" creates
 		// it.
-		if (fermsFenvavel_.CheckDataFileExists() == false)
+		if (fermsDataSave_.CheckDataFileExists() == false)
 		{
 			//ファイルが存在しない
 			Singleton<DialogManager>.Instance.AddDialog("ConfirmTermsDlg", null, ConfirmTermsMsgboxCallback);
@@ -215,7 +215,7 @@ public class TitleSceneMainPanel : MonoBehaviour
 		{
 		case "YES":
 			//ファイル作成
-			fermsFenvavel_.Save();
+			fermsDataSave_.Save();
 			FacebookInit ();
 			break;
 		case "NO":

@@ -11,7 +11,7 @@ public class FlowTests
 		Host.PlayTo(Define.SceneIndex.ENTRY_SCENE);
 
 		Assert.Equal(Host.Server.BaseUrl, NetworkSetting.Data.appUrl_);
-		Assert.True(new FENVAVEL("ferms").CheckDataFileExists());
+		Assert.True(new DataSaveManager("ferms").CheckDataFileExists());
 		Assert.Equal("Player1", Singleton<UserInfoManager>.Instance.Nickname);
 		Assert.False(string.IsNullOrEmpty(Singleton<UserInfoManager>.Instance.AccessToken));
 		Assert.True(Singleton<UserInfoManager>.Instance.Heart > 0);

@@ -355,7 +355,7 @@ public class LobbyTests
 		option = Singleton<DialogManager>.Instance.GetDialog<OptionDlg>("OptionDlg");
 		Assert.False(option.transform.FindChild("BaseMenu/BgmToggle").GetComponent<UIToggle>().value);
 		Assert.True(option.transform.FindChild("BaseMenu/SeToggle").GetComponent<UIToggle>().value);
-		FENVAVEL setup = new FENVAVEL("setup");
+		DataSaveManager setup = new DataSaveManager("setup");
 		setup.Load();
 		int saved;
 		setup.GetData("bgm", out saved, 1);

@@ -62,7 +62,7 @@ public class TitleTests
 	public void CloseVersionAsksForTheUpdateAndBlocksEveryLaterSend()
 	{
 		Host.Fresh();
-		new FENVAVEL("ferms").Save();
+		new DataSaveManager("ferms").Save();
 		Host.Server.Destination = "CLOSE";
 		LoadTitle();
 		Assert.True(EngineHost.RunUntil(() => Dialog("DefaultOk") != null, 2000));
@@ -76,7 +76,7 @@ public class TitleTests
 		Assert.Null(Dialog("IsNewUserDlg"));
 
 		Player.Press("DefaultOk", "Ok");
-		Assert.False(new FENVAVEL("ferms").CheckDataFileExists());
+		Assert.False(new DataSaveManager("ferms").CheckDataFileExists());
 	}
 
 	[Fact]

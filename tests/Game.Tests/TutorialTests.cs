@@ -105,7 +105,7 @@ public class TutorialTests
 		Host.Fresh();
 		GoogleCloudMessaging.TestRegistrationId = "device-1";
 		EngineHost.LoadFirstScene();
-		FENVAVEL saved = new FENVAVEL("GCM");
+		DataSaveManager saved = new DataSaveManager("GCM");
 		Assert.True(EngineHost.RunUntil(() => saved.CheckDataFileExists(), 300));
 		string number;
 		saved.Load();

@@ -7,18 +7,18 @@ using System.Security.Cryptography;
 /// Keyed save store: each value is kept as a JSON string in a string dictionary and written to one
 /// Easy Save 2 file.
 /// </summary>
-public class FENVAVEL
+public class DataSaveManager
 {
 	private Dictionary<string, string> saveData_;
 
 	private string fileName_;
 
-	public FENVAVEL()
+	public DataSaveManager()
 	{
 		saveData_ = new Dictionary<string, string>();
 	}
 
-	public FENVAVEL(string fileName)
+	public DataSaveManager(string fileName)
 	{
 		saveData_ = new Dictionary<string, string>();
 		SetFileName(fileName);
@@ -26,13 +26,13 @@ public class FENVAVEL
 
 	public void SetFileName( string fileName )
 	{
-		CLog.Log ("FENVAVEL SetFileName: "+fileName, CLog.LEVEL.NORMAL);
+		CLog.Log ("DataSaveManager SetFileName: "+fileName, CLog.LEVEL.NORMAL);
 		fileName_ = fileName;
 	}
 
 	public void AddData<T>( string key, T data )
 	{
-		CLog.Log ("FENVAVEL AddData: "+key, CLog.LEVEL.NORMAL);
+		CLog.Log ("DataSaveManager AddData: "+key, CLog.LEVEL.NORMAL);
 
 		if (!saveData_.ContainsKey (key))
 		{
@@ -47,11 +47,11 @@ public class FENVAVEL
 
 	public bool GetData<T>( string key, out T data, T defaultData = default(T) )
 	{
-		CLog.Log ("FENVAVEL GetData: " + key, CLog.LEVEL.NORMAL);
+		CLog.Log ("DataSaveManager GetData: " + key, CLog.LEVEL.NORMAL);
 
 		if ( !saveData_.ContainsKey( key ) )
 		{
-			CLog.Log ("FENVAVEL GetData Fail : not found key", CLog.LEVEL.NORMAL);
+			CLog.Log ("DataSaveManager GetData Fail : not found key", CLog.LEVEL.NORMAL);
 			// For value types the default is never null, so a missing key returns true with
 			// default(T) instead of false.
 			if ( defaultData != null )
@@ -68,11 +68,11 @@ public class FENVAVEL
 
 	public bool GetListTypeData<T>( string key, out List<T> data ,  List<T> defaultData = null )
 	{
-		CLog.Log("FENVAVEL GetListTypeData: " + key, CLog.LEVEL.NORMAL);
+		CLog.Log("DataSaveManager GetListTypeData: " + key, CLog.LEVEL.NORMAL);
 
 		if ( !saveData_.ContainsKey( key ) )
 		{
-			CLog.Log ("FENVAVEL DataSaveManager GetListTypeData Fail : not found key", CLog.LEVEL.NORMAL);
+			CLog.Log ("DataSaveManager GetListTypeData Fail : not found key", CLog.LEVEL.NORMAL);
 			if ( defaultData != null )
 			{				
 				data = defaultData;
