@@ -1,8 +1,8 @@
 /// <summary>
-/// All responses share the TelneTix fields that RecvProcess checks, such as result and
+/// All responses share the CommResponse fields that RecvProcess checks, such as result and
 /// result_message.
 /// </summary>
-abstract public class APIResponse : TelneTix
+abstract public class APIResponse : CommResponse
 {
 	// The GCM responses compare result with these as ints.
 	public static class RESULT_CODE

@@ -702,7 +702,7 @@ public class GameManager : Singleton<GameManager>
 		// The PVP response is parsed as the infinity response type, and only player, battle_result
 		// and reward are copied.
 		NetworkProcesser.RecvProcess<APIPvpBattleEndRes> (respons);	// ends the request under its own key
-		APIInfinityBattleEndRes res = TelneTix.GetResponse<APIInfinityBattleEndRes> (respons);
+		APIInfinityBattleEndRes res = CommResponse.GetResponse<APIInfinityBattleEndRes> (respons);
 		
 		if (res.result == 0)
 		{

@@ -90,7 +90,7 @@ public class NetworkProcesser
 		}
 
 		//ここからは実際に通信を送る処理だゾ
-		LorbeNia con = DalvaNo.Create(apiCommand, param);
+		CommConnection con = CommRequest.Create(apiCommand, param);
 		// The callback is attached before Send so that no response is missed.
 		con.OnResponse_ += ResponsCallback;
 
@@ -111,7 +111,7 @@ public class NetworkProcesser
 	public static T RecvProcess<T>(WWW respons, ResponseCode[] exceptionCode = null, bool bRetry = true, bool bRetryFailGoTop = true, bool enableErrorCheck = true, bool enableRecv = true) where T : APIResponse, new()
 	{
 		//通信リターン
-		T response = TelneTix.GetResponse<T>(respons);
+		T response = CommResponse.GetResponse<T>(respons);
 		// The key is built from the response type; APIPlayerLoginRes gives APIPlayerLogin, the
 		// same key the request used.
 		string tParamType = response.GetType().ToString();
@@ -260,7 +260,7 @@ public class NetworkProcesser
 		//Retryにより送られるようになったもの
 		if (retryKey_ == string.Empty) { return; }
 		// This throws if retryKey_ names an entry that has already been removed.
-		LorbeNia con = DalvaNo.Create(sendInfoList_[retryKey_].apiCommand_, sendInfoList_[retryKey_].param_);
+		CommConnection con = CommRequest.Create(sendInfoList_[retryKey_].apiCommand_, sendInfoList_[retryKey_].param_);
 		con.OnResponse_ += sendInfoList_[retryKey_].responsCallback_;
 
 		con.Send(sendInfoList_[retryKey_].bShowLoading_);

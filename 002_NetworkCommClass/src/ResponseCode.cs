@@ -2,7 +2,7 @@
 
 /// <summary>
 /// The result codes of the server protocol. SUCCESS, OK and NONE are the same success code.
-/// NO_RESULT_FIELD is the -1 TelneTix starts with, and TelneTix sets FAILURE and CONNECTION_ERROR
+/// NO_RESULT_FIELD is the -1 CommResponse starts with, and CommResponse sets FAILURE and CONNECTION_ERROR
 /// itself; the numbers the screens compare with literally (1208, 16xx, 2001...) are the server's.
 /// </summary>
 public enum ResponseCode

@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// NetworkProcesser, DalvaNo, LorbeNia and TelneTix against the server's stand-in.
+// NetworkProcesser, CommRequest, CommConnection and CommResponse against the server's stand-in.
 public class NetworkTests
 {
 	public NetworkTests()
@@ -165,7 +165,7 @@ public class NetworkTests
 	{
 		APIForceDisconnectReq req = new APIForceDisconnectReq();
 		req.use_item_list = new List<int> { 3, 5 };
-		byte[] body = DalvaNo.Create("force_disconnect/", (object)req).PostForm.data;
+		byte[] body = CommRequest.Create("force_disconnect/", (object)req).PostForm.data;
 
 		List<KeyValuePair<string, string>> form = System.Text.Encoding.UTF8.GetString(body).Split('&')
 			.Select(p => p.Split('=').Select(s => System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(System.Net.WebUtility.UrlDecode(s)))).ToArray())

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /*******************************************************************************
 // 通信クラス（単一オブジェクト用）
 *******************************************************************************/
-public class LorbeNia : MonoBehaviour
+public class CommConnection : MonoBehaviour
 {
 	#region field
 	// 通信先のURL
@@ -23,7 +23,7 @@ public class LorbeNia : MonoBehaviour
 	string responseFunction_ = "";
 
 	// 接続中オブジェクト
-	static List<LorbeNia> allConnection_ = new List<LorbeNia>();
+	static List<CommConnection> allConnection_ = new List<CommConnection>();
 	// 接続中の表示オブジェクト
 	static GameObject viewObject_ = null;
 	static int viewCount_ = 0;
@@ -177,7 +177,7 @@ public class LorbeNia : MonoBehaviour
 		if(allConnection_.Count == 0) {
 			// When this was the last request, the shared object is destroyed, taking this
 			// component and the overlay with it.
-			DalvaNo.Delete();
+			CommRequest.Delete();
 		} else {
 			DestroyImmediate(this);
 		}
@@ -250,7 +250,7 @@ public class LorbeNia : MonoBehaviour
 		}
 
 		if(allConnection_.Count == 0) {
-			DalvaNo.Delete();
+			CommRequest.Delete();
 		} else {
 			DestroyImmediate(this);
 		}

@@ -6,10 +6,10 @@ using System.Collections.Generic;
 /*******************************************************************************
 // 通信リクエストクラス（静的）
 *******************************************************************************/
-public class DalvaNo
+public class CommRequest
 {
 	/// <summary>
-	/// A single shared host object that carries every live LorbeNia component.
+	/// A single shared host object that carries every live CommConnection component.
 	/// </summary>
 	static GameObject connection_ = null;
 
@@ -19,7 +19,7 @@ public class DalvaNo
 	/// <param name="command">コマンド名（URLの後ろ）</param>
 	/// <param name="param">リクエストデータ(key - value)</param>
 	/// <returns>作成した通信</returns>
-	public static LorbeNia Create(string command, params object[] param)
+	public static CommConnection Create(string command, params object[] param)
 	{
 		var fields = new Dictionary<string, object>();
 		// Arguments alternate key, value. An odd count makes param[i+1] throw, and a repeated key
@@ -36,7 +36,7 @@ public class DalvaNo
 	/// <param name="command">コマンド名（URLの後ろ）</param>
 	/// <param name="param">リクエストデータ(key, value)</param>
 	/// <returns>作成した通信</returns>
-	public static LorbeNia Create(string command, Dictionary<string, object> param)
+	public static CommConnection Create(string command, Dictionary<string, object> param)
 	{
 		bool mark = true;
 
@@ -72,7 +72,7 @@ public class DalvaNo
 	/// <summary>
 	/// WWWFormへのコンバータ
 	/// </summary>
-	public static LorbeNia Create(string command, object obj)
+	public static CommConnection Create(string command, object obj)
 	{
 		WWWForm form = new WWWForm(); 
 
@@ -103,7 +103,7 @@ public class DalvaNo
 			else if(fields[i].FieldType == typeof(List<int>)) {
 				List<int> list = fields[i].GetValue(obj) as List<int>;
 				if(list == null) {
-					CLog.Log("LorbeNia Create Failed - List<int> null : " + fields[i].Name, CLog.LEVEL.ERROR);
+					CLog.Log("CommConnection Create Failed - List<int> null : " + fields[i].Name, CLog.LEVEL.ERROR);
 				} else {
 					for(int j = 0; j < list.Count; j++) {
 						// Each element is sent under the same "name[]" key, and the key itself is
@@ -117,7 +117,7 @@ public class DalvaNo
 			else if(fields[i].FieldType == typeof(List<long>)) {
 				List<long> list = fields[i].GetValue(obj) as List<long>;
 				if(list == null) {
-					CLog.Log("LorbeNia Create Failed - List<long> null : " + fields[i].Name, CLog.LEVEL.ERROR);
+					CLog.Log("CommConnection Create Failed - List<long> null : " + fields[i].Name, CLog.LEVEL.ERROR);
 				} else {
 					for(int j = 0; j < list.Count; j++) {
 						var basekey = Base64Encode(key + "[]");
@@ -129,7 +129,7 @@ public class DalvaNo
 			else if(fields[i].FieldType == typeof(List<string>)) {
 				List<string> list = fields[i].GetValue(obj) as List<string>;
 				if(list == null) {
-					CLog.Log("LorbeNia Create Failed - List<string> null : " + fields[i].Name, CLog.LEVEL.ERROR);
+					CLog.Log("CommConnection Create Failed - List<string> null : " + fields[i].Name, CLog.LEVEL.ERROR);
 				} else {
 					for(int j = 0; j < list.Count; j++) {
 						var basekey = Base64Encode(key + "[]");
@@ -139,7 +139,7 @@ public class DalvaNo
 				}
 			} else {
 				// The field is skipped and the rest of the form is still built.
-				CLog.Log("LorbeNia Create Failed - Unknown type", CLog.LEVEL.ERROR);
+				CLog.Log("CommConnection Create Failed - Unknown type", CLog.LEVEL.ERROR);
 			}
 		}
 
@@ -153,7 +153,7 @@ public class DalvaNo
 	/// <param name="command">コマンド名（URLの後ろ）</param>
 	/// <param name="json">リクエストデータ</param>
 	/// <returns>作成した通信</returns>
-	public static LorbeNia Create(string command, string json)
+	public static CommConnection Create(string command, string json)
 	{
 		byte[] data = System.Text.Encoding.UTF8.GetBytes(json);
 
@@ -165,14 +165,14 @@ public class DalvaNo
 	/// <summary>
 	/// WWWFormでのコンバータ
 	/// </summary>
-	public static LorbeNia Create(string command, WWWForm from)
+	public static CommConnection Create(string command, WWWForm from)
 	{
 		// The host is recreated after Delete and kept across scene loads.
 		if(connection_ == null) {
 			connection_ = new GameObject("Connection");
 			GameObject.DontDestroyOnLoad(connection_);
 		}
-		LorbeNia connection = connection_.AddComponent<LorbeNia>();
+		CommConnection connection = connection_.AddComponent<CommConnection>();
 		// The command is appended directly to appUrl_, so the base URL must carry its own trailing
 		// separator.
 		connection.Url = NetworkSetting.Data.appUrl_ + command;
@@ -188,7 +188,7 @@ public class DalvaNo
 	/// <param name="command">コマンド名（URLの後ろ）</param>
 	/// <param name="data">リクエストデータ</param>
 	/// <returns>作成した通信</returns>
-	public static LorbeNia Create(string command, byte[] data, Hashtable header, string message = "")
+	public static CommConnection Create(string command, byte[] data, Hashtable header, string message = "")
 	{
 		if(connection_ == null)
 		{
@@ -196,7 +196,7 @@ public class DalvaNo
 			GameObject.DontDestroyOnLoad(connection_);
 		}
 
-		LorbeNia connection = connection_.AddComponent<LorbeNia>();
+		CommConnection connection = connection_.AddComponent<CommConnection>();
 		connection.Url = NetworkSetting.Data.appUrl_ + command;
 		connection.PostBytes = data;
 		if(header != null) connection.SetHeader(header);

@@ -4,7 +4,7 @@ using UnityEngine;
 /// Base class for responses. result 0 means success; 11 is a decode failure and 12 a transport
 /// failure, both set locally.
 /// </summary>
-public class TelneTix
+public class CommResponse
 {
 	public int request;
 	/// <summary>
@@ -38,10 +38,10 @@ public class TelneTix
 	/// <summary>
 	/// レスポンスデータからレスポンスクラスを作成
 	/// </summary>
-	/// <typeparam name="T">TelneTixを継承したクラス</typeparam>
+	/// <typeparam name="T">CommResponseを継承したクラス</typeparam>
 	/// <param name="response">WWW通信結果</param>
 	/// <returns>レスポンスクラス</returns>
-	public static T GetResponse<T>(WWW response) where T : TelneTix, new()
+	public static T GetResponse<T>(WWW response) where T : CommResponse, new()
 	{
 		if(response.isDone && response.error == null)
 		{
@@ -51,33 +51,33 @@ public class TelneTix
 			string decode_text = System.Text.Encoding.UTF8.GetString(b);
 			
 			CLog.Log("受信：" + response.url + "\n " + decode_text, CLog.LEVEL.NORMAL);
-				T todd = JsonFx.Json.JsonReader.Deserialize<T>(decode_text);
+				T res = JsonFx.Json.JsonReader.Deserialize<T>(decode_text);
 				// json_string keeps the raw Base64 body, not the decoded text.
-				todd.json_string = response.text;
-				todd.req_url = response.url;
+				res.json_string = response.text;
+				res.req_url = response.url;
 				
-				todd.WriteError();
-				return todd;	
+				res.WriteError();
+				return res;	
 			}
 			catch{
-				T todd = new T();
-				todd.result = 11;
-				todd.result_message = "Exception JsonMapper";
-				todd.json_string = response.text;
-				todd.req_url = response.url;
+				T res = new T();
+				res.result = 11;
+				res.result_message = "Exception JsonMapper";
+				res.json_string = response.text;
+				res.req_url = response.url;
 				
-				todd.WriteError();
-				return todd;				
+				res.WriteError();
+				return res;				
 			}
 		}
 		else
 		{
 			CLog.Log("受信：" + response.url + "\n " + response.error, CLog.LEVEL.NORMAL);
-			T todd = new T();
-			todd.result = 12;
-			todd.result_message = "Not Connection";
-			todd.WriteError();
-			return todd;
+			T res = new T();
+			res.result = 12;
+			res.result_message = "Not Connection";
+			res.WriteError();
+			return res;
 		}
 	}
 }
