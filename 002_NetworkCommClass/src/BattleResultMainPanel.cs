@@ -795,7 +795,7 @@ public class BattleResultMainPanel : MonoBehaviour {
     private void ResponsFriendRequest(WWW respons)
     {
         // FRIEND_REFUSE and OVER_FRIEND_REQUEST_COUNT are passed here as expected codes and come
-        // back through result. The 1613 and 1406 branches set COMPLETE when their dialog closes.
+        // back through result. The two refusal branches set COMPLETE when their dialog closes.
         APIFriendRequestRes friendRequestRes = NetworkProcesser.RecvProcess<APIFriendRequestRes>(respons
             , new ResponseCode[] {
                                     ResponseCode.FRIEND_REFUSE,
@@ -814,12 +814,12 @@ public class BattleResultMainPanel : MonoBehaviour {
            Singleton<DialogManager>.Instance.AddDialog("DefaultOk", message, RequestFriendMsgBoxCallback, Dialog.Option.NONE);
         }
         //リクエスト制限
-        else if (friendRequestRes.result == 1613)
+        else if (friendRequestRes.result == (int)ResponseCode.FRIEND_REFUSE)
         {
             Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "フレンド申請ができません。\n２４時間が立ったあとで申し込みしてください。", RequestFriendMsgBoxCallback, Dialog.Option.NONE); 
         }
         //相手が申請を受け取れない
-        else if (friendRequestRes.result == 1406)
+        else if (friendRequestRes.result == (int)ResponseCode.OVER_FRIEND_REQUEST_COUNT)
         {
             Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "相手がこれ以上申請を受け取れない状態です。",  RequestFriendMsgBoxCallback, Dialog.Option.NONE);
         }

@@ -245,11 +245,11 @@ public class GiftBoxPopupPanel : DialogBase
 				empty_.SetActive( true );
 			}
 		}
-        else if (res.result == 1208)
+        else if (res.result == (int)ResponseCode.OVER_PLAYER_UNIT_COUNT)
         {
 			Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "これ以上キャラを増やせないゾ。強化するかお別れしなきゃ！");
         }
-        else if( res.result == 1618 || res.result == 1615 || res.result == 1616 || res.result == 1612 || res.result == 1611 )
+        else if( res.result == (int)ResponseCode.MAX_CLEAR_TICKET || res.result == (int)ResponseCode.MAX_HEART || res.result == (int)ResponseCode.MAX_RAID_HEART || res.result == (int)ResponseCode.MAX_SEAL || res.result == (int)ResponseCode.MAX_COIN )
         {
 			Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "これ以上持てないゾ");
         }
@@ -317,11 +317,11 @@ public class GiftBoxPopupPanel : DialogBase
                 Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "プレゼントをまとめて受け取ったゾ");
             }
         }
-        else if (res.result == 1208)
+        else if (res.result == (int)ResponseCode.OVER_PLAYER_UNIT_COUNT)
         {
 			Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "これ以上キャラを増やせないゾ。強化するかお別れしなきゃ！");
         }
-        else if (res.result == 1618 || res.result == 1615 || res.result == 1616 || res.result == 1612 || res.result == 1611)
+        else if (res.result == (int)ResponseCode.MAX_CLEAR_TICKET || res.result == (int)ResponseCode.MAX_HEART || res.result == (int)ResponseCode.MAX_RAID_HEART || res.result == (int)ResponseCode.MAX_SEAL || res.result == (int)ResponseCode.MAX_COIN)
         {
 			Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "これ以上持てないゾ");
         }
