@@ -85,6 +85,17 @@ public class BattleTests
 		return units;
 	}
 
+	/// <summary>Taps through the result until the friend request is offered, says yes, checks the answer's dialog, closes it and taps on to the lobby.</summary>
+	static void AskForFriendshipAndLeave(string answer)
+	{
+		Assert.True(EngineHost.RunUntil(() => Player.Tap("TouchPanel") && Singleton<DialogManager>.Instance.GetDialog("RequestFriendDlg") != null, 300));
+		Player.Press("RequestFriendDlg", "Yes");
+		Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog("DefaultOk") != null, 300));
+		Assert.Contains(answer, Singleton<DialogManager>.Instance.GetDialog("DefaultOk").transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
+		Player.Press("DefaultOk", "Ok");
+		Assert.True(EngineHost.RunUntil(() => !Player.Tap("TouchPanel") && In(Define.SceneIndex.LOBBY_SCENE), 300));
+	}
+
 	[Fact]
 	public void StageWithAHelperIsWonReportedAndTheHelperAskedForFriendship()
 	{
@@ -101,12 +112,7 @@ public class BattleTests
 		Assert.Equal(4, user.Heart);
 
 		// Tapping through the result offers a friend request to the helper, which the server takes.
-		Assert.True(EngineHost.RunUntil(() => Player.Tap("TouchPanel") && Singleton<DialogManager>.Instance.GetDialog("RequestFriendDlg") != null, 300));
-		Player.Press("RequestFriendDlg", "Yes");
-		Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog("DefaultOk") != null, 300));
-		Assert.Contains("Helper", Singleton<DialogManager>.Instance.GetDialog("DefaultOk").transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
-		Player.Press("DefaultOk", "Ok");
-		Assert.True(EngineHost.RunUntil(() => !Player.Tap("TouchPanel") && In(Define.SceneIndex.LOBBY_SCENE), 300));
+		AskForFriendshipAndLeave("Helper");
 	}
 
 	[Fact]
@@ -116,12 +122,7 @@ public class BattleTests
 		JArray others = (JArray)typeof(GameServer.Server).GetField("others_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Host.Server);
 		foreach (JToken other in others) other["refuse"] = true;
 
-		Assert.True(EngineHost.RunUntil(() => Player.Tap("TouchPanel") && Singleton<DialogManager>.Instance.GetDialog("RequestFriendDlg") != null, 300));
-		Player.Press("RequestFriendDlg", "Yes");
-		Assert.True(EngineHost.RunUntil(() => Singleton<DialogManager>.Instance.GetDialog("DefaultOk") != null, 300));
-		Assert.Contains("フレンド申請ができません", Singleton<DialogManager>.Instance.GetDialog("DefaultOk").transform.FindChild("CommentLabel").GetComponent<UILabel>().text);
-		Player.Press("DefaultOk", "Ok");
-		Assert.True(EngineHost.RunUntil(() => !Player.Tap("TouchPanel") && In(Define.SceneIndex.LOBBY_SCENE), 300));
+		AskForFriendshipAndLeave("フレンド申請ができません");
 	}
 
 	[Fact]
