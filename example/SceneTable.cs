@@ -25,7 +25,7 @@ public static class SceneTable
 		{ "BATTLE_LOADING_SCENE", new[] { "BattleLoadingMain" } },
 		{ "BATTLE_SCENE", new[] { "view:SceneViews/Battle/CameraController", "view:SceneViews/Battle/UnitPool", "view:SceneViews/Battle/OtherPool",
 			"GameManager resultAnimation_=SceneViews/Battle/ResultAnimation pauseDlg_=SceneViews/Battle/PauseDlg backgroundManager=prefab:AB/Prefab/Etc/Stage", "view:SceneViews/Battle/UIRoot",
-			"PlayerController leaderSkillButton=SceneViews/Battle/LeaderSkillButton unitSpawnButtonGrid_=SceneViews/Battle/UnitSpawnButtons" } },
+			"PlayerController leaderSkillButton=SceneViews/Battle/LeaderSkillButton unitSpawnButtonGrid_=scene:BottomButtonList" } },
 		{ "BATTLE_RESULT_SCENE", new[] { "view:SceneViews/BattleResult/BattleResultPanel" } },
 		{ "COMBINE_UNIT_SCENE", new[] { "CombineUnitSceneManager mainPanel=SceneViews/CombineUnit/Main combineUnitContainer=SceneViews/CombineUnit/Main combineResultPanel=SceneViews/CombineUnit/Main combineAnimationController=SceneViews/CombineUnit/Main", "view:SceneViews/CombineUnit/Property", "view:SceneViews/BackButton" } },
 		{ "GACHA_RESULT_SCENE", new[] { "view:SceneViews/Gacha/ResultMainPanel" } },

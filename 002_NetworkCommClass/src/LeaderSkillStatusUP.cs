@@ -136,18 +136,15 @@ public class LeaderSkillStatusUP : LeaderSkill
 	{
 		CLog.Log("LeaderSkillPowerUP DeActive",CLog.LEVEL.NORMAL);
 		Define.LeaderSkillType effectType = CastLeaderSkill(statusType);
-		bool isCreateIcon = false;
 		
-		// For cool time and sigen, the per-unit icons are not despawned in the loop below.
+		// Cool time and sigen also remove their UI icon; the per-unit icons go in the loop below.
 		if(effectType == Define.LeaderSkillType.MYTEAM_BUFF_COOLTIME)
 		{
 			IconAnimationController.DeleteCoolTimeIcon();
-			isCreateIcon = true;
 		}
 		else if(effectType == Define.LeaderSkillType.MYTEAM_BUFF_SIGEN)
 		{
 			Singleton<LeaderSkillController>.Instance.DeleteSigenUIEffect();
-			isCreateIcon = true;
 		}
 		Singleton<SoundManager>.Instance.StopEffectLoop(SOUND.EFFECT_LEADERSKILL);
 		
@@ -160,8 +157,7 @@ public class LeaderSkillStatusUP : LeaderSkill
 			}
 
 			SetBuff(info, 0f);
-			if( !isCreateIcon )
-				Singleton<LeaderSkillController>.Instance.DespawnSkillIcon(unit.gameObject);
+			Singleton<LeaderSkillController>.Instance.DespawnSkillIcon(unit.gameObject);
 		}
 		
 		foreach(UnitInfoForBattle info in myTeam_.GetUnitInfoList().Values) 

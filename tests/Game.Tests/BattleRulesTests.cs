@@ -122,6 +122,29 @@ public class BattleRulesTests
 	}
 
 	[Fact]
+	public void ASigenLeaderSkillsUnitIconsGoWhenItsActiveTimeEnds()
+	{
+		// Slot 2 holds a unit whose leader skill lowers the team's sigen costs.
+		BattleTests.ToBattleLobby(leaderSlot: 2);
+		BattleTests.StartBattle();
+		UnitInfoForBattle leader = Player1.GetLeaderUnitInfo();
+		LeaderSkillInfo skill = LeaderSkillMaster.GetLeaderSkillInfo(leader.leader_skill_id);
+		Assert.Equal(Define.LeaderSkillType.MYTEAM_BUFF_SIGEN, skill.type_);
+
+		Seconds((float)skill.coolTime_ + 0.1f);
+		GameObject.Find("LeaderSkillButton").SendMessage("OnClick");
+		Assert.True(EngineHost.RunUntil(() => leader.receiving_leader_skill_id == skill.type_, 300));
+		// A unit sent out just before the skill ends is shown with its icon, which goes with the skill.
+		Seconds((float)skill.activeTime_ - 1f);
+		Assert.True(Player.Tap("slot0"));
+		GameObject unit = BattleTests.Game.GetPlayerUnitManager().GetMoveableUnitList()[0].gameObject;
+		Assert.NotNull(MomoUtil.GetChildTransformResursiveContains(unit, "iconStat"));
+		Assert.True(EngineHost.RunUntil(() => leader.receiving_leader_skill_id == Define.LeaderSkillType.MAX_COUNT, 300));
+		Assert.True(unit.activeInHierarchy);
+		Assert.Null(MomoUtil.GetChildTransformResursiveContains(unit, "iconStat"));
+	}
+
+	[Fact]
 	public void RetiringFromThePauseDialogEndsTheBattleAsRetire()
 	{
 		InBattle();

@@ -11,16 +11,17 @@ public class BattleTests
 		return Application.loadedLevel == (int)scene;
 	}
 
-	/// <summary>A player past the tutorial, in the battle lobby of stage 1, opened by a tap on its icon on the map; with cleared, the server has stage 1 cleared at Normal and Hard.</summary>
-	public static void ToBattleLobby(bool cleared = false)
+	/// <summary>A player past the tutorial, in the battle lobby of stage 1, opened by a tap on its icon on the map; with cleared, the server has stage 1 cleared at Normal and Hard; leaderSlot is the team's leader on the server.</summary>
+	public static void ToBattleLobby(bool cleared = false, int leaderSlot = 1)
 	{
 		Host.Fresh();
+		JObject player = (JObject)typeof(GameServer.Server).GetField("player_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Host.Server);
 		if (cleared)
 		{
-			JObject player = (JObject)typeof(GameServer.Server).GetField("player_", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Host.Server);
 			((JArray)player["stage_clear"]).Add(new JObject { { "stage_id", 1 }, { "difficulty", 1 } });
 			((JArray)player["stage_clear"]).Add(new JObject { { "stage_id", 1 }, { "difficulty", 2 } });
 		}
+		player["teams"][0]["leader_slot"] = leaderSlot;
 		EngineHost.LoadFirstScene();
 		Assert.True(Host.Play(() => In(Define.SceneIndex.LOBBY_SCENE)));
 		Singleton<UserInfoManager>.Instance.TutorialStep = 100;
