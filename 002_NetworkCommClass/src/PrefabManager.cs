@@ -87,26 +87,25 @@ public class PrefabManager : Singleton<PrefabManager> {
 		}
 		string url = "Assets/ABResource/_Resources/AB/Prefab/Units/" + "unit_" + id + fileExtension;
 
-		AssetBundleManager.LoadSingleAssetbundle(new List<string>
-		{
-			url
-		}, OnSingleAbLoadCallback);
-
 		// The caller's callback is stored even when it is null. Null entries are skipped when the
-		// load completes.
+		// load completes. It is stored before the load starts, because a bundle that is not listed
+		// answers at once.
 		List<AsyncLoadCallback> callbackList = new List<AsyncLoadCallback>();
 		callbackList.Add(callback);
 		callbackAssetLoadedList.Add(id, callbackList);
+
+		AssetBundleManager.LoadSingleAssetbundle(new List<string>
+		{
+			url
+		}, (output, error) => OnSingleAbLoadCallback(output, error, id));
 	}
 
 	/// <summary>
-	/// Each output key must look like "unit_&lt;id&gt;", or int.Parse throws. The id used for
-	/// callbacks is taken from the last key. If the output is empty it stays -1, and no queued
-	/// callback is invoked.
+	/// Each output key must look like "unit_&lt;id&gt;", or int.Parse throws. The queued callbacks
+	/// of the requested id are answered even when the output is empty, with an empty list.
 	/// </summary>
-	void OnSingleAbLoadCallback(Dictionary<string, UnityEngine.Object> output, string error)
+	void OnSingleAbLoadCallback(Dictionary<string, UnityEngine.Object> output, string error, int id)
 	{
-		int id = -1;
 		List<Transform> prefabList = new List<Transform>();
 
 		var keys = new List<string>(output.Keys);
@@ -115,8 +114,6 @@ public class PrefabManager : Singleton<PrefabManager> {
 			Debug.Log (keys[i].Substring("unit_".Length, keys[i].Length - "unit_".Length));
 			GameObject go = (GameObject)output[keys[i]];
 			prefabList.Add (go.transform);
-
-			id = int.Parse (keys [i].Substring ("unit_".Length, keys [i].Length - "unit_".Length));
 
 			unitPrefabList[int.Parse (keys [i].Substring ("unit_".Length, keys [i].Length - "unit_".Length))] = go.transform;
 		}

@@ -311,4 +311,16 @@ public class TeamTests
 		info.charaBox_.SendMessage("OnClick");
 		Assert.Equal(AnimationController.AnimationCharacter.run, unit.animationCharacter);
 	}
+
+	[Fact]
+	public void AUnitModelWithNoBundleIsAnsweredEmptyEachTimeItIsAskedFor()
+	{
+		Host.PlayTo(Define.SceneIndex.LOBBY_SCENE);
+		// The server lists no bundle for unit 1007; the info panels take an empty answer as "not loaded".
+		System.Collections.Generic.List<int> answers = new System.Collections.Generic.List<int>();
+		Singleton<PrefabManager>.Instance.GetUnitPrefabAsyncLoad(1007, prefabs => answers.Add(prefabs.Count));
+		Singleton<PrefabManager>.Instance.GetUnitPrefabAsyncLoad(1007, prefabs => answers.Add(prefabs.Count));
+		EngineHost.RunFrames(5);
+		Assert.Equal(new[] { 0, 0 }, answers);
+	}
 }
