@@ -47,8 +47,7 @@ public class SmallTreasureItem : MonoBehaviour
 
 		nameLabel_.text = smallTreaureInfo.name_;
 		locationLabel_.text = "SmallTreasure ID : " + smallTreaureInfo.id_.ToString();
-		// IsMoveable may also set the stage selection and show a dialog, so building the slot can
-		// have those side effects.
+		// IsMoveable may also set the stage selection, which OnMoveStage sets again when tapped.
 		if (IsMoveable() == true)
 		{
 			transform.FindChild("MoveButton").GetComponent<UIButton>().normalSprite = string.Format(MoveSpriteName, 1);
@@ -123,8 +122,6 @@ public class SmallTreasureItem : MonoBehaviour
 		
 		if (Singleton<UserInfoManager>.Instance.CurrentStage < posInfo.getStageList_[0])
 		{
-			//メッセージ
-			Singleton<DialogManager>.Instance.AddDialog("DefaultOk", "このステージはまだクリアしてないゾ");
 			return false;
 		}
 		

@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -330,6 +331,34 @@ public class LobbyTests
 		Assert.True(EngineHost.RunUntil(() => Application.loadedLevel == (int)Define.SceneIndex.BATTLE_LOBBY_SCENE, 300));
 		Assert.Equal(1, Singleton<GlobalSceneDataManager>.Instance.selectStage);
 		Assert.Equal(1, Singleton<GlobalSceneDataManager>.Instance.selectDifficulty);
+	}
+
+	[Fact]
+	public void TreasuresDroppedOnlyBeyondTheLastOpenStageAreListedWithoutADialog()
+	{
+		// Every open stage is cleared, and the third treasure drops only from stage 4 on.
+		Host.Fresh();
+		System.Reflection.BindingFlags inServer = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		JObject master = (JObject)typeof(GameServer.Server).GetField("master_", inServer).GetValue(Host.Server);
+		JObject player = (JObject)typeof(GameServer.Server).GetField("player_", inServer).GetValue(Host.Server);
+		master["sc_comm_value"][0]["last_stage"] = 3;
+		player["stage_id"] = 4;
+		for (int stage = 1; stage <= 3; stage++)
+		{
+			((JArray)player["stage_clear"]).Add(new JObject { { "stage_id", stage }, { "difficulty", 1 } });
+		}
+		EngineHost.LoadFirstScene();
+		Assert.True(Host.Play(() => Application.loadedLevel == (int)Define.SceneIndex.LOBBY_SCENE));
+		WaitChain(Find<LobbyMainPanel>());
+
+		Tap("TreasureButton", Define.SceneIndex.TREASURE_SCENE);
+		EngineHost.RunFrames(10);
+		SmallTreasureItem beyond = Find<BigTreasureItem>().smallTreasureItemList_[2];
+		Assert.Equal("ステージ　4~6", beyond.dropStageLabel_.text);
+		Assert.Null(Singleton<DialogManager>.Instance.GetDialog("DefaultOk"));
+		// Its move button, tapped, says so.
+		beyond.transform.FindChild("MoveButton").gameObject.SendMessage("OnClick");
+		Assert.True(WaitDialog("DefaultOk"));
 	}
 
 	[Fact]
