@@ -476,7 +476,7 @@ public class BattleResultMainPanel : MonoBehaviour {
                 switch (reward.reward_type)
                 {
                     case "ITEM":
-                        SpriteItemSetting(reward.item_id);
+                        SpriteItemSetting(reward.item_id, reward.count);
                         break;
                     case "UNIT":
                         unitTexture.gameObject.SetActive(true);
@@ -548,7 +548,8 @@ public class BattleResultMainPanel : MonoBehaviour {
     /// アイテム獲得時のスプライト作成、所持数更新
     /// </summary>
     /// <param name="id"></param>
-    private void SpriteItemSetting(int id)
+    /// <param name="count"></param>
+    private void SpriteItemSetting(int id, int count)
     {
         itemSprite.gameObject.SetActive(true);
 
@@ -577,8 +578,8 @@ public class BattleResultMainPanel : MonoBehaviour {
         itemSprite.height = 80;
         itemSprite.width = 80;
 
-        // The amount added is the number of extra-bonus entries, not a count per item.
-        Singleton<UserInfoManager>.Instance.AddItemsUser(index, resultData_.extra_bonus.Count);
+        // Adds this reward's own count, whatever else the extra bonus holds.
+        Singleton<UserInfoManager>.Instance.AddItemsUser(index, count);
     }
 
     private void SetMasterData()
